@@ -1,0 +1,39 @@
+using System;
+using System.Collections.Generic;
+using VisuNetCC.Db.Models;
+
+namespace VisuNetCC.Models.ServiceVersioning
+{
+    /// <summary>
+    /// Converts between 3.0 and 3.1 without touching any field. Converting only moves the version
+    /// stamp and, through the base, copies the current profile type lists.
+    /// </summary>
+    public class ConverterForServiceVersion30To31 : ConverterForServiceVersionBase
+    {
+        public override Version ConvertsFromVersion => new Version("3.0");
+
+        public override Version ConvertsToVersion => new Version("3.1");
+
+
+        protected override void Downgrade(ref DeviceOfflineModel rmInfo)
+        {
+        }
+
+        protected override void Upgrade(ref DeviceOfflineModel rmInfo)
+        {
+        }
+        
+        public override void UpgradeWithDefaults(ref DeviceOfflineModel savedOldRMInfo, DeviceOfflineModel currentRMInfo)
+        {
+            base.UpgradeWithDefaults(ref savedOldRMInfo, currentRMInfo);
+        }
+        
+        public override void GetUpgradeChangeLog(ref List<string> changeLog)
+        {
+        }
+
+        public override void GetDowngradeChangeLog(ref List<string> changeLog)
+        {
+        }
+    }
+}

@@ -1,0 +1,108 @@
+using System;
+using System.Linq;
+using DevExpress.Mvvm;
+using Microsoft.EntityFrameworkCore;
+using VisuNetCC.Db;
+using VisuNetCC.Db.Interfaces;
+using VisuNetCC.Db.Messages;
+using VisuNetCC.Infrastructure.DataTypes;
+using VisuNetServiceContracts;
+
+namespace VisuNetCC.Commands.RMDevice
+{
+    /// <summary>
+    /// Removes one profile from a device's stored offline settings after the user confirms, and
+    /// marks those settings as changed locally.
+    /// </summary>
+    public class DeleteProfileCommand
+    {
+        #region Fields
+
+        private readonly IMessageBoxService messageBoxService;
+        private readonly IDbProvider dbProvider;
+        private readonly IMessenger messenger;
+
+        #endregion
+
+        #region Constructor
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DeleteProfileCommand"/> class.
+        /// </summary>
+        /// <param name="dbProvider">Dependency injected <see cref="IDbProvider"/> interface.</param>
+        /// <param name="messageBoxService">Dependency injected <see cref="IMessageBoxService"/> interface.</param>
+        /// <param name="messenger">Dependency injected <see cref="IMessenger"/> interface.</param>
+        public DeleteProfileCommand(IDbProvider dbProvider, IMessageBoxService messageBoxService, IMessenger messenger)
+        {
+            this.messageBoxService = messageBoxService;
+            this.dbProvider = dbProvider;
+            this.messenger = messenger;
+        }
+
+        #endregion
+
+        #region Public Methods
+
+        /// <summary>
+        /// Execute the command.
+        /// Displays a message box that asks the user for confirmation.
+        /// </summary>
+        /// <param name="deviceId">ID of the device in the database.</param>
+        /// <param name="profileId">Instance id of the profile to delete.</param>
+        public void Execute(int deviceId, string profileId)
+        {
+            string profileName = string.Empty;
+            string hostName = string.Empty;
+            // The start value 8023 is always replaced by the stored port below.
+            int port = 8023;
+
+            using (var db = this.dbProvider.GetDb())
+            {
+                var device = db.Devices.Include(x => x.OfflineData).First(x => x.Id == deviceId);
+                // First throws if the device or the profile Guid is not found, and this happens
+                // before any dialog is shown.
+                profileName = device.OfflineData.OfflineData.ProfilesInfo.First(x => x.Guid == profileId).Name;
+                hostName = device.HostName;
+                port = device.Port;
+            }
+
+            var confirmationResult = this.messageBoxService.ShowMessage(
+                "Are you sure you want to delete the profile '" + profileName + "' on " + hostName + "?",
+                $"{hostName}:{port} - Delete Profile",
+                MessageButton.YesNo,
+                MessageIcon.Question,
+                MessageResult.Yes);
+
+            // Only an explicit No ends the command. Every other result goes on to delete.
+            if (confirmationResult == MessageResult.No)
+            {
+                return;
+            }
+
+            // A new context is used for the write because the first was disposed while the message
+            // box was open.
+            using (var db = this.dbProvider.GetDb())
+            {
+                var device = db.Devices.Include(x => x.OfflineData).First(x => x.Id == deviceId);
+                ProfileInformation[] profilesInfo = device.OfflineData.OfflineData.ProfilesInfo;
+                // Every entry with this Guid is removed, and the others keep their order.
+                var newProfiles = profilesInfo?.Where(p => p.Guid != profileId);
+                device.OfflineData.OfflineData.ProfilesInfo = newProfiles.ToArray();
+                // IsDirty marks unsynchronized local changes. DownloadSettingsCommand asks before
+                // overwriting settings that carry this flag.
+                device.OfflineData.IsDirty = true;
+
+                db.Devices.Update(device);
+                // Device and OfflineData are both marked for update, and a single SaveChanges
+                // writes them together.
+                db.OfflineData.Update(device.OfflineData);
+                db.SaveChanges();
+            }
+
+            // The message is sent only after the save succeeds.
+            this.messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.DeviceDataChanged));
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,24 @@
+using DevExpress.Mvvm;
+using DevExpress.Mvvm.DataAnnotations;
+
+namespace VisuNetCC.Dialogs
+{
+  /// <summary>
+  /// Content for GenericInfoDialog: title, subtitle and body text, set once through the
+  /// constructor.
+  /// </summary>
+  public class GenericInfoViewModel : ViewModelBase
+  {
+
+    public GenericInfoViewModel(string title, string subtitle, string description)
+    {
+      Title = title;
+      SubTitle = subtitle;
+      Description = description;
+    }
+
+    public virtual string Title { get; set; }
+    public virtual string SubTitle { get; set; }
+    public virtual string Description { get; set; }
+  }
+}

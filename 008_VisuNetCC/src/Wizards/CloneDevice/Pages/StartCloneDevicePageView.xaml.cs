@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace VisuNetCC.Wizards.CloneDevice.Pages
+{
+    public partial class StartCloneDevicePageView : UserControl
+    {
+        /// <summary>
+        /// Code-behind only loads the XAML markup.
+        /// </summary>
+        public StartCloneDevicePageView()
+        {
+            InitializeComponent();
+        }
+    }
+}

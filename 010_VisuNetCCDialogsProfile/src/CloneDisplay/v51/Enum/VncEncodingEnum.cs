@@ -1,0 +1,19 @@
+namespace VisuNetCC.Dialogs.Profile.CloneDisplay.v51.Enum;
+
+/// <summary>
+/// Value 1 and values 10–15 have no named member.
+/// </summary>
+[System.ComponentModel.TypeConverter(typeof(VncEncodingEnumConverter))]
+public enum VncEncodingEnum
+{
+	RFB_RAW = 0x00,
+	RFB_RRE = 0x02,
+	RFB_CORRE = 0x04,
+	RFB_HEXTILE = 0x05,
+	RFB_ZLIB = 0x06,
+	RFB_TIGHT = 0x07,
+	RFB_ZLIBHEX = 0x08,
+	RFB_ULTRA = 0x09,
+	RFB_ZRLE = 16,
+	RFB_ZYWRLE = 17
+}

@@ -1,0 +1,17 @@
+using System.Resources;
+using VisuNetCC.Resources.RMShell5.RDPClient;
+using VisuNetCC4.Shared.Localization;
+
+namespace VisuNetCC.Dialogs.Profile.RDP.v61.Enum
+{
+    /// <summary>
+    /// Localizes RdpLoadBalancerInfoEnum values through the Enums resource table of the RDP client.
+    /// </summary>
+    internal class RdpLoadBalancerInfoEnumConverter : EnumLocalizerTypeConverterBase<RdpLoadBalancerInfoEnum>
+    {
+        protected override ResourceManager ResourceManager
+        {
+            get { return Enums.ResourceManager; }
+        }
+    }
+}

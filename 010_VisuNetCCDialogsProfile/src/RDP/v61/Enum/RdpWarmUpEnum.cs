@@ -1,0 +1,88 @@
+using System.ComponentModel;
+using VisuNetCC.Resources;
+
+namespace VisuNetCC.Dialogs.Profile.RDP.v61.Enum
+{
+    #region RdpNetworkConnectionTypeEnum
+    [TypeConverter(typeof(RdpNetworkConnectionTypeEnumConverter))]
+    public enum RdpNetworkConnectionTypeEnum
+    {
+        /// <summary>
+        /// Values run 0 to 6 with no gaps; an int outside that range names no member.
+        /// </summary>
+        Modem = 0,
+        LowSpeedBroadband = 1,
+        Satellite = 2,
+        HighSpeedBroadband = 3,
+        WAN = 4,
+        LAN = 5,
+        AutoDetect = 6
+    }
+    #endregion
+
+    #region RdpColorDepthEnum
+    [TypeConverter(typeof(RdpColorDepthEnumConverter))]
+    public enum RdpColorDepthEnum
+    {
+        /// <summary>
+        /// Each value is the bit count in its name, e.g. (int)TrueColor24 is 24, not an index.
+        /// </summary>
+        HighColor15 = 15,
+        HighColor16 = 16,
+        TrueColor24 = 24,
+        HighestQuality32 = 32
+    }
+    #endregion
+
+    #region RdpAudioRedirectionEnum
+    /// <summary>
+    /// RdpAudioRedirectionEnum
+    /// </summary>
+    [TypeConverter(typeof(RdpAudioRedirectionEnumConverter))]
+    public enum RdpAudioRedirectionEnum : uint
+    {
+        /// <summary>
+        /// The underlying type is uint, and default(RdpAudioRedirectionEnum) is Redirect (0).
+        /// </summary>
+        Redirect = 0,
+        PlayOnServer = 1,
+        Disable = 2
+    }
+    #endregion
+
+    #region ApplyWindowsKeyCombinationsEnum
+    [TypeConverter(typeof(ApplyWindowsKeyCombinationsEnumConverter))]
+    public enum ApplyWindowsKeyCombinationsEnum
+    {
+        OnThisComputer = 0,
+        OnTheRemoteComputer = 1,
+        OnlyWhenUsingTheFullScreen = 2
+    }
+    #endregion
+
+    #region AuthenticationLevelEnum
+    [TypeConverter(typeof(AuthenticationLevelEnumConverter))]
+    public enum AuthenticationLevelEnum
+    {
+        /// <summary>
+        /// Numbers don't rank strictness: Attempted (2) is above Required (1).
+        /// </summary>
+        NoAuthentication = 0,
+        ServerAuthenticationRequired = 1,
+        ServerAuthenticationAttempted = 2
+    }
+    #endregion
+
+    #region RdpLoadBalancerInfoEnum
+    [TypeConverter(typeof(RdpLoadBalancerInfoEnumConverter))]
+    public enum RdpLoadBalancerInfoEnum
+    {
+        /// <summary>
+        /// Disabled is 0, so an unset field of this type means Disabled.
+        /// </summary>
+        Disabled = 0,
+        RDSFarmName = 1,
+        LoadBalancerCookie = 2
+    }
+    #endregion
+}

@@ -1,0 +1,12 @@
+namespace RMShell.FactoryReset.Shared.Exceptions
+{
+    /// <summary>
+    /// Derives from the converter base, so a general converter catch covers it.
+    /// </summary>
+    public class AutoRunScriptConverterInvalidVersionException: AutoRunScriptConverterException
+    {
+        public AutoRunScriptConverterInvalidVersionException(string message) : base(message)
+        {
+        }
+    }
+}

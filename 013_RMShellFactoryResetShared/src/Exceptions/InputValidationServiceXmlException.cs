@@ -1,0 +1,11 @@
+namespace RMShell.FactoryReset.Shared.Exceptions
+{
+    /// <summary>
+    /// Derives from the validation base, so a general validation catch covers it.
+    /// </summary>
+    public class InputValidationServiceXmlException : InputValidationServiceException
+    {
+        public InputValidationServiceXmlException(string message) : base(message)
+        { }
+    }
+}

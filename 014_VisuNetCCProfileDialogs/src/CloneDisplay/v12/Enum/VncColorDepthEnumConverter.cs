@@ -1,0 +1,18 @@
+using System.Resources;
+using VisuNetCC.Resources.RMShell5.VNCClient;
+
+using VisuNetCC4.Shared.Localization;
+
+namespace VisuNetCC.ProfileDialogs.CloneDisplay.v12.Enum
+{
+    /// <summary>
+    /// Shows ColorDepth values by localized name for version 12. Resource keys come from the shared
+    /// Enums table under this prefix.
+    /// </summary>
+    internal class VncColorDepthEnumConverter : EnumLocalizerTypeConverterBase<VncColorDepthEnum>
+    {
+        protected override ResourceManager ResourceManager => Enums.ResourceManager;
+        protected override string Prefix => "ColorDepth";
+
+    }
+}

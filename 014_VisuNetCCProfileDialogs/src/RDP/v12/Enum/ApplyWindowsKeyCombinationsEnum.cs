@@ -1,0 +1,14 @@
+using DevExpress.Mvvm;
+
+namespace VisuNetCC.ProfileDialogs.RDP.v12.Enum
+{
+    /// <summary>
+    /// Members are numbered 0, 1, 2 in declaration order, so reordering them changes their numbers.
+    /// </summary>
+    public enum ApplyWindowsKeyCombinationsEnum
+    {
+        OnTheLocalComputer,
+        OnTheRemoteComputereOnlyInFullScreenMode,
+        OnTheRemoteComputer
+    }
+}
