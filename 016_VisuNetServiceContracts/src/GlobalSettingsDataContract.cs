@@ -107,6 +107,12 @@ namespace VisuNetServiceContracts
         public bool KeyboardFilterEnabled { get; set; } = true;
 
         /// <summary>
+        /// Disables the selected touchscreen (service version 3.3 and later).
+        /// </summary>
+        [DataMember]
+        public bool DisableSelectedTouchscreen { get; set; }
+
+        /// <summary>
         /// See <see cref="IExtensibleDataObject.ExtensionData"/>.
         /// </summary>
         [XmlIgnore]

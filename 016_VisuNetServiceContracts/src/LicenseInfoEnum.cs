@@ -38,6 +38,11 @@ namespace VisuNetServiceContracts
 		#endregion
 
 		#region complete license states
+		/// <summary>
+		/// No license: no error code and no feature bit.
+		/// </summary>
+		[EnumMember]
+		None = 0,
 
 		[EnumMember]
 		Basic = 0x900,

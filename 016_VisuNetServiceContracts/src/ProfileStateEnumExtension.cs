@@ -1,32 +1,30 @@
-using VisuNetCC4.Shared.VerbDefinitions;
-
 namespace VisuNetServiceContracts
 {
    public static class ProfileStateEnumExtension
    {
       /// <summary>
-      /// Null counts as not startable. Only Stopped, Configured and ConnectionFailed allow a start.
+      /// Null counts as not startable. Only Disconnected, Idle and ConnectionFailed allow a start.
       /// </summary>
       public static bool CanProfileBeStarted(this ProfileStateEnum? profile)
       {
          if (profile.HasValue)
          {
             var value = profile.Value;
-            if (value == ProfileStateEnum.Stopped || value == ProfileStateEnum.Configured || value == ProfileStateEnum.ConnectionFailed)
+            if (value == ProfileStateEnum.Disconnected || value == ProfileStateEnum.Idle || value == ProfileStateEnum.ConnectionFailed)
                return true;
          }
          return false;
       }
 
       /// <summary>
-      /// A profile that is starting can be stopped. Null returns false.
+      /// A profile that is connecting or connected can be stopped. Null returns false.
       /// </summary>
       public static bool CanProfileBeStopped(this ProfileStateEnum? connection)
       {
          if (connection.HasValue)
          {
             var value = connection.Value;
-            if (value == ProfileStateEnum.StartingInProgress || value == ProfileStateEnum.Started)
+            if (value == ProfileStateEnum.Connecting || value == ProfileStateEnum.Connected)
                return true;
          }
          return false;

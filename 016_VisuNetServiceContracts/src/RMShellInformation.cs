@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using VisuNetCC4.Shared.VerbDefinitions;
 using System.Xml.Serialization;
 
 namespace VisuNetServiceContracts

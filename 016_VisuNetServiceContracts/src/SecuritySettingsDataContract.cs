@@ -47,6 +47,12 @@ namespace VisuNetServiceContracts
       [DataMember, Obsolete("There is no Engineer role since RM Shell 6.0 / Protocol Revision 3.0")]
       public Int32 AutoLogoutEngineerIdleMinutes { get; set; }
 
+      /// <summary>
+      /// Sent from service version 3.5 on; null for older devices.
+      /// </summary>
+      [DataMember]
+      public DataContracts.PasswordPolicyDataContract PasswordPolicy { get; set; }
+
 
       #region IExtensibleDataObject Members
 

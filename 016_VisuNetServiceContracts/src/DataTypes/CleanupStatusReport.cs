@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using VisuNetCC4.Shared.VerbDefinitions;
 
 namespace VisuNetServiceContracts.DataTypes
 {

@@ -1,0 +1,7 @@
+namespace VisuNetCC4.Shared.Services
+{
+    public enum DarkModeThemeType2
+    {
+        Light
+    }
+}

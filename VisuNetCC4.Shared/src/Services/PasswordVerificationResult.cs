@@ -1,0 +1,8 @@
+namespace VisuNetCC4.Shared.Services
+{
+    public enum PasswordVerificationResult
+    {
+        Failed,
+        Success
+    }
+}

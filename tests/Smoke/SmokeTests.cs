@@ -1,0 +1,9 @@
+using Xunit;
+namespace VisuNetCC.Tests.Smoke
+{
+    public class SmokeTests
+    {
+        [Fact]
+        public void Runs() { Assert.True(true); }
+    }
+}
