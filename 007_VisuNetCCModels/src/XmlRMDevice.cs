@@ -38,7 +38,7 @@ namespace VisuNetCC.Models
         {
 			// A new device starts with the hash of an empty password, not an empty hash.
 			_passwordHash = PasswordHashingService.HashPassword(string.Empty);
-			_status = ConnectionStatus.ConnectionFailureUnknownReason;
+			_status = ConnectionStatus.ConnectionRefused;
         }
 
         public XmlRMDevice(string hostName, int port)

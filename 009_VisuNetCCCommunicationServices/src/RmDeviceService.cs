@@ -133,7 +133,7 @@ namespace VisuNetCC.CommunicationServices
                 currentServiceVersion = await client.GetServiceVersionAsync();
             });
 
-            if (state == ConnectionStatus.OnlineAndConnected)
+            if (state == ConnectionStatus.Online)
             {
                 using (var db = dbProvider.GetDb())
                 {
@@ -147,26 +147,26 @@ namespace VisuNetCC.CommunicationServices
                     // The factory-reset state is applied only after a successful connection. A
                     // later check can still replace it.
                     if (factoryResetStateService.IsInsideFactoryResetState(deviceId))
-                        state = ConnectionStatus.FactoryResetPending;
+                        state = ConnectionStatus.FactoryReset;
                 }
             }
 
             // Devices in ServiceBackend or RemoteManager mode are reported as
-            // OnlineBackendDisabled, even when the connection succeeded.
+            // Faulty, even when the connection succeeded.
             if (onlineData?.BackendMode == BackendModeEnum.ServiceBackend ||
                 onlineData?.BackendMode == BackendModeEnum.RemoteManager)
-                state = ConnectionStatus.OnlineBackendDisabled;
+                state = ConnectionStatus.Faulty;
 
             // A version that does not parse, including a null one when the call failed, leaves the
-            // state unchanged. This check runs last, so it overrides FactoryResetPending and
-            // OnlineBackendDisabled; "4.9.2" gives NotSupported. "5.0" also gives NotSupported,
+            // state unchanged. This check runs last, so it overrides FactoryReset and
+            // Faulty; "4.9.2" gives Faulty. "5.0" also gives Faulty,
             // because its undefined build (-1) compares below the 0 of 5.0.0.
             if (System.Version.TryParse(onlineData?.ShellVersion, out var DeviceShellVersion))
             {
                 // device version is less than 5.0.0
                 if (DeviceShellVersion < new System.Version(5, 0, 0))
                 {
-                    state = ConnectionStatus.NotSupported;
+                    state = ConnectionStatus.Faulty;
                 }
             }
 
@@ -237,7 +237,7 @@ namespace VisuNetCC.CommunicationServices
                         stores = await client.GetCertificateStoreNamesAsync(storeLocation);
                     });
 
-            if (status != ConnectionStatus.OnlineAndConnected)
+            if (status != ConnectionStatus.Online)
                 Log.Warn(this,
                     $"Could not get the Certificate Store from the device. Status: {status.ToString()}");
 
@@ -400,12 +400,12 @@ namespace VisuNetCC.CommunicationServices
 
                 // The connection log is written only on the transition into the connected state,
                 // so repeated successes cause no database write.
-                if (lastConnectionStatus != ConnectionStatus.OnlineAndConnected)
+                if (lastConnectionStatus != ConnectionStatus.Online)
                     WriteLastConnectionLog("Connection successful.");
 
-                lastConnectionStatus = ConnectionStatus.OnlineAndConnected;
+                lastConnectionStatus = ConnectionStatus.Online;
 
-                return ConnectionStatus.OnlineAndConnected;
+                return ConnectionStatus.Online;
             }
             catch (MetadataNotFoundException ex)
             {
@@ -415,9 +415,9 @@ namespace VisuNetCC.CommunicationServices
 
                 WriteLastConnectionLog("Connection failed. Metadata not found.", ex);
 
-                lastConnectionStatus = ConnectionStatus.OnlineButCouldNotConnect;
+                lastConnectionStatus = ConnectionStatus.ConnectionRefused;
 
-                return ConnectionStatus.OnlineButCouldNotConnect;
+                return ConnectionStatus.ConnectionRefused;
             }
             catch (CertificateValidationException ex)
             {
@@ -428,9 +428,9 @@ namespace VisuNetCC.CommunicationServices
 
                 WriteLastConnectionLog("Connection failed. Invalid certificate.", ex);
 
-                lastConnectionStatus = ConnectionStatus.OnlineButCouldNotConnect;
+                lastConnectionStatus = ConnectionStatus.ConnectionRefused;
 
-                return ConnectionStatus.GenericError;
+                return ConnectionStatus.Faulty;
             }
             catch (Exception ex) //This could be due to Invalid password or ClockSkew
             {
@@ -452,9 +452,9 @@ namespace VisuNetCC.CommunicationServices
 
                     WriteLastConnectionLog($"Connection failed. {innerMessage}");
 
-                    lastConnectionStatus = ConnectionStatus.WrongPassword;
+                    lastConnectionStatus = ConnectionStatus.IncorrectPassword;
 
-                    return ConnectionStatus.WrongPassword;
+                    return ConnectionStatus.IncorrectPassword;
                 }
                 else if (IsProbablyDueToClockSkew(messages))
                 {
@@ -468,18 +468,18 @@ namespace VisuNetCC.CommunicationServices
                         $"Connection failed. Time difference between {device.HostName} and this pc is bigger than 12 h. Check Date, Time and Timezone of the RM.",
                         ex);
 
-                    lastConnectionStatus = ConnectionStatus.OnlineButCouldNotConnect;
+                    lastConnectionStatus = ConnectionStatus.ConnectionRefused;
 
-                    return ConnectionStatus.GenericError;
+                    return ConnectionStatus.Faulty;
                 }
 
                 Log.Warn(this, "Could not execute request", ex);
                 
                 WriteLastConnectionLog("Connection failed.", ex);
 
-                lastConnectionStatus = ConnectionStatus.OnlineButCouldNotConnect;
+                lastConnectionStatus = ConnectionStatus.ConnectionRefused;
 
-                return ConnectionStatus.OnlineButCouldNotConnect;
+                return ConnectionStatus.ConnectionRefused;
             }
             finally
             {
@@ -519,7 +519,7 @@ namespace VisuNetCC.CommunicationServices
                     db.SaveChanges();
                 }
                 // The change notification is sent only after SaveChanges has succeeded.
-                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.LastConnectionLog, true));
+                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.OnlineDataChanged, true));
             }
             catch (Exception ex1)
             {

@@ -132,7 +132,7 @@ namespace VisuNetCC.ServiceClient
         db.SaveChanges();
       }
 
-      messageService.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Modified, false));
+      messageService.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
     }
   }
 }

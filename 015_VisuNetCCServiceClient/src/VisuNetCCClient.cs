@@ -77,7 +77,7 @@ namespace VisuNetCC.ServiceClient
         VersionCapabilityTester versionTester = new VersionCapabilityTester(insecureInformation.ProtocolRevision, insecureInformation.ShellBackendVersion);
 
         authenticationMode = versionTester.SupportsWindowsAuthenticationMechanism()
-          ? AuthenticationModeEnum.RedirectToWIA
+          ? AuthenticationModeEnum.WindowsAuthentication
           : AuthenticationModeEnum.BasicAuthentication;
       }
       else

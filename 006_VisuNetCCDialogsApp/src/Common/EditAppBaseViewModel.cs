@@ -89,7 +89,7 @@ namespace VisuNetCC.Dialogs.App.Common
             }
 
             // Sent only after SaveChanges returns, so listeners see the stored state.
-            messenger.Send(new DbDeviceChangedMessage(DeviceId, DeviceChangeType.App, false));
+            messenger.Send(new DbDeviceChangedMessage(DeviceId, DeviceChangeType.Changed, false));
         }
     }
 }

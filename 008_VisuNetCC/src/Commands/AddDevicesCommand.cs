@@ -67,7 +67,7 @@ namespace VisuNetCC.Commands
                     {
                         var newDeviceId = InsertIntoDatabase(currentDevice, useHostName);
                         // Sent once per inserted device, carrying the id the database assigned.
-                        messenger.Send(new DbDeviceChangedMessage(newDeviceId, DeviceChangeType.DeviceAdded, false));
+                        messenger.Send(new DbDeviceChangedMessage(newDeviceId, DeviceChangeType.Added, false));
                     }
                 }
             }
@@ -108,7 +108,7 @@ namespace VisuNetCC.Commands
                 Port = comDeviceItem.Port,
                 OfflineData = new DeviceOfflineModel(),
                 OnlineData = new DeviceOnlineModel(),
-                Status = ConnectionStatus.Disconnected,
+                Status = ConnectionStatus.Offline,
                 Credentials = GetDefaultCredentialModel(),
             };
 

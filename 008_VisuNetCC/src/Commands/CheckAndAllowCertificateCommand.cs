@@ -83,7 +83,7 @@ namespace VisuNetCC.Commands
                     db.Devices.Update(device);
                     db.SaveChanges();
                 }
-                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Updated));
+                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed));
             }
 
             if (allowCertificate)
@@ -99,8 +99,8 @@ namespace VisuNetCC.Commands
                     db.SaveChanges();
                 }
                 // Each change is saved in its own context and sends its own message, so two
-                // Updated messages go out when both options apply.
-                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Updated));
+                // Changed messages go out when both options apply.
+                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed));
             }
 
             return allowCertificate;

@@ -34,8 +34,8 @@ namespace VisuNetCC.Commands
                 IsDefault = true,
                 IsCancel = false,
                 Command = new DelegateCommand(() => { }, () => !viewModel.HasError),
-                Id = MessageBoxResult.OK,
-                Tag = MessageBoxResult.OK
+                Id = MessageResult.OK,
+                Tag = MessageResult.OK
             };
 
             var cancelCommand = new UICommand
@@ -43,21 +43,21 @@ namespace VisuNetCC.Commands
                 Caption = Strings.DialogButton_Cancel,
                 IsDefault = false,
                 IsCancel = true,
-                Id = MessageBoxResult.Cancel,
-                Tag = MessageBoxResult.Cancel
+                Id = MessageResult.Cancel,
+                Tag = MessageResult.Cancel
             };
 
             var addUicommand = dialogService.ShowDialog(new[] { createCommand, cancelCommand },
                 Strings.CreateProjectCommand_Execute_CreateTitle, "CreateProjectDialog",
                 viewModel);
-            // A dialog closed without a MessageBoxResult Tag counts as a cancel and returns false.
-            if (addUicommand?.Tag is not MessageBoxResult result)
+            // A dialog closed without a MessageResult Tag counts as a cancel and returns false.
+            if (addUicommand?.Tag is not MessageResult result)
             {
                 Log.Debug(this, "Unexpected Dialog result.");
                 return false;
             }
 
-            if (result != MessageBoxResult.OK)
+            if (result != MessageResult.OK)
             {
                 Log.Debug(this, "Create Project Canceled!");
                 return false;

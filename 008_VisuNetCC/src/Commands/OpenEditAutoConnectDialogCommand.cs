@@ -118,7 +118,7 @@ namespace VisuNetCC.Commands
                 // values.
                 messenger.Send(new DbDeviceChangedMessage(
                     deviceId,
-                    DeviceChangeType.Offline));
+                    DeviceChangeType.Changed));
             }
         }
 
@@ -207,7 +207,7 @@ namespace VisuNetCC.Commands
             {
                 messenger.Send(new DbDeviceChangedMessage(
                     deviceId: deviceId,
-                    changeType: DeviceChangeType.Offline));
+                    changeType: DeviceChangeType.Changed));
             }
         }
     }

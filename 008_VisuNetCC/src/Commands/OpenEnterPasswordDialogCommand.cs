@@ -52,7 +52,7 @@ namespace VisuNetCC.Commands
                 var vm = EnterPasswordViewModel.Create();
                 vm.Host = $"{hostName}:{port}";
 
-                vm.IsShell6Device = credentialExtractionService.GetAuthenticationMechanism(deviceId) == AuthenticationModeEnum.Shell6;
+                vm.IsShell6Device = credentialExtractionService.GetAuthenticationMechanism(deviceId) == AuthenticationModeEnum.WindowsAuthentication;
                 vm.Shell5UserName = credentialExtractionService.GetDefaultShell5UserName();
 
                 if (vm.IsShell6Device)
@@ -79,7 +79,7 @@ namespace VisuNetCC.Commands
             {
                 // The mechanism chosen in the dialog, not the one loaded, decides how the device
                 // authenticates from now on.
-                credentialExtractionService.SetAuthenticationMechanism(deviceId, isShell6Device ? AuthenticationModeEnum.Shell6 : AuthenticationModeEnum.Shell5);
+                credentialExtractionService.SetAuthenticationMechanism(deviceId, isShell6Device ? AuthenticationModeEnum.WindowsAuthentication : AuthenticationModeEnum.BasicAuthentication);
                 credentialExtractionService.SetUserName(deviceId, userName);
                 credentialExtractionService.SetPassword(deviceId, password);
             }

@@ -46,8 +46,8 @@ namespace VisuNetCC.Commands
                     IsDefault = true,
                     IsCancel = false,
                     Command = new DelegateCommand(() => { }, () => { return !viewModel.HasError; }),
-                    Id = MessageBoxResult.OK,
-                    Tag = MessageBoxResult.OK
+                    Id = MessageResult.OK,
+                    Tag = MessageResult.OK
                 };
 
                 var cancelCommand = new UICommand
@@ -55,18 +55,18 @@ namespace VisuNetCC.Commands
                     Caption = Strings.DialogButton_Cancel,
                     IsDefault = false,
                     IsCancel = true,
-                    Id = MessageBoxResult.Cancel,
-                    Tag = MessageBoxResult.Cancel
+                    Id = MessageResult.Cancel,
+                    Tag = MessageResult.Cancel
                 };
                 var result = dialogService.ShowDialog(
                     new[] { openCommand, cancelCommand }, Strings.OpenProjectCommand_Execute_Title,
                     "OpenProjectDialog", viewModel);
                 // A dialog closed without a tagged button, for example by returning null, is
                 // treated as a cancel.
-                if (result?.Tag is MessageBoxResult)
+                if (result?.Tag is MessageResult)
                 {
-                    MessageBoxResult mbr = (MessageBoxResult) result.Tag;
-                    if (mbr != MessageBoxResult.OK)
+                    MessageResult mbr = (MessageResult) result.Tag;
+                    if (mbr != MessageResult.OK)
                     {
                         Log.Debug(this, "Create Project Canceled!");
                         return false;

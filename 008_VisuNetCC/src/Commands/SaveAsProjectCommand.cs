@@ -31,8 +31,8 @@ namespace VisuNetCC.Commands
                 IsDefault = true,
                 IsCancel = false,
                 Command = new DelegateCommand(() => { }, () => { return !viewModel.HasError; }),
-                Id = MessageBoxResult.OK,
-                Tag = MessageBoxResult.OK
+                Id = MessageResult.OK,
+                Tag = MessageResult.OK
             }; 
             
 
@@ -41,18 +41,18 @@ namespace VisuNetCC.Commands
                 Caption = Strings.DialogButton_Cancel,
                 IsDefault = false,
                 IsCancel = true,
-                Id = MessageBoxResult.Cancel,
-                Tag = MessageBoxResult.Cancel
+                Id = MessageResult.Cancel,
+                Tag = MessageResult.Cancel
             };
             var result = dialogService.ShowDialog(
                 new[] {createCommand, cancelCommand}, Strings.SaveAsProjectCommand_Execute_Title,
                 "SaveAsProjectDialog", viewModel);
-            // A result without a MessageBoxResult tag is treated as a cancel, and nothing is
+            // A result without a MessageResult tag is treated as a cancel, and nothing is
             // saved.
-            if (result?.Tag is MessageBoxResult)
+            if (result?.Tag is MessageResult)
             {
-                var mbr = (MessageBoxResult)result.Tag;
-                if (mbr != MessageBoxResult.OK)
+                var mbr = (MessageResult)result.Tag;
+                if (mbr != MessageResult.OK)
                 {
                     Log.Debug(this, "Save as Project Canceled!");
                     return;

@@ -260,13 +260,13 @@ namespace VisuNetCC.Dialogs
                 foreach (LicenseManagerItem currentLicenseItem in licenseFileService.ImportLicenseFile(filePath))
                 {
                     // An imported key is skipped when the same key is already in the list. Demo
-                    // and eRemote items never match this check, so they are added every time they
+                    // and development items never match this check, so they are added every time they
                     // are imported.
                     if (!Licenses.Any(x => x.LicenseKey == currentLicenseItem.LicenseKey &&
-                                           currentLicenseItem.LicenseType != LicenseType.DEMO_Shell4 &&
-                                           currentLicenseItem.LicenseType != LicenseType.DEMO_Shell5 &&
-                                           currentLicenseItem.LicenseType != LicenseType.DEMO_Shell6 &&
-                                           currentLicenseItem.LicenseType != LicenseType.eRemote))
+                                           currentLicenseItem.LicenseType != LicenseType.DemoPro &&
+                                           currentLicenseItem.LicenseType != LicenseType.DemoCC &&
+                                           currentLicenseItem.LicenseType != LicenseType.DemoDRDC &&
+                                           currentLicenseItem.LicenseType != LicenseType.Development))
                     {
                         Licenses.Add(currentLicenseItem);
                     }
@@ -498,7 +498,7 @@ namespace VisuNetCC.Dialogs
         }
 
         /// <summary>
-        /// The checks run in priority order: demo/eRemote first, then duplicate, then invalid. A
+        /// The checks run in priority order: demo/development first, then duplicate, then invalid. A
         /// demo key is therefore never reported as a duplicate. A duplicate is reported on every
         /// copy and hides any invalid state.
         /// </summary>
@@ -507,10 +507,10 @@ namespace VisuNetCC.Dialogs
             bool foundDuplicatedLicense = false;
             foreach (var currentLicense in Licenses)
             {
-                if (currentLicense.LicenseType == LicenseType.DEMO_Shell4 ||
-                    currentLicense.LicenseType == LicenseType.DEMO_Shell5 ||
-                    currentLicense.LicenseType == LicenseType.DEMO_Shell6 ||
-                    currentLicense.LicenseType == LicenseType.eRemote)
+                if (currentLicense.LicenseType == LicenseType.DemoPro ||
+                    currentLicense.LicenseType == LicenseType.DemoCC ||
+                    currentLicense.LicenseType == LicenseType.DemoDRDC ||
+                    currentLicense.LicenseType == LicenseType.Development)
                 {
                     currentLicense.LicenseManagerItemIssueType = LicenseManagerItemIssueType.DemoLicense;
                     currentLicense.IssueDescription = Strings.LicenseManagerViewModel_RefreshLicenseStatus_IssueDemo;

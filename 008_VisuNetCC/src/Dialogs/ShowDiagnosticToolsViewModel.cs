@@ -261,7 +261,7 @@ namespace VisuNetCC.Dialogs
 
                     // Only connected devices and devices with an incompatible service are queried.
                     // Any other status leaves the grid unchanged.
-                    if (device?.Status != ConnectionStatus.Connected && device?.Status != ConnectionStatus.IncompatibleService)
+                    if (device?.Status != ConnectionStatus.Online && device?.Status != ConnectionStatus.Faulty)
                     {
                         Log.Info(this, $"Skip load more request due to device status: {device?.Status}");
                         return;
@@ -522,7 +522,7 @@ namespace VisuNetCC.Dialogs
 
                 // For a device that is not connected, all three sections show the not-supported
                 // text. Both features are switched off, so LoadMore also returns early.
-                if (device?.Status != ConnectionStatus.Connected && device?.Status != ConnectionStatus.IncompatibleService)
+                if (device?.Status != ConnectionStatus.Online && device?.Status != ConnectionStatus.Faulty)
                 {
                     this.dispatcher.BeginInvoke(() => { this.UpdateLog = Properties.Strings.ShowDiagnosticToolsViewModel_FeatureNotSupported; });
                     this.dispatcher.BeginInvoke(() => { this.ImageHistory = Properties.Strings.ShowDiagnosticToolsViewModel_FeatureNotSupported; });

@@ -101,7 +101,7 @@ namespace VisuNetCC.Helper
                }
 
                this.messenger.Send(new DbUserGroupChangedMessage(currentExistingGroup.DbId,
-                  UserGroupChangeType.Updated));
+                  UserGroupChangeType.Edited));
             }
 
             //save new
@@ -198,7 +198,7 @@ namespace VisuNetCC.Helper
                   db.SaveChanges();
                }
 
-               this.messenger.Send(new DbUserChangedMessage(currentExistingUser.DbId, UserChangeType.Updated));
+               this.messenger.Send(new DbUserChangedMessage(currentExistingUser.DbId, UserChangeType.Edited));
             }
 
             //save new

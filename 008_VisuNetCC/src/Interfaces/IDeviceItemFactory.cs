@@ -1,7 +1,7 @@
 using VisuNetCC.DataTypes.DeviceItems;
 using VisuNetCC.Db.Models;
 using VisuNetCC.Infrastructure.Extensions;
-using DbDevice = VisuNetCC.Db.Models.Device;
+using DbDevice = VisuNetCC.Db.Models.DeviceModel;
 
 namespace VisuNetCC.Interfaces
 {

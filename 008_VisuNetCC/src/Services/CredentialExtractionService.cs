@@ -119,9 +119,9 @@ namespace VisuNetCC.Services
             throw new DbDeviceNotFoundException("Could not find device in the db.", ex, deviceId);
          }
 
-         // DefaultShell5 devices always use the fixed default user name, regardless of the stored
+         // BasicAuthentication devices always use the fixed default user name, regardless of the stored
          // Windows user name.
-         if (device.Credentials.AuthenticationMode == AuthenticationModeEnum.DefaultShell5)
+         if (device.Credentials.AuthenticationMode == AuthenticationModeEnum.BasicAuthentication)
          {
             return this.GetDefaultShell5UserName();
          }
@@ -146,7 +146,7 @@ namespace VisuNetCC.Services
                credentialModelId = device.Credentials.Id;
                // The name is stored only in Windows mode, yet the change message below is sent for
                // every mode.
-               if (device.Credentials.AuthenticationMode == AuthenticationModeEnum.Windows)
+               if (device.Credentials.AuthenticationMode == AuthenticationModeEnum.WindowsAuthentication)
                {
                   device.Credentials.WindowsUserName = newUserName;
                   db.Credentials.Update(device.Credentials);
@@ -197,8 +197,8 @@ namespace VisuNetCC.Services
             throw new DbDeviceNotFoundException("Could not find device in the db.", deviceId);
          }
 
-         // In DefaultShell5 mode the stored hash is returned, not a clear-text password.
-         if (device.Credentials.AuthenticationMode == AuthenticationModeEnum.DefaultShell5)
+         // In BasicAuthentication mode the stored hash is returned, not a clear-text password.
+         if (device.Credentials.AuthenticationMode == AuthenticationModeEnum.BasicAuthentication)
          {
             return device.Credentials.PasswordHash;
          }
@@ -221,9 +221,9 @@ namespace VisuNetCC.Services
             {
                var device = db.Devices.Include(x => x.Credentials).First(x => x.Id == deviceId);
                credentialModelId = device.Credentials.Id;
-               // DefaultShell5 keeps only a hash of the password; every other mode stores the
+               // BasicAuthentication keeps only a hash of the password; every other mode stores the
                // given value as is.
-               if (device.Credentials.AuthenticationMode == AuthenticationModeEnum.DefaultShell5 )
+               if (device.Credentials.AuthenticationMode == AuthenticationModeEnum.BasicAuthentication )
                {
                    device.Credentials.PasswordHash = PasswordHashingService.HashPassword(newPassword);
                }

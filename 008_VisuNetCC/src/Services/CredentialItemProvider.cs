@@ -44,7 +44,7 @@ namespace VisuNetCC.Services
                 // disposed before any remote call is awaited. The Include calls load OnlineData,
                 // OfflineData and ParentGroup up front because they are read after the context is
                 // gone. Only devices whose status is Online are returned.
-                onlineDevices = db.Devices.Include(x => x.OnlineData).Include(x => x.OfflineData).Include(x => x.ParentGroup).Where(x => x.Status == Db.Models.DeviceStatusEnum.Online).ToList();
+                onlineDevices = db.Devices.Include(x => x.OnlineData).Include(x => x.OfflineData).Include(x => x.ParentGroup).Where(x => x.Status == Db.Models.ConnectionStatus.Online).ToList();
             }
 
             foreach (var currentDevice in onlineDevices)
@@ -86,7 +86,7 @@ namespace VisuNetCC.Services
 
             using (var db = dbProvider.GetDb())
             {
-                onlineDevices = db.Devices.Include(x => x.OnlineData).Include(x => x.OfflineData).Include(x => x.ParentGroup).Where(x => x.Status == Db.Models.DeviceStatusEnum.Online).ToList();
+                onlineDevices = db.Devices.Include(x => x.OnlineData).Include(x => x.OfflineData).Include(x => x.ParentGroup).Where(x => x.Status == Db.Models.ConnectionStatus.Online).ToList();
             }
 
             // Only devices whose last known shell version starts with "5." are used. A null
@@ -132,7 +132,7 @@ namespace VisuNetCC.Services
 
             using (var db = dbProvider.GetDb())
             {
-                onlineDevices = db.Devices.Include(x => x.OnlineData).Include(x => x.OfflineData).Include(x => x.ParentGroup).Where(x => x.Status == Db.Models.DeviceStatusEnum.Online).ToList();
+                onlineDevices = db.Devices.Include(x => x.OnlineData).Include(x => x.OfflineData).Include(x => x.ParentGroup).Where(x => x.Status == Db.Models.ConnectionStatus.Online).ToList();
             }
 
             foreach (var currentDevice in onlineDevices)
@@ -162,7 +162,7 @@ namespace VisuNetCC.Services
 
             using (var db = dbProvider.GetDb())
             {
-                onlineDevices = db.Devices.Include(x => x.OnlineData).Include(x => x.OfflineData).Include(x => x.ParentGroup).Where(x => x.Status == Db.Models.DeviceStatusEnum.Online).ToList();
+                onlineDevices = db.Devices.Include(x => x.OnlineData).Include(x => x.OfflineData).Include(x => x.ParentGroup).Where(x => x.Status == Db.Models.ConnectionStatus.Online).ToList();
             }
 
             foreach (var currentDevice in onlineDevices)
@@ -192,7 +192,7 @@ namespace VisuNetCC.Services
 
             using (var db = dbProvider.GetDb())
             {
-                onlineDevices = db.Devices.Include(x => x.OnlineData).Include(x => x.OfflineData).Include(x => x.ParentGroup).Where(x => x.Status == Db.Models.DeviceStatusEnum.Online).ToList();
+                onlineDevices = db.Devices.Include(x => x.OnlineData).Include(x => x.OfflineData).Include(x => x.ParentGroup).Where(x => x.Status == Db.Models.ConnectionStatus.Online).ToList();
             }
 
             foreach (var currentDevice in onlineDevices)
@@ -219,7 +219,7 @@ namespace VisuNetCC.Services
 
             using (var db = dbProvider.GetDb())
             {
-                onlineDevices = db.Devices.Include(x => x.OnlineData).Include(x => x.OfflineData).Include(x => x.ParentGroup).Where(x => x.Status == Db.Models.DeviceStatusEnum.Online).ToList();
+                onlineDevices = db.Devices.Include(x => x.OnlineData).Include(x => x.OfflineData).Include(x => x.ParentGroup).Where(x => x.Status == Db.Models.ConnectionStatus.Online).ToList();
             }
 
             foreach (var currentDevice in onlineDevices)
@@ -289,7 +289,7 @@ namespace VisuNetCC.Services
 
             using (var db = dbProvider.GetDb())
             {
-                devices = db.Devices.Include(x => x.OnlineData).Include(x => x.OfflineData).Include(x => x.ParentGroup).Where(x => x.Status == Db.Models.DeviceStatusEnum.Online).ToList();
+                devices = db.Devices.Include(x => x.OnlineData).Include(x => x.OfflineData).Include(x => x.ParentGroup).Where(x => x.Status == Db.Models.ConnectionStatus.Online).ToList();
             }
 
             // Only devices whose last known shell version starts with "6." are used. Auto-logon is
@@ -341,9 +341,9 @@ namespace VisuNetCC.Services
 
             foreach (var currentDevice in devices)
             {
-                // Only devices set to Windows authentication with a user attribute add a row, and
+                // Only devices set to Windows authentication add a row, and
                 // that row uses the stored Windows user name.
-                if (currentDevice.Credentials.AuthenticationMode == AuthenticationModeEnum.WindowsAuthenticationWithUserAttribute)
+                if (currentDevice.Credentials.AuthenticationMode == AuthenticationModeEnum.WindowsAuthentication)
                 {
                     var newItem = new UserNameCredentialItem()
                     {
@@ -377,7 +377,7 @@ namespace VisuNetCC.Services
             {
                 // PIN-code devices have no stored user name, so each one gets a single row with
                 // the fixed name "Administrator".
-                if (currentDevice.Credentials.AuthenticationMode == AuthenticationModeEnum.PinCode)
+                if (currentDevice.Credentials.AuthenticationMode == AuthenticationModeEnum.BasicAuthentication)
                 {
                     var newItem = new UserNameCredentialItem()
                     {

@@ -51,7 +51,7 @@ namespace VisuNetCC.Services {
             }
 
             CopyCacheToProject();
-            messenger.Send(new DbProjectChangedMessage(openProject.FullName, ProjectChangeType.Save));
+            messenger.Send(new DbProjectChangedMessage(openProject.FullName, ProjectChangeType.Saved));
         }
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace VisuNetCC.Services {
             openProject = projectFile;
             CopyCacheToProject();
             lastProjectService.SetLastProject(openProject.FullName);
-            messenger.Send(new DbProjectChangedMessage(openProject.FullName, ProjectChangeType.Save));
+            messenger.Send(new DbProjectChangedMessage(openProject.FullName, ProjectChangeType.Saved));
         }
 
         /// <summary>
@@ -87,11 +87,11 @@ namespace VisuNetCC.Services {
         /// <param name="projectFile">Target project file</param>
         /// <param name="projectPassword">Project password</param>
         public void OpenProject(FileInfo projectFile, string projectPassword) {
-            // openProject is set before the copy so that CopyProjectToCache can read it; on a
-            // failed copy it stays set and IsProjectLoaded reports true.
+            // openProject is set before the copy so that CopyProjectToCache can read it; a failed
+            // copy resets it.
             openProject = projectFile;
-            lastProjectService.SetLastProject(openProject.FullName);
             CopyProjectToCache();
+            lastProjectService.SetLastProject(openProject.FullName);
 
             // The password is only checked when the database is first touched, so a wrong password
             // surfaces in the MigrateDb call below as a SqliteException.
@@ -101,13 +101,11 @@ namespace VisuNetCC.Services {
                 dbInitializer.MigrateDb();
 
                 // 💡 NOTE We set the connection status of all devices to unknown because some issues wasn't correctly updated when closing the application
-                bool anyStatusWasSet = false;
                 using (var db = dbProvider.GetDb()) {
                     foreach (DeviceModel device in db.Devices) {
                         if (device.Status != ConnectionStatus.Unknown) {
                             device.Status = ConnectionStatus.Unknown;
                             db.Devices.Update(device);
-                            anyStatusWasSet = true;
                         }
                     }
 
@@ -119,27 +117,23 @@ namespace VisuNetCC.Services {
                         db.UserGroups.Update(defaultAdminUserGroup);
                     }
 
-                    // SaveChanges only runs when a status changed, so the admin privilege updates
-                    // persist only when at least one device status was also reset.
-                    if (anyStatusWasSet) {
-                        db.SaveChanges();
-                    }
+                    db.SaveChanges();
                 }
             } catch (Microsoft.Data.Sqlite.SqliteException e) {
                 Log.Error(this, "Could not open database. Invalid password", e);
                 // Reset openProject
                 openProject = null;
                 // An empty path tells listeners that no project is open after the failure.
-                messenger.Send(new DbProjectChangedMessage(string.Empty, ProjectChangeType.Open));
+                messenger.Send(new DbProjectChangedMessage(string.Empty, ProjectChangeType.Loaded));
                 throw new DbProjectServiceInvalidPasswordException("Invalid password", e);
             } catch (Exception e) {
                 openProject = null;
                 Log.Error(this, "Could not open database.", e);
-                messenger.Send(new DbProjectChangedMessage(string.Empty, ProjectChangeType.Open));
+                messenger.Send(new DbProjectChangedMessage(string.Empty, ProjectChangeType.Loaded));
                 throw;
             }
 
-            messenger.Send(new DbProjectChangedMessage(openProject.FullName, ProjectChangeType.Open));
+            messenger.Send(new DbProjectChangedMessage(openProject.FullName, ProjectChangeType.Loaded));
             // This runs only after the open has succeeded and listeners have been notified.
             licenseService.ScanForNewLicensesOnAllDevices();
         }
@@ -162,10 +156,6 @@ namespace VisuNetCC.Services {
                 throw new ArgumentNullException(nameof(projectPassword), "Invalid project password.");
             }
 
-            // openProject is assigned before the overwrite check, so a refused overwrite still
-            // leaves this file marked as loaded.
-            openProject = projectFile;
-
             if (File.Exists(projectFile.FullName)) {
                 if (overrideExisting) {
                     DeleteIfExist(projectFile.FullName);
@@ -173,6 +163,8 @@ namespace VisuNetCC.Services {
                     throw new DbProjectServiceOverrideException("Cannot overwrite existing file. User does not allow it.");
                 }
             }
+
+            openProject = projectFile;
 
             // The old cache is removed so that InitializeDb starts from an empty database
             // encrypted with the new password.
@@ -186,7 +178,7 @@ namespace VisuNetCC.Services {
             CopyCacheToProject();
             lastProjectService.SetLastProject(openProject.FullName);
 
-            messenger.Send(new DbProjectChangedMessage(openProject.FullName, ProjectChangeType.Open));
+            messenger.Send(new DbProjectChangedMessage(openProject.FullName, ProjectChangeType.Loaded));
         }
 
         public string GetOpenProjectFilePath() {
@@ -221,8 +213,10 @@ namespace VisuNetCC.Services {
                 File.Copy(openProject.FullName, cacheProject.FullName);
             } catch (Exception e) {
                 Log.Error(this, "Could not copy the project to the cache.", e);
+                var projectPath = openProject.FullName;
+                openProject = null;
                 // Every copy failure, including access errors, is reported as a missing project.
-                throw new DbProjectServiceProjectDoesNotExistException("Could not open the project: " + openProject.FullName, e);
+                throw new DbProjectServiceProjectDoesNotExistException("Could not open the project: " + projectPath, e);
             }
         }
 

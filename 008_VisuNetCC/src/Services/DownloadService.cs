@@ -31,7 +31,7 @@ namespace VisuNetCC.Services {
                 // Both a null result and a result without payload count as a failed download.
                 if (offlineData?.OfflineData == null) {
                     Log.Error(this, "Could not load the current offline Data of the device.");
-                    return new DownloadResultItem() { Result = DownloadResult.Error, Message = "Could not load the current offline Data of the device." };
+                    return new DownloadResultItem() { Result = DownloadResult.DownloadFailed, Message = "Could not load the current offline Data of the device." };
                 }
 
                 using (var db = dbProvider.GetDb()) {
@@ -54,7 +54,7 @@ namespace VisuNetCC.Services {
                 }
 
                 // Listeners and the license scan run only after the data has been saved.
-                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.DownloadOfflineData, false));
+                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
 
                 // Scan and add new licenses, if any
                 licenseService.ScanForNewLicensesOnDevice(deviceId);
@@ -62,7 +62,7 @@ namespace VisuNetCC.Services {
                 return new DownloadResultItem() { Result = DownloadResult.Success, Message = "Download successful" };
             } catch (Exception e) {
                 Log.Error(this, "Could not download settings.", e);
-                return new DownloadResultItem() { Result = DownloadResult.Error, Message = "Could not download settings. Exception: " + e.Message };
+                return new DownloadResultItem() { Result = DownloadResult.DownloadFailed, Message = "Could not download settings. Exception: " + e.Message };
             }
         }
 

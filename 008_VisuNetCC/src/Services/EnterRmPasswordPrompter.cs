@@ -67,8 +67,8 @@ namespace VisuNetCC.Services {
             );
 
             if (response == MessageResult.OK) {
-                // Shell 6 devices use Basic authentication; all others use Negotiate.
-                credentialExtractionService.SetAuthenticationMechanism(deviceId, isShell6Device ? AuthenticationModeEnum.Basic : AuthenticationModeEnum.Negotiate);
+                // Shell 6 devices use Windows authentication; all others use basic authentication.
+                credentialExtractionService.SetAuthenticationMechanism(deviceId, isShell6Device ? AuthenticationModeEnum.WindowsAuthentication : AuthenticationModeEnum.BasicAuthentication);
                 credentialExtractionService.SetUserName(deviceId, userName);
                 credentialExtractionService.SetPassword(deviceId, password);
                 return true;

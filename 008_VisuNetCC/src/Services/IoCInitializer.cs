@@ -200,6 +200,7 @@ namespace VisuNetCC.Services
             kernel.Bind<IActionService>().To<ActionService>().InSingletonScope();
 
             kernel.Bind<IFactoryResetStateService>().To<FactoryResetStateService>().InSingletonScope();
+            kernel.Bind<IPasswordEncryptionService>().To<PasswordEncryptionService>().InSingletonScope();
 
             kernel.Bind<FirmwareUpdateInfoServiceCC>().ToSelf().InSingletonScope();
             kernel.Bind<ICredentialExtractionService>().To<CredentialExtractionService>().InSingletonScope();

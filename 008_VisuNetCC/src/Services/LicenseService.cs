@@ -138,20 +138,20 @@ namespace VisuNetCC.Services
             LicenseModel license;
             try
             {
-                LicenseInfoEnum licenseVersion = LicenseInfoEnum.PIPES_LICENSE_INFO_INVALID;
+                LicenseInfoEnum licenseVersion = LicenseInfoEnum.Invalid;
                 foreach (Version version in compatibleVersions)
                 {
                     licenseVersion = LicenseInformationService.GetLicenseInformation(normalizedLicenseKey, version);
                     // Versions are tried in list order and the first one that is not reported as
                     // the wrong version wins, e.g. a valid 5.0 key fails for 6.0 and stops at 5.0.
-                    if (licenseVersion != LicenseInfoEnum.PIPES_LICENSE_INFO_WRONGVERSION)
+                    if (licenseVersion != LicenseInfoEnum.WrongShellVersion)
                     {
                         validationVersion = version;
                         break;
                     }
                 }
 
-                if (licenseVersion == LicenseInfoEnum.PIPES_LICENSE_INFO_INVALID)
+                if (licenseVersion == LicenseInfoEnum.Invalid)
                 {
                     throw new LicenseServiceInvalidLicenseException("Invalid license detected.");
                 }
@@ -251,7 +251,7 @@ namespace VisuNetCC.Services
                 db.SaveChanges();
             }
 
-            messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Edit, false));
+            messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
             messenger.Send(new DbLicenseModelChangedMessage(licenseId, LicenseChangeType.Modified));
         }
 
@@ -295,7 +295,7 @@ namespace VisuNetCC.Services
                 db.SaveChanges();
             }
 
-            messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Edit, false));
+            messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
             messenger.Send(new DbLicenseModelChangedMessage(licenseId, LicenseChangeType.Modified));
         }
 
@@ -349,10 +349,8 @@ namespace VisuNetCC.Services
         {
             using (Db.Db db = dbProvider.GetDb())
             {
-                // Role license types are never reused, so a matching role key always gets a new
-                // record.
                 var query = from r in db.Licenses.Include(x => x.AssignedDevice)
-                            where r.Key == currentToBeAdded && r.AssignedDevice == null && r.Type != LicenseType.RoleLanguage && r.Type != LicenseType.RoleDevice && r.Type != LicenseType.RoleManager && r.Type != LicenseType.Role16SerialDevices
+                            where r.Key == currentToBeAdded && r.AssignedDevice == null
                             select r;
 
                 if (!query.Any())

@@ -96,7 +96,7 @@ namespace VisuNetCC.Services
                         await writeDataBase.SaveChangesAsync();
                     }
 
-                    messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.OfflineData, false));
+                    messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
                 }
 
                 if (!licenseChecker.RmHasCCLicense(deviceId))
@@ -143,7 +143,7 @@ namespace VisuNetCC.Services
                     await writeDataBase.SaveChangesAsync();
                 }
 
-                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.OfflineData, false));
+                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
 
                 return new UploadResultItem { Result = UploadResult.Success, Message = "" };
             }

@@ -74,7 +74,7 @@ namespace VisuNetCC.Dialogs.Profile.Common
 				db.SaveChanges();
 			}
 			// Sent only after SaveChanges returns; any exception above skips it.
-			this.messenger.Send(new DbDeviceChangedMessage(DeviceId, DeviceChangeType.Edited));
+			this.messenger.Send(new DbDeviceChangedMessage(DeviceId, DeviceChangeType.Changed));
 		}
 	}
 }

@@ -185,7 +185,7 @@ namespace VisuNetCC.ProfileDialogs.Common
 
             // Other views are notified only after SaveChanges has succeeded. An exception thrown
             // earlier skips the message.
-            messenger.Send(new DbDeviceChangedMessage(DeviceId, DeviceChangeType.OfflineDataChanged));
+            messenger.Send(new DbDeviceChangedMessage(DeviceId, DeviceChangeType.Changed));
         }
 
         /// <summary>

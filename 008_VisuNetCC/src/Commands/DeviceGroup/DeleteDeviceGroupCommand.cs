@@ -74,7 +74,7 @@ namespace VisuNetCC.Commands.DeviceGroup
                 // change that was not stored.
                 foreach (int deviceId in changedDeviceIds)
                 {
-                    this.messenger.Send(new DbDeviceChangedMessage(deviceId, Infrastructure.DataTypes.DeviceChangeType.Parent, false));
+                    this.messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
                 }
 
                 this.messenger.Send(new DbDeviceGroupChangedMessage(groupId, Infrastructure.DataTypes.DeviceGroupChangeType.Deleted));

@@ -113,7 +113,7 @@ namespace VisuNetCC.Commands.DeviceGroup
                 db.SaveChanges();
             }
 
-            this.messenger.Send(new Db.Messages.DbDeviceDynamicGroupChangedMessage(deviceDynamicGroupId, Infrastructure.DataTypes.DeviceGroupChangeType.Changed));
+            this.messenger.Send(new Db.Messages.DbDeviceDynamicGroupChangedMessage(deviceDynamicGroupId, Infrastructure.DataTypes.DeviceGroupChangeType.Edited));
         }
 
         public virtual DynamicGroupDialogViewModel GetViewModel()

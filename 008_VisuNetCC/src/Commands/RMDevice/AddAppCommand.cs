@@ -112,7 +112,7 @@ namespace VisuNetCC.Commands.RMDevice
             }
 
             // Sent only after a successful save, never on an early return.
-            messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.App, false));
+            messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
         }
 
 

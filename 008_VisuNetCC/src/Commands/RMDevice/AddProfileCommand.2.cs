@@ -119,7 +119,7 @@ namespace VisuNetCC.Commands.RMDevice
 
             // Sent only after SaveChanges, so listeners that reload from the database see the new
             // profile.
-            this.messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Offline));
+            this.messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed));
         }
     }
 }

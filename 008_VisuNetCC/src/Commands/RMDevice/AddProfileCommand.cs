@@ -98,7 +98,7 @@ namespace VisuNetCC.Commands.RMDevice
                 db.SaveChanges();
             }
             // Sent only after the save, never on an early return.
-            messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Profile, false));
+            messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
 		}
     }
 }

@@ -91,7 +91,7 @@ namespace VisuNetCC.Commands.RMDevice
                 db.SaveChanges();
             }
 
-            this.messenger.Send(new DbDeviceChangedMessage(this.deviceId, Infrastructure.DataTypes.DeviceChangeType.Offline));
+            this.messenger.Send(new DbDeviceChangedMessage(this.deviceId, DeviceChangeType.Changed));
         }
 
         /// <summary>

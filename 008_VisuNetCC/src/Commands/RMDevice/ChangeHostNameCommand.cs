@@ -113,7 +113,7 @@ namespace VisuNetCC.Commands.RMDevice
 
             // The message is sent only after SaveChanges returns, so listeners that reload the
             // device see the saved values.
-            this.messenger.Send(new DbDeviceChangedMessage(this.deviceId, DeviceChangeType.DeviceDataChanged));
+            this.messenger.Send(new DbDeviceChangedMessage(this.deviceId, DeviceChangeType.Changed));
         }
 
         /// <summary>

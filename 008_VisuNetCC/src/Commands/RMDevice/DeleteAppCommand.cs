@@ -108,7 +108,7 @@ namespace VisuNetCC.Commands.RMDevice
             }
 
             // The message is sent only after the save succeeds.
-            this.messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.DeviceDataChanged));
+            this.messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed));
         }
 
         #endregion

@@ -74,7 +74,7 @@ namespace VisuNetCC.Commands.RMDevice
             }
 
             // Sent only after SaveChanges so listeners reload data that is already saved.
-            this.messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.OfflineData));
+            this.messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed));
         }
     }
 }

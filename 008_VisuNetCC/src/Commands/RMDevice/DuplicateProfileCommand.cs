@@ -122,7 +122,7 @@ namespace VisuNetCC.Commands.RMDevice
             }
 
             // Sent only after SaveChanges, so listeners read the stored profiles.
-            messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Updated, false));
+            messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
         }
     }
 }

@@ -104,7 +104,7 @@ namespace VisuNetCC.Commands.RMDevice
                 db.SaveChanges();
             }
 
-            messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Updated, false));
+            messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
         }
 
         /// <summary>

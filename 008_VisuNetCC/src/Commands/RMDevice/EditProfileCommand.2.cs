@@ -66,7 +66,7 @@ namespace VisuNetCC.Commands.RMDevice
                 }
 
                 // Sent after SaveChanges so listeners refresh from the saved offline data.
-                this.messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.OfflineData));
+                this.messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed));
             }
         }
     }

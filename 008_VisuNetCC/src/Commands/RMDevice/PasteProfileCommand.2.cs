@@ -162,7 +162,7 @@ namespace VisuNetCC.Commands.RMDevice
                         }
 
                         // Other views are notified only after SaveChanges succeeds.
-                        messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.OfflineData));
+                        messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed));
                     }
                 }
                 else

@@ -197,7 +197,7 @@ namespace VisuNetCC.Commands.RMDevice
                         }
                         // This is sent only after SaveChanges, so listeners reading the database
                         // see the new profiles.
-                        messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Profiles, false));
+                        messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
                     }
                 }
                 else

@@ -61,7 +61,7 @@ namespace VisuNetCC.Commands.RMDevice
                     db.Devices.Update(device);
                     db.SaveChanges();
                 }
-                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.OfflineData));
+                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed));
             }
         }
     }

@@ -76,7 +76,7 @@ namespace VisuNetCC.Commands.RMDevice
                     db.SaveChanges();
                 }
 
-                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Profiles, false));
+                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
             }
         }
     }

@@ -396,11 +396,11 @@ namespace VisuNetCC.DataTypes.DeviceItems
             // checked.
             if (!string.IsNullOrEmpty(rfidDeviceItem.RfidReaderName))
             {
-                rfidDeviceItem.IsRfidReaderCompatible = Infrastructure.DataTypes.VersionCompatibility.YES;
+                rfidDeviceItem.IsRfidReaderCompatible = Infrastructure.DataTypes.VersionCompatibility.CompatibleVersion;
             }
             else
             {
-                rfidDeviceItem.IsRfidReaderCompatible = Infrastructure.DataTypes.VersionCompatibility.NO;
+                rfidDeviceItem.IsRfidReaderCompatible = Infrastructure.DataTypes.VersionCompatibility.NotCompatible;
             }
 
             return rfidDeviceItem;

@@ -3,8 +3,8 @@ using VisuNetCC.Infrastructure.DataTypes;
 namespace VisuNetCC.DataTypes.DeviceItems
 {
     /// <summary>
-    /// Both compatibility values start as NO and are not set by the factory. So IsCompatible stays
-    /// false until something else assigns them.
+    /// Both compatibility values start as NotCompatible and are not set by the factory. So
+    /// IsCompatible stays false until something else assigns them.
     /// </summary>
     public class FactoryResetDeviceItem : DeviceItem
     {
@@ -14,9 +14,9 @@ namespace VisuNetCC.DataTypes.DeviceItems
         /// null. The factory sets CurrentServiceVersion to empty when no version is known.
         /// </summary>
         private string currentServiceVersion;
-        private VersionCompatibility isFactoryResetCompatible = VersionCompatibility.NO;
+        private VersionCompatibility isFactoryResetCompatible = VersionCompatibility.NotCompatible;
         private string isFactoryResetCompatibleMessage = string.Empty;
-        private VersionCompatibility isShellCompatible = VersionCompatibility.NO;
+        private VersionCompatibility isShellCompatible = VersionCompatibility.NotCompatible;
         private string isShellCompatibleMessage;
 
         public FactoryResetDeviceItem(int deviceId)
@@ -127,15 +127,15 @@ namespace VisuNetCC.DataTypes.DeviceItems
         }
 
         /// <summary>
-        /// True only when both the shell and factory reset values are YES or OLDER. Any other value
+        /// True only when both the shell and factory reset values are CompatibleVersion or OLDER. Any other value
         /// on either side gives false.
         /// </summary>
         public bool IsCompatible
         {
             get
             {
-                return (this.IsShellCompatible == VersionCompatibility.YES || this.IsShellCompatible == VersionCompatibility.OLDER) &&
-                        (this.IsFactoryResetCompatible == VersionCompatibility.YES || this.IsFactoryResetCompatible == VersionCompatibility.OLDER);
+                return (this.IsShellCompatible == VersionCompatibility.CompatibleVersion || this.IsShellCompatible == VersionCompatibility.OLDER) &&
+                        (this.IsFactoryResetCompatible == VersionCompatibility.CompatibleVersion || this.IsFactoryResetCompatible == VersionCompatibility.OLDER);
             }
         }
     }

@@ -173,7 +173,7 @@ namespace VisuNetCC.Views.Device
 
         private void ClearData()
         {
-            this.Status = ConnectionStatus.UNKNOWN;
+            this.Status = ConnectionStatus.Unknown;
             this.HasOfflineData = false;
         }
 
@@ -244,7 +244,7 @@ namespace VisuNetCC.Views.Device
         private void OnDeviceChangedMessage(DbDeviceChangedMessage obj)
         {
             // Only online-data changes of this device trigger a reload.
-            if (obj.DeviceId == this.DeviceId && obj.DeviceChangeType == DeviceChangeType.OnlineData)
+            if (obj.DeviceId == this.DeviceId && obj.DeviceChangeType == DeviceChangeType.OnlineDataChanged)
             {
                 // The handler returns at once; the refresh runs on a pool thread.
                 _ = Task.Run(this.RefreshDataAsync);

@@ -117,7 +117,7 @@ namespace VisuNetCC.Views.Device
         /// Only an unprovisioned device accepts a password. Every other connection state leaves the
         /// command disabled.
         /// </summary>
-        public bool CanEnterPassword() => this.Status == ConnectionStatus.Unprovisioned;
+        public bool CanEnterPassword() => this.Status == ConnectionStatus.IncorrectPassword;
 
 
         [Command]
@@ -139,7 +139,7 @@ namespace VisuNetCC.Views.Device
         [Command]
         public void DownloadSingleDeviceData() => IoC.Instance.Get<DownloadSettingsCommand>().Execute(this.DeviceId);
 
-        public bool CanDownloadSingleDeviceData() => this.Status == ConnectionStatus.On && !this.IsServiceVersionTooNew;
+        public bool CanDownloadSingleDeviceData() => this.Status == ConnectionStatus.Online && !this.IsServiceVersionTooNew;
 
 
         [Command]
@@ -155,7 +155,7 @@ namespace VisuNetCC.Views.Device
         [Command]
         public void UploadSingleSettings() => IoC.Instance.Get<UploadSettingsCommand>().Execute(this.DeviceId);
 
-        public bool CanUploadSingleSettings() => this.Status == ConnectionStatus.On
+        public bool CanUploadSingleSettings() => this.Status == ConnectionStatus.Online
             && this.privilegeService.HasPrivilege(Privilege.ReadWriteDevices)
             && !this.IsServiceVersionTooNew;
 
@@ -163,7 +163,7 @@ namespace VisuNetCC.Views.Device
         [Command]
         public void UploadWizard() => IoC.Instance.Get<UploadWizardCommand>().Execute(new List<int> { this.DeviceId });
 
-        public bool CanUploadWizard() => this.Status == ConnectionStatus.On
+        public bool CanUploadWizard() => this.Status == ConnectionStatus.Online
             && this.privilegeService.HasPrivilege(Privilege.ReadWriteDevices)
             && !this.IsServiceVersionTooNew;
 
@@ -172,7 +172,7 @@ namespace VisuNetCC.Views.Device
         public void DeleteDevice() => IoC.Instance.Get<DeleteDevicesCommand>().Execute(new List<int> { this.DeviceId });
 
         public bool CanDeleteDevice() =>
-            this.privilegeService.HasPrivilege(Privilege.DeleteDevices)
+            this.privilegeService.HasPrivilege(Privilege.ManageDevices)
             && !this.IsServiceVersionTooNew;
 
 
@@ -180,7 +180,7 @@ namespace VisuNetCC.Views.Device
         public void FirmwareUpdateWizard() => IoC.Instance.Get<FirmwareUpdateWizardCommand>().Execute(new List<int> { this.DeviceId });
 
         public bool CanFirmwareUpdateWizard() =>
-            this.privilegeService.HasPrivilege(Privilege.RcFirmwareUpgrade)
+            this.privilegeService.HasPrivilege(Privilege.FirmwareUpdate)
             && !this.IsServiceVersionTooNew;
 
 
@@ -197,22 +197,22 @@ namespace VisuNetCC.Views.Device
             IoC.Instance.Get<ImportSslCertificateCommand>().Execute(this.DeviceId);
         }
 
-        public bool CanImportSslCertificate() => this.Status == ConnectionStatus.On
+        public bool CanImportSslCertificate() => this.Status == ConnectionStatus.Online
                                                  && this.privilegeService.HasPrivilege(Privilege.ReadWriteDevices)
                                                  && !this.IsServiceVersionTooNew;
 
         /// <summary>
-        /// Renaming is gated by the delete privilege, not by read-write.
+        /// Renaming is gated by the device management privilege, not by read-write.
         /// </summary>
         public bool CanChangeHostName() =>
-            this.privilegeService.HasPrivilege(Privilege.DeleteDevices)
+            this.privilegeService.HasPrivilege(Privilege.ManageDevices)
             && !this.IsServiceVersionTooNew;
 
 
         [Command]
         public void AutoLogon() => IoC.Instance.Get<AutoLogonCommand>().Execute(this.DeviceId);
 
-        public bool CanAutoLogon() => this.Status == ConnectionStatus.On
+        public bool CanAutoLogon() => this.Status == ConnectionStatus.Online
             && this.privilegeService.HasPrivilege(Privilege.ReadWriteDevices)
             && !this.IsServiceVersionTooNew;
 
@@ -220,7 +220,7 @@ namespace VisuNetCC.Views.Device
         [Command]
         public void ChangeWindowsPassword() => IoC.Instance.Get<ChangeWindowsPasswordCommand>().Execute(this.DeviceId);
 
-        public bool CanChangeWindowsPassword() => this.Status == ConnectionStatus.On
+        public bool CanChangeWindowsPassword() => this.Status == ConnectionStatus.Online
             && this.privilegeService.HasPrivilege(Privilege.ReadWriteDevices)
             && !this.IsServiceVersionTooNew;
 
@@ -249,7 +249,7 @@ namespace VisuNetCC.Views.Device
         [Command]
         public void ShutdownSingleDevice() => IoC.Instance.Get<ShutdownDeviceCommand>().Execute(this.DeviceId);
 
-        public bool CanShutdownSingleDevice() => this.privilegeService.HasPrivilege(Privilege.ShutdownDevice) && this.Status == ConnectionStatus.On
+        public bool CanShutdownSingleDevice() => this.privilegeService.HasPrivilege(Privilege.ShutdownDevice) && this.Status == ConnectionStatus.Online
                                                  && !this.IsServiceVersionTooNew;
 
 
@@ -264,7 +264,7 @@ namespace VisuNetCC.Views.Device
         [Command]
         public void RestartSingleDevice() => IoC.Instance.Get<RestartDeviceCommand>().Execute(this.DeviceId);
 
-        public bool CanRestartSingleDevice() => this.privilegeService.HasPrivilege(Privilege.ShutdownDevice) && this.Status == ConnectionStatus.On
+        public bool CanRestartSingleDevice() => this.privilegeService.HasPrivilege(Privilege.ShutdownDevice) && this.Status == ConnectionStatus.Online
                                                  && !this.IsServiceVersionTooNew;
 
 
@@ -288,7 +288,7 @@ namespace VisuNetCC.Views.Device
 
         public bool CanStartSessionShadowing() =>
             this.privilegeService.HasPrivilege(Privilege.RemoteInteraction)
-            && this.Status == ConnectionStatus.On 
+            && this.Status == ConnectionStatus.Online 
             && !this.IsServiceVersionTooNew;
 
 
@@ -301,7 +301,7 @@ namespace VisuNetCC.Views.Device
         /// </summary>
         public bool CanBroadcastMessage() =>
             this.privilegeService.HasPrivilege(Privilege.ShutdownDevice)
-            && this.Status == ConnectionStatus.On
+            && this.Status == ConnectionStatus.Online
             && !this.IsServiceVersionTooNew;
 
 
@@ -330,7 +330,7 @@ namespace VisuNetCC.Views.Device
         /// </summary>
         public bool CanLocalInputStateChanged(string param)
             => this.privilegeService.HasPrivilege(Privilege.ShutdownDevice)
-               && this.Status == ConnectionStatus.On
+               && this.Status == ConnectionStatus.Online
                && !this.IsServiceVersionTooNew;
 
 
@@ -379,7 +379,7 @@ namespace VisuNetCC.Views.Device
         private void ClearData()
         {
             // Everything is reset to the state of an offline device that has no capabilities.
-            this.Status = ConnectionStatus.Off;
+            this.Status = ConnectionStatus.Offline;
             this.MaintenanceModeState = MaintenanceModeServiceState.None;
             // An unknown device is treated as having the write filter installed, not as lacking
             // it.
@@ -500,7 +500,7 @@ namespace VisuNetCC.Views.Device
             // Creations and deletions of the same device are ignored. Only updates trigger a
             // reload.
             if (obj.DeviceId == this.DeviceId &&
-                obj.DeviceChangeType == DeviceChangeType.Updated)
+                obj.DeviceChangeType == DeviceChangeType.Changed)
             {
                 // Message handlers may run off the UI thread and must not block the sender. The
                 // refresh is fire-and-forget, and its failures are logged only inside

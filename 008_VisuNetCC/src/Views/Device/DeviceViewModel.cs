@@ -242,7 +242,7 @@ namespace VisuNetCC.Views.Device
 
         private bool CanRenameRm()
         {
-            return privilegeService.HasPrivilege(Privilege.LoadEditSaveCCProject);
+            return privilegeService.HasPrivilege(Privilege.ManageDevices);
         }
 
         private void OpenTaskSwitcher()
@@ -256,7 +256,7 @@ namespace VisuNetCC.Views.Device
         {
             // Needs the privilege, an online device, a service version that supports the task
             // switcher, and a protocol this console understands.
-            return privilegeService.HasPrivilege(Privilege.EditCCProject)
+            return privilegeService.HasPrivilege(Privilege.ShutdownDevice)
                 && Status == ConnectionStatus.Online
                    && onlineCapabilityTester.SupportsOpeningTaskSwitcher()
                    && !IsServiceVersionTooNew;
@@ -282,7 +282,7 @@ namespace VisuNetCC.Views.Device
         public bool CanUploadSingleSettings()
         {
             return Status == ConnectionStatus.Online
-                && privilegeService.HasPrivilege(Privilege.TransferConfigurationFromCCToRM)
+                && privilegeService.HasPrivilege(Privilege.ReadWriteDevices)
                 && !IsServiceVersionTooNew;
         }
 
@@ -294,7 +294,7 @@ namespace VisuNetCC.Views.Device
 
         public bool CanRestartSingleDevice()
         {
-            return privilegeService.HasPrivilege(Privilege.EditCCProject)
+            return privilegeService.HasPrivilege(Privilege.ShutdownDevice)
                 && Status == ConnectionStatus.Online  && !IsServiceVersionTooNew;
         }
 
@@ -345,7 +345,7 @@ namespace VisuNetCC.Views.Device
 
         public bool CanEnterPassword()
         {
-            return Status == ConnectionStatus.MissingPassword;
+            return Status == ConnectionStatus.IncorrectPassword;
         }
 
         private void ConvertWizard()
@@ -707,7 +707,7 @@ namespace VisuNetCC.Views.Device
 
         private void OnDeviceChangedMessage(DbDeviceChangedMessage obj)
         {
-            if (obj.DeviceId == DeviceId && obj.DeviceChangeType == DeviceChangeType.Modified)
+            if (obj.DeviceId == DeviceId && obj.DeviceChangeType == DeviceChangeType.Changed)
             {
                 // Only modifications refresh the view; other change types for this device are
                 // ignored.

@@ -19,7 +19,7 @@ namespace VisuNetCC.Views.Device
                 Name = "Testg1",
                 HostName = "Testg1",
                 Port = 8023,
-                Status = Db.Models.ConnectionStatus.Connected,
+                Status = Db.Models.ConnectionStatus.Online,
             };
 
             // The write filter numbers agree with each other: Consumption 100 plus AvailableSpace

@@ -184,9 +184,9 @@ namespace VisuNetCC.Views.Device
 
         private void OnDeviceChangedMessage(DbDeviceChangedMessage obj)
         {
-            // Reloads only for value changes of this device. Other change types and other devices
+            // Reloads only for changes of this device's stored data. Other change types and other devices
             // are ignored.
-            if (obj.DeviceId == this.DeviceId && obj.DeviceChangeType == DeviceChangeType.Value)
+            if (obj.DeviceId == this.DeviceId && obj.DeviceChangeType == DeviceChangeType.Changed)
             {
                 // Fire and forget: failures are logged inside RefreshDataAsync and do not surface
                 // here.

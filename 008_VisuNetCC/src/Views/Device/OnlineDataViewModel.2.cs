@@ -101,7 +101,7 @@ namespace VisuNetCC.Views.Device
         public bool CanEnterPassword()
         {
             // Offered only when the device rejected the stored credentials.
-            return this.Status == ConnectionStatus.AccessDenied;
+            return this.Status == ConnectionStatus.IncorrectPassword;
         }
 
         [Command]
@@ -126,7 +126,7 @@ namespace VisuNetCC.Views.Device
 
         public bool CanChangeHostName()
         {
-            return this.privilegeService.HasPrivilege(Privilege.ManageDevice);
+            return this.privilegeService.HasPrivilege(Privilege.ManageDevices);
         }
 
         [Command]
@@ -152,7 +152,7 @@ namespace VisuNetCC.Views.Device
         {
             this.WriteFilterIsEnabledCurrentSession = false;
             // Connecting is the neutral state shown before any status is known.
-            this.Status = ConnectionStatus.Connecting;
+            this.Status = ConnectionStatus.Unknown;
             this.HostName = string.Empty;
             this.Port = 0;
             this.ClearOnlineData();

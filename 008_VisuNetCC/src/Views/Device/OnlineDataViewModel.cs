@@ -108,7 +108,7 @@ namespace VisuNetCC.Views.Device
         /// Password entry is offered only while the last status read from the database is
         /// AuthenticationRequired.
         /// </summary>
-        public bool CanEnterPassword() => this.Status == ConnectionStatus.AuthenticationRequired;
+        public bool CanEnterPassword() => this.Status == ConnectionStatus.IncorrectPassword;
 
         [Command]
         public void ShowConnectionRefusedHint()
@@ -136,7 +136,7 @@ namespace VisuNetCC.Views.Device
         /// <summary>
         /// The privilege is checked on every query, so the result follows the current user.
         /// </summary>
-        public bool CanChangeHostName() => this.privilegeService.HasPrivilege(Privilege.AdministrationDevicesConnection);
+        public bool CanChangeHostName() => this.privilegeService.HasPrivilege(Privilege.ManageDevices);
 
         [Command]
         public void ShowDiagnosticTools()
@@ -265,9 +265,9 @@ namespace VisuNetCC.Views.Device
 
         private void OnDeviceChangedMessage(DbDeviceChangedMessage obj)
         {
-            // Reloads only for value changes of this device. Other change types and other devices
+            // Reloads only for online data changes of this device. Other change types and other devices
             // are ignored.
-            if (obj.DeviceId == this.DeviceId && obj.DeviceChangeType == DeviceChangeType.Value)
+            if (obj.DeviceId == this.DeviceId && obj.DeviceChangeType == DeviceChangeType.OnlineDataChanged)
             {
                 Task.Run(this.RefreshDataAsync);
             }

@@ -140,7 +140,7 @@ namespace VisuNetCC.Views.Device
             // data alone is not enough.
             return profile != null &&
                    profile.ProfileState.CanProfileBeStarted()  &&
-                   Status == ConnectionStatus.Connected &&
+                   Status == ConnectionStatus.Online &&
                    privilegeService.HasPrivilege(Privilege.ProfileAdministration);
         }
 
@@ -154,7 +154,7 @@ namespace VisuNetCC.Views.Device
         public bool CanStopProfile(ProfileItem profile)
         {
             return profile != null && profile.ProfileState.CanProfileBeStopped() && 
-                Status == ConnectionStatus.Connected && 
+                Status == ConnectionStatus.Online && 
                 privilegeService.HasPrivilege(Privilege.ProfileAdministration);
         }
 
@@ -387,7 +387,7 @@ namespace VisuNetCC.Views.Device
         {
             // Only live data changes of this device trigger a reload. Other change types and
             // devices are ignored.
-            if (obj.DeviceId == DeviceId && obj.DeviceChangeType == DeviceChangeType.OnlineData)
+            if (obj.DeviceId == DeviceId && obj.DeviceChangeType == DeviceChangeType.OnlineDataChanged)
             {
                 // The reload runs off the caller's thread. Results are marshalled back through the
                 // dispatcher.

@@ -99,14 +99,14 @@ namespace VisuNetCC.Views.Device
       }
 
       /// <summary>
-      /// Shadowing is allowed only for an Online or Disconnected device, a user with the Operations
+      /// Shadowing is allowed only for an Online or Disconnected device, a user with the RemoteInteraction
       /// privilege, and loaded online data; every other case returns false.
       /// </summary>
       public bool CanStartSessionShadowing()
       {
-         if (this.Status == ConnectionStatus.Online || this.Status == ConnectionStatus.Disconnected)
+         if (this.Status == ConnectionStatus.Online || this.Status == ConnectionStatus.Offline)
          {
-            if (this.privilegeService.HasPrivilege(Privilege.Operations))
+            if (this.privilegeService.HasPrivilege(Privilege.RemoteInteraction))
             {
                return this.AreOnlineDataAvailable;
             }
@@ -121,7 +121,7 @@ namespace VisuNetCC.Views.Device
          this.AreOnlineDataAvailable = false;
          this.Screenshot = null;
          this.HostName = string.Empty;
-         this.Status = ConnectionStatus.Undefined;
+         this.Status = ConnectionStatus.Unknown;
          this.DesktopSharingEnabled = false;
       }
       /// <summary>
@@ -200,7 +200,7 @@ namespace VisuNetCC.Views.Device
       {
          if (obj.DeviceId == this.DeviceId)
          {
-            if (obj.DeviceChangeType == DeviceChangeType.OnlineData)
+            if (obj.DeviceChangeType == DeviceChangeType.OnlineDataChanged)
             {
                // Runs off the messenger's thread so the database read does not block the sender.
                Task.Run(this.RefreshDataAsync);

@@ -96,7 +96,7 @@ namespace VisuNetCC.Views.Main
 		[Command]
 		public void ResetToDefault()
 		{
-			VisuNetCcSettings = VisuNetCcSettings.Defaults;
+			VisuNetCcSettings = (VisuNetCcSettings)((ICloneable)VisuNetCcSettings.Defaults).Clone();
 			OpenCloseTimeout = VisuNetCcSettings.OpenCloseTimeout;
 			ConnectionTimeout = VisuNetCcSettings.ConnectionTimeout;
 			RefreshCycleTimeout = VisuNetCcSettings.RefreshCycleTimeout;

@@ -93,7 +93,7 @@ namespace VisuNetCC.Views.Main
         private void OnProjectLoadedMessage(DbProjectChangedMessage obj)
         {
             // neuen Status immer auf nicht geändert setzen, weil die Liste neu geladen ist.
-            if (obj.ProjectChangeType == ProjectChangeType.New)
+            if (obj.ProjectChangeType == ProjectChangeType.Saved)
             {
                 SetIsProjectDirty(false);
                 return;

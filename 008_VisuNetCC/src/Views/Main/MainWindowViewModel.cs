@@ -813,19 +813,16 @@ namespace VisuNetCC.Views.Main
 
             countTotal = devices.Count();
             countOnline = devices.Count(x => x.Status == ConnectionStatus.Online);
-            // Maintenance and MaitReq both count as maintenance. ConfigError, CommFault, Fault and
-            // FunctionCheckOnline count as fault. Offline and New count as offline. Any other
+            // UpdateRunning counts as maintenance. Faulty and ConnectionRefused count as fault. Any other
             // status adds to the total only, so the four buckets need not add up to it. Example: 2
-            // Online, 1 MaitReq, 1 New and 1 unlisted status give Total 5, Online 2, Maintenance
+            // Online, 1 UpdateRunning, 1 Offline and 1 Unknown give Total 5, Online 2, Maintenance
             // 1, Fault 0, Offline 1.
             countMaintenance =
-               devices.Count(x => x.Status == ConnectionStatus.Maintenance || x.Status == ConnectionStatus.MaitReq);
+               devices.Count(x => x.Status == ConnectionStatus.UpdateRunning);
             countFault = devices.Count(
-                                       x => x.Status == ConnectionStatus.ConfigError
-                                            || x.Status == ConnectionStatus.CommFault
-                                            || x.Status == ConnectionStatus.Fault
-                                            || x.Status == ConnectionStatus.FunctionCheckOnline);
-            countOffline = devices.Count(x => x.Status == ConnectionStatus.Offline || x.Status == ConnectionStatus.New);
+                                       x => x.Status == ConnectionStatus.Faulty
+                                            || x.Status == ConnectionStatus.ConnectionRefused);
+            countOffline = devices.Count(x => x.Status == ConnectionStatus.Offline);
          }
          catch (Exception ex)
          {

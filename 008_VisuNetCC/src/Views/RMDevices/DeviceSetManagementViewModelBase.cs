@@ -270,7 +270,7 @@ public abstract class DeviceSetManagementViewModelBase : NavigationViewModelBase
     }
 
     public bool CanRestartWizard() {
-        return PrivilegeService.HasPrivilege(Privilege.Restart);
+        return PrivilegeService.HasPrivilege(Privilege.ShutdownDevice);
     }
 
     [Command]
@@ -285,7 +285,7 @@ public abstract class DeviceSetManagementViewModelBase : NavigationViewModelBase
     }
 
     public bool CanApplyImageWizard() {
-        return PrivilegeService.HasPrivilege(Privilege.Restart);
+        return PrivilegeService.HasPrivilege(Privilege.ShutdownDevice);
     }
 
     [Command]
@@ -300,7 +300,7 @@ public abstract class DeviceSetManagementViewModelBase : NavigationViewModelBase
     }
 
     public bool CanCaptureImageWizard() {
-        return PrivilegeService.HasPrivilege(Privilege.Restart);
+        return PrivilegeService.HasPrivilege(Privilege.ShutdownDevice);
     }
 
     [Command]
@@ -315,17 +315,17 @@ public abstract class DeviceSetManagementViewModelBase : NavigationViewModelBase
     }
 
     public bool CanShutdownWizard() {
-        return PrivilegeService.HasPrivilege(Privilege.Restart);
+        return PrivilegeService.HasPrivilege(Privilege.ShutdownDevice);
     }
 
     [Command]
     public void BroadcastMessage() { broadcastMessageCommand.Execute(GetSelectedRms()); }
 
     /// <summary>
-    /// Besides the privilege, at least one selected device must report DeviceUp; with no selection
+    /// Besides the privilege, at least one selected device must report Online; with no selection
     /// this is false.
     /// </summary>
-    public bool CanBroadcastMessage() => PrivilegeService.HasPrivilege(Privilege.Restart) && SelectedDevices.Any(rmmi => rmmi.OnlineStatus == ConnectionStatus.DeviceUp);
+    public bool CanBroadcastMessage() => PrivilegeService.HasPrivilege(Privilege.ShutdownDevice) && SelectedDevices.Any(rmmi => rmmi.OnlineStatus == ConnectionStatus.Online);
 
     [Command]
     public void DownloadWizard() {
@@ -355,7 +355,7 @@ public abstract class DeviceSetManagementViewModelBase : NavigationViewModelBase
     }
 
     public bool CanUploadWizard() {
-        return PrivilegeService.HasPrivilege(Privilege.FileUpload);
+        return PrivilegeService.HasPrivilege(Privilege.ReadWriteDevices);
     }
 
     [Command]
@@ -370,7 +370,7 @@ public abstract class DeviceSetManagementViewModelBase : NavigationViewModelBase
     }
 
     public bool CanCleanupWizard() {
-        return PrivilegeService.HasPrivilege(Privilege.Restart);
+        return PrivilegeService.HasPrivilege(Privilege.ShutdownDevice);
     }
 
     [Command]
@@ -385,7 +385,7 @@ public abstract class DeviceSetManagementViewModelBase : NavigationViewModelBase
     }
 
     public bool CanThemeWizard() {
-        return PrivilegeService.HasPrivilege(Privilege.FileUpload);
+        return PrivilegeService.HasPrivilege(Privilege.ReadWriteDevices);
     }
 
     [Command]
@@ -396,7 +396,7 @@ public abstract class DeviceSetManagementViewModelBase : NavigationViewModelBase
     }
 
     public bool CanRfidConfigurationWizard() {
-        return PrivilegeService.HasPrivilege(Privilege.FileUpload);
+        return PrivilegeService.HasPrivilege(Privilege.ReadWriteDevices);
     }
 
     /// <summary>
@@ -609,7 +609,7 @@ public abstract class DeviceSetManagementViewModelBase : NavigationViewModelBase
     private void OnProjectLoadedMessage(DbProjectChangedMessage obj) {
         // Only a loaded project or changed master data triggers a reload; other project changes
         // are ignored.
-        if (obj?.ProjectChangeType == ProjectChangeType.ProjectLoaded || obj?.ProjectChangeType == ProjectChangeType.ProjectMasterDataChanged) {
+        if (obj?.ProjectChangeType == ProjectChangeType.Loaded || obj?.ProjectChangeType == ProjectChangeType.Modified) {
             // ReSharper disable once MethodHasAsyncOverload
             // ReSharper disable once AsyncVoidLambda
             Task.Run(CreateRmDevicesAsync);
@@ -621,10 +621,10 @@ public abstract class DeviceSetManagementViewModelBase : NavigationViewModelBase
         // dispatcher. Unknown change types are ignored.
         dispatcher.BeginInvoke(() => {
             switch (message.DeviceChangeType) {
-                case DeviceChangeType.Add:
+                case DeviceChangeType.Added:
                     CreateAndAddDeviceTreeItem(message.DeviceId);
                     break;
-                case DeviceChangeType.Remove:
+                case DeviceChangeType.Deleted:
                     RemoveDeviceItem(message.DeviceId);
                     break;
                 case DeviceChangeType.Changed:

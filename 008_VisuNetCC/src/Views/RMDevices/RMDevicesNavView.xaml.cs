@@ -26,7 +26,7 @@ namespace VisuNetCC.Views.RMDevices
         /// <summary>
         /// Checked on each mouse press, so a privilege change takes effect on the next click.
         /// </summary>
-        private bool CanDragAndDrop => PrivilegeService.HasPrivilege(Privilege.drag_and_drop);
+        private bool CanDragAndDrop => PrivilegeService.HasPrivilege(Privilege.ManageDevices);
         
         public RMDevicesNavView()
         {

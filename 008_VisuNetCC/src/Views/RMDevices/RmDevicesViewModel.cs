@@ -168,9 +168,9 @@ namespace VisuNetCC.Views.RMDevices
                     db.SaveChanges();
                 }
 
-                // The Edited message is sent only after SaveChanges succeeded. Its handler moves
+                // The Changed message is sent only after SaveChanges succeeded. Its handler moves
                 // the tree item to match the database.
-                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Edited, false));
+                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
             }
             catch (Exception ex)
             {
@@ -479,7 +479,7 @@ namespace VisuNetCC.Views.RMDevices
                 // Clipboard access can throw when another process holds the clipboard. The catch
                 // turns any failure into a disabled action.
                 var isClipbordData = System.Windows.Clipboard.ContainsData("VISUNET_CC_PROFILE_CLIPBOARD_FORMAT");
-                var hasPrivilege = privilegeService.HasPrivilege(Privilege.ImportProfile);
+                var hasPrivilege = privilegeService.HasPrivilege(Privilege.Configuration);
                 return isClipbordData && hasPrivilege;
             }
             catch
@@ -1092,7 +1092,7 @@ namespace VisuNetCC.Views.RMDevices
                         db.SaveChanges();
                     }
 
-                    messenger.Send(new DbDeviceChangedMessage(rmItems[j].DeviceId, DeviceChangeType.Edited, false));
+                    messenger.Send(new DbDeviceChangedMessage(rmItems[j].DeviceId, DeviceChangeType.Changed, false));
                 }
 
                 // The group item is removed only after its devices have been detached in the
@@ -1358,7 +1358,7 @@ namespace VisuNetCC.Views.RMDevices
                 {
                     RemoveDeviceTreeItem(message.DeviceId);
                 }
-                else if (message.DeviceChangeType == DeviceChangeType.Edited)
+                else if (message.DeviceChangeType == DeviceChangeType.Changed)
                 {
                     UpdateDeviceTreeItem(message.DeviceId);
                 }

@@ -258,10 +258,10 @@ namespace VisuNetCC.Views.Shadowing
 
         public bool CanLocalInputStateChanged(string param)
         {
-            // param is ignored. The command needs the DisconnectPhone privilege, an Online device
+            // param is ignored. The command needs the ShutdownDevice privilege, an Online device
             // and a compatible protocol revision.
             return this.privilegeService.HasPrivilege(Infrastructure.DataTypes.Privilege.
-                DisconnectPhone) && this.Status == VisuNetCC.Db.Models.ConnectionStatus.Online && !IsServiceVersionTooNew;
+                ShutdownDevice) && this.Status == VisuNetCC.Db.Models.ConnectionStatus.Online && !IsServiceVersionTooNew;
         }
 
         [Command]
@@ -275,7 +275,7 @@ namespace VisuNetCC.Views.Shadowing
             // Status is tested before capabilityTester. ClearData sets Status to Unknown together
             // with a null tester, so the short-circuit keeps the tester from being called then.
             return this.privilegeService.HasPrivilege(Privilege.
-                DisconnectPhone) && this.Status == VisuNetCC.Db.Models.ConnectionStatus.Online && this.capabilityTester.SupportsOpeningTaskSwitcher()
+                ShutdownDevice) && this.Status == VisuNetCC.Db.Models.ConnectionStatus.Online && this.capabilityTester.SupportsOpeningTaskSwitcher()
                 && !IsServiceVersionTooNew;
         }
 
@@ -629,11 +629,11 @@ namespace VisuNetCC.Views.Shadowing
 
         private void OnDeviceChangedMessage(DbDeviceChangedMessage obj)
         {
-            // Only Info changes for this device trigger a reload, which runs off the messenger's
+            // Only online data changes for this device trigger a reload, which runs off the messenger's
             // thread.
             if (obj.DeviceId == this.DeviceId)
             {
-                if (obj.DeviceChangeType == DeviceChangeType.Info)
+                if (obj.DeviceChangeType == DeviceChangeType.OnlineDataChanged)
                 {
                     Task.Run(RefreshDataAsync);
                 }

@@ -299,13 +299,13 @@ namespace VisuNetCC.Views.Shadowing
         }
 
         /// <summary>
-        /// Needs the RCApp privilege, a connected device and a protocol revision this application
+        /// Needs the ShutdownDevice privilege, a connected device and a protocol revision this application
         /// still understands.
         /// </summary>
         public bool CanLocalInputStateChanged(string param)
         {
-            return privilegeService.HasPrivilege(Privilege.RCApp)
-                && this.Status == Db.Models.ConnectionStatus.Connected && this.IsServiceVersionTooNew == false;
+            return privilegeService.HasPrivilege(Privilege.ShutdownDevice)
+                && this.Status == Db.Models.ConnectionStatus.Online && this.IsServiceVersionTooNew == false;
         }
 
 
@@ -319,8 +319,8 @@ namespace VisuNetCC.Views.Shadowing
         {
             // Status is checked before the capability test. After ClearData the Status is Unknown
             // and capabilityTester is null, so this order keeps the null tester from being used.
-            return privilegeService.HasPrivilege(Privilege.RCApp)
-                && this.Status == Db.Models.ConnectionStatus.Connected && this.capabilityTester.SupportsOpeningTaskSwitcher()
+            return privilegeService.HasPrivilege(Privilege.ShutdownDevice)
+                && this.Status == Db.Models.ConnectionStatus.Online && this.capabilityTester.SupportsOpeningTaskSwitcher()
                 && this.IsServiceVersionTooNew == false;
         }
 
@@ -536,23 +536,23 @@ namespace VisuNetCC.Views.Shadowing
         {
             switch (e.Error)
             {
-                case SecureTunnelError.None:
+                case SecureTunnelError.SecureTunnelErrorNone:
                     Log.Debug(this, Strings.SessionShadowingViewModel_SecureTunnelErrorNone, null);
                     this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorNone);
                     break;
 
-                case SecureTunnelError.CertificateUseDefault:
+                case SecureTunnelError.SecureTunnelErrorCertificateUseDefault:
                     Log.Debug(this, Strings.SessionShadowingViewModel_SecureTunnelErrorCertificateUseDefault, null);
                     this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorCertificateUseDefault);
                     this.useDefaultCertificateFound = true;
                     break;
 
-                case SecureTunnelError.CertificateNotAvailable:
+                case SecureTunnelError.SecureTunnelErrorCertificateNotAvailable:
                     Log.Debug(this, Strings.SessionShadowingViewModel_SecureTunnelErrorCertificateNotAvailable, null);
                     this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorCertificateNotAvailable);
                     break;
 
-                case SecureTunnelError.CertificateNameMismatch:
+                case SecureTunnelError.SecureTunnelErrorCertificateNameMismatch:
                     // After CertificateUseDefault in this attempt, these follow-on messages are
                     // skipped so the default-certificate notice stays visible.
                     if (!this.useDefaultCertificateFound)
@@ -562,7 +562,7 @@ namespace VisuNetCC.Views.Shadowing
                     }
                     break;
 
-                case SecureTunnelError.CertificateChainError:
+                case SecureTunnelError.SecureTunnelErrorCertificateChainError:
                     if (!this.useDefaultCertificateFound)
                     {
                         Log.Debug(this, Strings.SessionShadowingViewModel_SecureTunnelErrorCertificateChainError, null);
@@ -570,19 +570,19 @@ namespace VisuNetCC.Views.Shadowing
                     }
                     break;
 
-                case SecureTunnelError.SocketNotAvailable:
+                case SecureTunnelError.SecureTunnelErrorSocketNotAvailable:
                     Log.Debug(this, Strings.SessionShadowingViewModel_SecureTunnelErrorSocketNotAvailable, null);
                     this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorSocketNotAvailable);
                     this.Disconnect();
                     break;
 
-                case SecureTunnelError.ListenerNotConnected:
+                case SecureTunnelError.SecureTunnelErrorListenerNotConnected:
                     Log.Debug(this, Strings.SessionShadowingViewModel_SecureTunnelErrorListenerNotConnected, null);
                     this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorListenerNotConnected);
                     this.Disconnect();
                     break;
 
-                case SecureTunnelError.CouldNotStop:
+                case SecureTunnelError.SecureTunnelErrorCouldNotStop:
                     Log.Debug(this, Strings.SessionShadowingViewModel_SecureTunnelErrorCouldNotStop, null);
                     this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorCouldNotStop);
                     this.Disconnect();
@@ -700,7 +700,7 @@ namespace VisuNetCC.Views.Shadowing
         {
             // Only updates to this dialog's device trigger a reload. The reload is not awaited, so
             // this handler returns at once.
-            if (obj.DeviceId == this.DeviceId && obj.DeviceChangeType == DeviceChangeType.Update)
+            if (obj.DeviceId == this.DeviceId && obj.DeviceChangeType == DeviceChangeType.OnlineDataChanged)
             {
                 Task.Run(this.RefreshDataAsync);
             }

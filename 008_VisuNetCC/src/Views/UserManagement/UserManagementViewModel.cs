@@ -353,7 +353,7 @@ namespace VisuNetCC.Views.UserManagement
                 UserName = GetUniqueUserName(),
                 ParentGroupId = UserGroups.First(x => x.IsDefaultUserGroup && !x.IsAdminUserGroup).Id,
                 SingleSignOnName = String.Empty,
-                UserType = UserType.Operator
+                UserType = UserType.LocalUser
             };
         }
 

@@ -173,7 +173,7 @@ namespace VisuNetCC.Views.UserManagement
                     // Local users carry no single sign-on name. Clearing it through the property
                     // raises its change notice. A blank name is also skipped by the uniqueness
                     // check.
-                    if (value == UserType.Local)
+                    if (value == UserType.LocalUser)
                     {
                         SingleSignOnName = string.Empty;
                     }
@@ -183,12 +183,12 @@ namespace VisuNetCC.Views.UserManagement
 
         public bool IsLocalUser
         {
-            get { return UserType == UserType.Local; }
+            get { return UserType == UserType.LocalUser; }
         }
 
         public bool IsActiveDirectoryUser
         {
-            get { return UserType == UserType.ActiveDirectory; }
+            get { return UserType == UserType.ActiveDirectoryUser; }
         }
 
         #endregion

@@ -8,7 +8,6 @@ using VisuNetCC.Services.Device;
 using VisuNetCC.Services.Device.Ef;
 using VisuNetCC.Services.SettingsAccessor;
 using VisuNetCC.Views.RMDevices.DataTypes;
-using VisuNetCC4.Shared.Extensions;
 
 namespace VisuNetCC.ProfileDialogs.CloneDisplay.v10
 {

@@ -164,7 +164,7 @@ namespace VisuNetCC.Views.RMDevices.ActionDialogs
                                 // the step that is running.
                                 CurrentStep = step;
                                 await step.ExecuteMaintenanceServiceAsync(channel, context, _rmDevice);
-                                if (step.State == FunctionStepState.Error)
+                                if (step.State == FunctionStepState.Failed)
                                 {
                                     // The device leaves maintenance mode before the error is
                                     // reported. The remaining steps are skipped and no progress is

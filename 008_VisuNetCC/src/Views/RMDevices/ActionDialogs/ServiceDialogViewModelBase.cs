@@ -20,7 +20,7 @@ namespace VisuNetCC.Views.RMDevices.ActionDialogs
         protected ObservableCollection<ServiceFunctionStep> ServiceSteps { set; get; }
 
         /// <summary>
-        /// Steps run in order. The first step left in Error throws ExecuteServiceException with its
+        /// Steps run in order. The first step left Failed throws ExecuteServiceException with its
         /// message and skips the rest, so progress counts only completed steps. ServiceSteps must
         /// be set before execution.
         /// </summary>
@@ -29,7 +29,7 @@ namespace VisuNetCC.Views.RMDevices.ActionDialogs
             foreach (ServiceFunctionStep step in ServiceSteps)
             {
                 await step.ExecuteServiceAsync(DeviceId);
-                if (step.State == FunctionStepState.Error)
+                if (step.State == FunctionStepState.Failed)
                 {
                     throw new ExecuteServiceException(step.Message);
                 }

@@ -37,7 +37,7 @@ namespace VisuNetCC.Views.RMDevices.DataTypes
                     this.State = FunctionStepState.Failed;
                     return;
                 }
-                if (result.Result == DownloadResult.Error)
+                if (result.Result == DownloadResult.DownloadFailed)
                 {
                     this.Message = result.Message;
                     this.State = FunctionStepState.Failed;

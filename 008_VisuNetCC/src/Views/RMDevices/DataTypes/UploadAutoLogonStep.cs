@@ -26,7 +26,7 @@ namespace VisuNetCC.Views.RMDevices.DataTypes
 
         public override async Task ExecuteMaintenanceServiceAsync(IRMShell4MaintenanceServiceClient channel, InstanceContext context, int deviceId)
         {
-            this.State = FunctionStepState.Started;
+            this.State = FunctionStepState.InProgress;
 
             // A missing item fails the step before any call is made on the channel.
             if (this.autoLogonItem == null)
@@ -79,7 +79,7 @@ namespace VisuNetCC.Views.RMDevices.DataTypes
                 return;
             }
 
-            this.State = FunctionStepState.Finished;
+            this.State = FunctionStepState.Succeeded;
             this.Message = "Upload of the Auto Logon Settings successful.";
         }
 

@@ -21,7 +21,7 @@ namespace VisuNetCC.Views.RMDevices.DataTypes
             var uploadResultItem = await IoC.Instance.Get<IUploadService>().UploadOfflineData(channel, deviceId);
             if (uploadResultItem.Result == UploadResult.Success)
             {
-                this.State = FunctionStepState.Finished;
+                this.State = FunctionStepState.Succeeded;
             }
             else
             {

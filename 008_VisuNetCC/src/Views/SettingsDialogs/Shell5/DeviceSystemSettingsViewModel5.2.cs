@@ -514,7 +514,7 @@ public class DeviceSystemSettingsViewModel5 : DeviceSystemSettingsBase, IDataErr
 
             // Sent after the database is closed. This view model also receives it, and RefreshData
             // then reloads only the status and versions.
-            this.messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Offline));
+            this.messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed));
 
             // Scan for new licences which have been added to the device
             licenseService.ScanForNewLicensesOnDevice(deviceId);
@@ -1030,7 +1030,7 @@ public class DeviceSystemSettingsViewModel5 : DeviceSystemSettingsBase, IDataErr
 
     private void OnDeviceChangedMessage(DbDeviceChangedMessage obj)
     {
-        if (obj.DeviceId == this.deviceId && obj.DeviceChangeType == DeviceChangeType.Offline)
+        if (obj.DeviceId == this.deviceId && obj.DeviceChangeType == DeviceChangeType.Changed)
         {
             this.RefreshData();
         }

@@ -619,9 +619,9 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell5
                 }
 
                 // This view model also listens for DbDeviceChangedMessage. Its own save with
-                // UpdateDevice for this device therefore triggers RefreshData, which rereads
+                // Changed for this device therefore triggers RefreshData, which rereads
                 // status and versions only.
-                this.messenger.Send<DbDeviceChangedMessage>(new DbDeviceChangedMessage(this.deviceId, DataTypes.DeviceChangeType.UpdateDevice, false));
+                this.messenger.Send<DbDeviceChangedMessage>(new DbDeviceChangedMessage(this.deviceId, DeviceChangeType.Changed, false));
                 // The license scan and the duplicate check run after SaveChanges, so they see the
                 // license keys just written.
                 this.licenseService.ScanForNewLicensesOnDevice(deviceId);
@@ -754,9 +754,9 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell5
 
         /// <summary>
         /// Uses the status cached by LoadData or RefreshData, not a live query, so the command
-        /// stays disabled until one of them sees Connected.
+        /// stays disabled until one of them sees Online.
         /// </summary>
-        public bool CanPartialRefreshAsync() => this.cachedConnectionStatus == ConnectionStatus.Connected;
+        public bool CanPartialRefreshAsync() => this.cachedConnectionStatus == ConnectionStatus.Online;
 
         [Command]
         public async Task PartialRefreshAsync()
@@ -1134,11 +1134,11 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell5
         #region IDbAware
         /// <summary>
         /// Resetting the status to NotStarted also disables PartialRefreshAsync until a refresh
-        /// sees Connected again.
+        /// sees Online again.
         /// </summary>
         private void ClearData()
         {
-            this.cachedConnectionStatus = ConnectionStatus.NotStarted;
+            this.cachedConnectionStatus = ConnectionStatus.Unknown;
 
             this.ShellVersion = null;
             this.ServiceVersion = null;
@@ -1206,7 +1206,7 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell5
         {
             // Only updates for this device react. Other change types and other devices are
             // ignored.
-            if (obj.DeviceId == this.deviceId && obj.DeviceChangeType == DataTypes.DeviceChangeType.UpdateDevice)
+            if (obj.DeviceId == this.deviceId && obj.DeviceChangeType == DeviceChangeType.Changed)
             {
                 this.RefreshData();
             }

@@ -636,7 +636,7 @@ public class DeviceSystemSettingsViewModel6 : DeviceSystemSettingsBase, IDataErr
 
     private void ClearData()
     {
-        cachedConnectionStatus = ConnectionStatus.Disconnected;
+        cachedConnectionStatus = ConnectionStatus.Offline;
         ShellVersion = null;
         ServiceVersion = null;
         ComputerName = string.Empty;
@@ -804,7 +804,7 @@ public class DeviceSystemSettingsViewModel6 : DeviceSystemSettingsBase, IDataErr
 
             // These run only after the commit succeeded. The license scan and the duplicate check
             // read the keys saved just now.
-            messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.OfflineDataChanged, false));
+            messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
             licenseService.ScanForNewLicensesOnDevice(deviceId);
 
             if (licenseChecker.RMHasDuplicatedLicense(deviceId))
@@ -949,7 +949,7 @@ public class DeviceSystemSettingsViewModel6 : DeviceSystemSettingsBase, IDataErr
     {
         // Uses the status cached at the last load or refresh, so the command is offered only for a
         // device last seen as connected.
-        return cachedConnectionStatus == ConnectionStatus.Connected;
+        return cachedConnectionStatus == ConnectionStatus.Online;
     }
 
     [Command]
@@ -1311,7 +1311,7 @@ public class DeviceSystemSettingsViewModel6 : DeviceSystemSettingsBase, IDataErr
     {
         // Reacts only to offline data changes for this device. SaveData sends exactly this
         // message.
-        if (obj.DeviceId == deviceId && obj.DeviceChangeType == DeviceChangeType.OfflineDataChanged)
+        if (obj.DeviceId == deviceId && obj.DeviceChangeType == DeviceChangeType.Changed)
         {
             RefreshData();
         }

@@ -675,7 +675,7 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell6
                 }
 
                 // send save message to the system
-                this.messenger.Send(new DbDeviceChangedMessage(this.deviceId, DeviceChangeType.OfflineDataChanged, false));
+                this.messenger.Send(new DbDeviceChangedMessage(this.deviceId, DeviceChangeType.Changed, false));
 
                 // TCWA-1331: Scan for new licenses on the device and see if there are any dupes
                 this.licenseService.ScanForNewLicensesOnDevice(this.deviceId);
@@ -789,7 +789,7 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell6
         }
 
         // Commands -------------------------------------------------------------------------------
-        public bool CanPartialRefreshAsync() => this.cachedConnectionStatus == ConnectionStatus.Connected;
+        public bool CanPartialRefreshAsync() => this.cachedConnectionStatus == ConnectionStatus.Online;
 
         [Command]
         public async Task PartialRefreshAsync()
@@ -1278,7 +1278,7 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell6
 
         private void ClearData()
         {
-            this.cachedConnectionStatus = ConnectionStatus.Disconnected;
+            this.cachedConnectionStatus = ConnectionStatus.Offline;
             this.ShellVersion = null;
             this.ServiceVersion = null;
             this.ComputerName = string.Empty;
@@ -1333,7 +1333,7 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell6
         private void OnDeviceChangedMessage(DbDeviceChangedMessage obj)
         {
             // Only offline data changes for this device trigger a refresh.
-            if (obj.DeviceId == this.deviceId && obj.DeviceChangeType == DeviceChangeType.OfflineDataChanged)
+            if (obj.DeviceId == this.deviceId && obj.DeviceChangeType == DeviceChangeType.Changed)
             {
                 this.RefreshData();
             }

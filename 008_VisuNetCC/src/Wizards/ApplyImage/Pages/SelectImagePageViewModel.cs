@@ -916,7 +916,7 @@ namespace VisuNetCC.Wizards.ApplyImage.Pages
         {
             // Only updates are handled. Messages for devices that were added or removed are
             // ignored.
-            if (obj.DeviceChangeType == DeviceChangeType.Update)
+            if (obj.DeviceChangeType == DeviceChangeType.OnlineDataChanged)
             {
                 RefreshItem(obj.DeviceId);
             }

@@ -571,7 +571,7 @@ namespace VisuNetCC.Wizards.CaptureImage.Pages
         private void OnDeviceChangedMessage(DbDeviceChangedMessage obj)
         {
             // Only updates are handled; added or removed devices leave the list unchanged.
-            if (obj.DeviceChangeType == DeviceChangeType.Updated)
+            if (obj.DeviceChangeType == DeviceChangeType.OnlineDataChanged)
             {
                 //Update the single item
                 RefreshItem(obj.DeviceId);

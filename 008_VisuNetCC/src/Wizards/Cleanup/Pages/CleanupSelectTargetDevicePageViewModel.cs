@@ -229,11 +229,11 @@ namespace VisuNetCC.Wizards.Cleanup.Pages
         }
 
         /// <summary>
-        /// Only ChangedLong notices cause a reload; all other change types are ignored here.
+        /// Only online data changes cause a reload; all other change types are ignored here.
         /// </summary>
         private void OnDeviceChangedMessage(DbDeviceChangedMessage obj)
         {
-            if (obj.DeviceChangeType == DeviceChangeType.ChangedLong)
+            if (obj.DeviceChangeType == DeviceChangeType.OnlineDataChanged)
             {
                 RefreshItem(obj.DeviceId);
             }

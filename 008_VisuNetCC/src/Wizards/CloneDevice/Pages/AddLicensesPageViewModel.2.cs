@@ -271,7 +271,7 @@ namespace VisuNetCC.Wizards.CloneDevice.Pages
             // auto select possible free licenses
             foreach (var license in AllLicenses)
             {
-                if (license.ValidationError == LicenseItem.LicenseItemValidationError.NoError)
+                if (license.ValidationError == LicenseError.NoError)
                     continue;
 
                 if (license.RequiredLicense == LicenseInfoEnum.CC_Modul && FreeCCLicenses.Count > 0)
@@ -363,7 +363,7 @@ namespace VisuNetCC.Wizards.CloneDevice.Pages
             get
             {
                 // All licenses should be valid
-                return !AllLicenses.Any(x => x.ValidationError != LicenseItem.LicenseItemValidationError.NoError)
+                return !AllLicenses.Any(x => x.ValidationError != LicenseError.NoError)
                     && model != null;
             }
         }

@@ -231,7 +231,7 @@ namespace VisuNetCC.Wizards.CloneDevice.Pages
     {
       foreach (var license in AllLicenses)
       {
-        if (license.ValidationError != LicenseValidationErrorEnum.None)
+        if (license.ValidationError != LicenseError.NoError)
         {
           if (license.RequiredLicense == VisuNetServiceContracts.LicenseInfoEnum.Visualization && FreeCCLicenses.Count > 0)
           {
@@ -308,7 +308,7 @@ namespace VisuNetCC.Wizards.CloneDevice.Pages
       get
       {
         // With no target devices there are no rows, so this is true once the model is loaded.
-        return (model != null) && !AllLicenses.Any(x => x.ValidationError != LicenseValidationErrorEnum.None);
+        return (model != null) && !AllLicenses.Any(x => x.ValidationError != LicenseError.NoError);
       }
     }
 

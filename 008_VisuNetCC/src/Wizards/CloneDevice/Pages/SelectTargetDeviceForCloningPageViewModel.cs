@@ -137,7 +137,7 @@ namespace VisuNetCC.Wizards.CloneDevice.Pages
             // A target must be connected and run the same service version as the golden master's
             // last known one, compared case-insensitively. The golden master itself is excluded by
             // serial.
-            model.AllAvailableDevices.Where(x => x.OnlineStatus == ConnectionStatus.Connected
+            model.AllAvailableDevices.Where(x => x.OnlineStatus == ConnectionStatus.Online
             && string.Equals(x.CloneCopyDevice.OnlineData.CurrentServiceVersion, model.GoldenMaster.CloneCopyDevice.OfflineData.LastServiceVersion, StringComparison.OrdinalIgnoreCase)
             && !string.Equals(x.Serial, model.GoldenMaster.Serial, StringComparison.OrdinalIgnoreCase)).ForEach(x => FilteredDevices.Add(x));
             refreshFilteredDevicesRunning = false;

@@ -136,7 +136,7 @@ namespace VisuNetCC.Wizards.Convert.Pages
                         // items without a validation error are kept.
                         if (string.Equals(dev.OnlineData.OnlineData.SerialNumber, item.SerialNumber, StringComparison.OrdinalIgnoreCase))
                         {
-                            if (item.ValidationError == LicenseValidationError.NoError)
+                            if (item.ValidationError == LicenseError.NoError)
                             {
                                 licList.Add(item.LicenseKey);
                             }
@@ -282,7 +282,7 @@ namespace VisuNetCC.Wizards.Convert.Pages
             {
                 // Only items still failing validation get a key; valid existing keys are left
                 // alone.
-                if (licensItem.ValidationError != LicenseValidationError.NoError)
+                if (licensItem.ValidationError != LicenseError.NoError)
                 {
                     if (licensItem.RequiredLicense == LicenseInfoEnum.EasyAccessDemoCC4
                         && this.FreeCCLicenses.Count > 0)

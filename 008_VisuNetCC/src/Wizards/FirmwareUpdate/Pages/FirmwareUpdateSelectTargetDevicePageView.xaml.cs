@@ -28,7 +28,7 @@ namespace VisuNetCC.Wizards.FirmwareUpdate.Pages
         private void TableViewEx_CanSelectRow(object sender, CanSelectRowEventArgs e)
         {
             e.CanSelect =  (sender as TableView).Grid.IsValidRowHandle(e.RowHandle)
-                           && (e.Row as FirmwareUpdateDeviceItem).ValidationStatus == StatusIndicatorEnum.Ok;
+                           && (e.Row as FirmwareUpdateDeviceItem).ValidationStatus == StatusIndicatorEnum.OK;
         }
 
 

@@ -619,7 +619,7 @@ namespace VisuNetCC.Wizards.FirmwareUpdate.Pages
         /// </summary>
         private void OnDeviceChangedMessage(DbDeviceChangedMessage obj)
         {
-            if (obj.DeviceChangeType == DeviceChangeType.UpdateItem &&
+            if (obj.DeviceChangeType == DeviceChangeType.OnlineDataChanged &&
                 AllDevices.Any(x => x.DeviceId == obj.DeviceId))
             {
                 RefreshItem(obj.DeviceId);

@@ -158,7 +158,7 @@ namespace VisuNetCC.Wizards.General.Pages
         /// </summary>
         public virtual bool IsCompatible(DeviceItem device)
         {
-            return device.OnlineStatus == ConnectionStatus.Ok
+            return device.OnlineStatus == ConnectionStatus.Online
                    && (this.IsWizardOnWriteFilterWhitelist || !device.IsWriteFilterEnabled);
         }
 
@@ -317,9 +317,9 @@ namespace VisuNetCC.Wizards.General.Pages
 
         private void OnDeviceChangedMessage(DbDeviceChangedMessage obj)
         {
-            // Only Changed notifications are handled. Added or removed devices appear only after
+            // Only online data changes are handled. Added or removed devices appear only after
             // RefreshData.
-            if (obj.DeviceChangeType == DeviceChangeType.Changed)
+            if (obj.DeviceChangeType == DeviceChangeType.OnlineDataChanged)
             {
                 this.RefreshItem(obj.DeviceId);
             }

@@ -272,7 +272,7 @@ namespace VisuNetCC.Wizards.General.Pages
         private void OnDeviceChangedMessage(DbDeviceChangedMessage obj)
         {
             // Only online-status changes refresh an item; other change types are ignored.
-            if (obj.DeviceChangeType == DeviceChangeType.Online)
+            if (obj.DeviceChangeType == DeviceChangeType.OnlineDataChanged)
             {
                 RefreshItem(obj.DeviceId);
             }

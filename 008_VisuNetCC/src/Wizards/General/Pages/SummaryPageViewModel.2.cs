@@ -153,7 +153,7 @@ namespace VisuNetCC.Wizards.General.Pages
         /// </summary>
         private string CheckIfDeviceHasError(DeviceModel deviceModel)
         {
-            if (deviceModel.Status != ConnectionStatus.Ok)
+            if (deviceModel.Status != ConnectionStatus.Online)
             {
                 // The credential update may run on devices that are not online.
                 if (this.actionModel?.GetType() != typeof(ActionUpdateCommunicationCredentialModel))

@@ -34,7 +34,7 @@ namespace VisuNetCC.Wizards.General.Steps
                 var result = await uploadService.UploadOfflineData(channel, deviceId);
                 // Any result other than Okay is a failure, and the service's message is shown to
                 // the user.
-                if (result.Result == UploadResult.Okay)
+                if (result.Result == UploadResult.Success)
                 {
                     return true;
                 }

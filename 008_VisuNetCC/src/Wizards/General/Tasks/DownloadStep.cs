@@ -30,16 +30,16 @@ namespace VisuNetCC.Wizards.General.Tasks
 
                 // Only a full success passes. A partial download fails the step and reports the
                 // service's message.
-                if (downloadResultItem.Result == DownloadResult.Successfull)
+                if (downloadResultItem.Result == DownloadResult.Success)
                 {
                     return true;
                 }
-                else if (downloadResultItem.Result == DownloadResult.PartlySuccessfull)
+                else if (downloadResultItem.Result == DownloadResult.PartialSuccess)
                 {
                     this.MessageCallback.Invoke(downloadResultItem.Message);
                     return false;
                 }
-                else if(downloadResultItem.Result == DownloadResult.Failed)
+                else if(downloadResultItem.Result == DownloadResult.DownloadFailed)
                 {
                     this.MessageCallback.Invoke(downloadResultItem.Message);
                     return false;

@@ -85,7 +85,7 @@ namespace VisuNetCC.Wizards.General.Tasks
 
                 // Runs after the save has committed. A failure from here on still returns false,
                 // and nothing is rolled back.
-                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.MultiProfile));
+                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed));
 
                 licenseService.ScanForNewLicensesOnDevice(deviceId);
                 

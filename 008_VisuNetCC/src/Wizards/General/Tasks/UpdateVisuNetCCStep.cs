@@ -75,7 +75,7 @@ namespace VisuNetCC.Wizards.General.Tasks
                 // Both run only after the save. An exception here still reports the step as
                 // failed, although the data is already stored.
                 licenseService.ScanForNewLicensesOnDevice(deviceId);
-                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.UserData));
+                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed));
 
                 return true;
             }

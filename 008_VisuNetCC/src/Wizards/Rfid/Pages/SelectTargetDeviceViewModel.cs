@@ -150,7 +150,7 @@ namespace VisuNetCC.Wizards.Rfid.Pages
 
                 deviceItem.IsLicenseCompatible =
                     deviceItem.IsRfidReaderCompatible=
-                        deviceItem.IsShellCompatible = VersionCompatibility.Incompatible;
+                        deviceItem.IsShellCompatible = VersionCompatibility.NotCompatible;
             }
 
             var versionCapabilityTester = new VersionCapabilityTester(
@@ -158,13 +158,13 @@ namespace VisuNetCC.Wizards.Rfid.Pages
                 deviceItem.ShellVersion);
             var isShellCompatible = versionCapabilityTester.SupportsRfidReader();
             deviceItem.IsShellCompatible = isShellCompatible
-                ? VersionCompatibility.SupportedVersion
-                : VersionCompatibility.Incompatible;
+                ? VersionCompatibility.CompatibleVersion
+                : VersionCompatibility.NotCompatible;
             deviceItem.IsShellCompatibleMessage = isShellCompatible
                 ? Strings.RfidWizardSelectTargetDialog_ShellCompatibleText
                 : Strings.RfidWizardSelectTargetDialog_ShellUnsupportedText;
 
-            if (deviceItem.IsRfidReaderCompatible == VersionCompatibility.SupportedVersion)
+            if (deviceItem.IsRfidReaderCompatible == VersionCompatibility.CompatibleVersion)
             {
                 deviceItem.IsRfidReaderCompatibleMessage = deviceItem.RfidReaderName;
             }
@@ -177,12 +177,12 @@ namespace VisuNetCC.Wizards.Rfid.Pages
             // up at the next refresh.
             if (licenseChecker.RmHasCCLicense(deviceItem.DeviceId))
             {
-                deviceItem.IsLicenseCompatible = VersionCompatibility.SupportedVersion;
+                deviceItem.IsLicenseCompatible = VersionCompatibility.CompatibleVersion;
                 deviceItem.IsLicenseCompatibleMessage = Strings.RfidWizardSelectTargetDevice_CCLicense_Message;
             }
             else
             {
-                deviceItem.IsLicenseCompatible = VersionCompatibility.Incompatible;
+                deviceItem.IsLicenseCompatible = VersionCompatibility.NotCompatible;
                 deviceItem.IsLicenseCompatibleMessage = Strings.RfidWizardSelectTargetDevice_NoCCLicense_Message;
             }
             
@@ -301,9 +301,9 @@ namespace VisuNetCC.Wizards.Rfid.Pages
         /// </summary>
         private void OnDeviceChangedMessage(DbDeviceChangedMessage obj)
         {
-            if (obj.DeviceChangeType == DeviceChangeType.Updated)
+            if (obj.DeviceChangeType == DeviceChangeType.OnlineDataChanged)
             {
-                Log.Debug(this, $"OnDeviceChangedMessage for device: {obj.DeviceId} with {obj.DeviceChangeType == DeviceChangeType.Updated}");
+                Log.Debug(this, $"OnDeviceChangedMessage for device: {obj.DeviceId} with {obj.DeviceChangeType == DeviceChangeType.OnlineDataChanged}");
                 RefreshItem(obj.DeviceId);
             }
         }

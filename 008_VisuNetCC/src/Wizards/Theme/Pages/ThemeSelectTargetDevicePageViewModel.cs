@@ -112,15 +112,15 @@ namespace VisuNetCC.Wizards.Theme.Pages
         /// </summary>
         private bool CheckIfDeviceIsCompatible(ThemeDeviceItem item)
         {
-            var shellCompatibility = VersionCompatibility.Compatible;
-            var licenseCompatibility = VersionCompatibility.Compatible;
+            var shellCompatibility = VersionCompatibility.CompatibleVersion;
+            var licenseCompatibility = VersionCompatibility.CompatibleVersion;
             var message = string.Empty;
             var licenseMessage = string.Empty;
 
             if (!Version.TryParse(item.ShellVersion, out var currentVersion))
             {
                 message = "Could not parse the Shell Version. Please update the RM Shell.";
-                shellCompatibility = VersionCompatibility.Incompatible;
+                shellCompatibility = VersionCompatibility.NotCompatible;
             }
             
             // If the parse fails, serviceVersion stays null and the minimum-version check below is
@@ -128,7 +128,7 @@ namespace VisuNetCC.Wizards.Theme.Pages
             if (!Version.TryParse(item.ServiceVersion, out var serviceVersion))
             {
                 message = "Could not parse the Service Version. Please update the RM Shell.";
-                shellCompatibility = VersionCompatibility.Incompatible;
+                shellCompatibility = VersionCompatibility.NotCompatible;
             }
             
             // Version(2, 5) has no build part, so "2.5.0" counts as newer and passes, while
@@ -136,30 +136,30 @@ namespace VisuNetCC.Wizards.Theme.Pages
             if (serviceVersion != null && serviceVersion < new Version(2, 5))
             {
                 message = $"RM Shell is not compatible. Please update the RM Shell. Expected Service Version >= 2.5. Your Service Version {serviceVersion} ";
-                shellCompatibility = VersionCompatibility.Incompatible;
+                shellCompatibility = VersionCompatibility.NotCompatible;
             }
 
             if (item.OnlineStatus != ConnectionStatus.Online)
             {
                 licenseMessage = "The device has to be online.";
                 message = "The device has to be online.";
-                licenseCompatibility = VersionCompatibility.Incompatible;
-                shellCompatibility = VersionCompatibility.Incompatible;
+                licenseCompatibility = VersionCompatibility.NotCompatible;
+                shellCompatibility = VersionCompatibility.NotCompatible;
             }
 
             if (!licenseChecker.RmHasProLicense(item.DeviceId))
             {
                 licenseMessage = $"The device doesn't have a PRO License.";
-                licenseCompatibility = VersionCompatibility.Incompatible;
+                licenseCompatibility = VersionCompatibility.NotCompatible;
             }
 
             if (!licenseChecker.RmHasCCLicense(item.DeviceId))
             {
                 licenseMessage = $"The device doesn't have a CC License.";
-                licenseCompatibility = VersionCompatibility.Incompatible;
+                licenseCompatibility = VersionCompatibility.NotCompatible;
             }
 
-            if(shellCompatibility == VersionCompatibility.Compatible)
+            if(shellCompatibility == VersionCompatibility.CompatibleVersion)
             {
                 item.IsShellCompatibleMessage = "Shell is compatible.";
             }
@@ -170,7 +170,7 @@ namespace VisuNetCC.Wizards.Theme.Pages
             
             item.IsShellCompatible = shellCompatibility;
 
-            if (licenseCompatibility == VersionCompatibility.Compatible)
+            if (licenseCompatibility == VersionCompatibility.CompatibleVersion)
             {
                 item.IsLicenseCompatibleMessage = "License is compatible.";
             }
@@ -357,11 +357,11 @@ namespace VisuNetCC.Wizards.Theme.Pages
         }
 
         /// <summary>
-        /// Only Modified is handled. Added or deleted devices appear only after the page reloads.
+        /// Only online data changes are handled. Added or deleted devices appear only after the page reloads.
         /// </summary>
         private void OnDeviceChangedMessage(DbDeviceChangedMessage obj)
         {
-            if (obj.DeviceChangeType == DeviceChangeType.Modified)
+            if (obj.DeviceChangeType == DeviceChangeType.OnlineDataChanged)
             {
                 RefreshItem(obj.DeviceId);
             }

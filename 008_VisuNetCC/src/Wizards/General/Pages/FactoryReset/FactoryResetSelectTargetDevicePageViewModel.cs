@@ -26,8 +26,6 @@ using VisuNetCC.Wizards.General.Models.VisuNetService;
 using VisuNetCC.Wizards.Shared.Models.Action;
 using VisuNetCC.Wizards.Shared.Models.Result;
 using VisuNetCC4.Shared;
-using VisuNetCC4.Shared.Connection;
-using VisuNetCC4.Shared.Connection.Contract;
 using DeviceType = VisuNetCC.Infrastructure.DataTypes.DeviceType;
 
 namespace VisuNetCC.Wizards.General.Pages.FactoryReset
@@ -128,8 +126,8 @@ namespace VisuNetCC.Wizards.General.Pages.FactoryReset
         /// </summary>
         private bool IsCompatible(VisuNetCC.DataTypes.DeviceItems.FactoryResetDeviceItem item)
         {
-            var factoryResetCompatibility = VersionCompatibility.Compatible;
-            var serviceCompatibility = VersionCompatibility.Compatible;
+            var factoryResetCompatibility = VersionCompatibility.CompatibleVersion;
+            var serviceCompatibility = VersionCompatibility.CompatibleVersion;
 
             var factoryResetMessage = string.Empty;
             var serviceMessage = string.Empty;
@@ -197,7 +195,7 @@ namespace VisuNetCC.Wizards.General.Pages.FactoryReset
                 }
             }
 
-            if (item.OnlineStatus != ConnectionStatus.TcpIpConnected)
+            if (item.OnlineStatus != ConnectionStatus.Online)
             {
                 factoryResetMessage = "The device has to be online.";
                 serviceMessage = "The device has to be online.";
@@ -205,7 +203,7 @@ namespace VisuNetCC.Wizards.General.Pages.FactoryReset
                 serviceCompatibility = VersionCompatibility.NotCompatible;
             }
 
-            if (factoryResetCompatibility == VersionCompatibility.Compatible)
+            if (factoryResetCompatibility == VersionCompatibility.CompatibleVersion)
             {
                 item.IsFactoryResetCompatibleMessage = "Factory Reset is compatible.";
                 item.IsFactoryResetCompatible = factoryResetCompatibility;
@@ -216,7 +214,7 @@ namespace VisuNetCC.Wizards.General.Pages.FactoryReset
                 item.IsFactoryResetCompatible = factoryResetCompatibility;
             }
 
-            if (serviceCompatibility == VersionCompatibility.Compatible)
+            if (serviceCompatibility == VersionCompatibility.CompatibleVersion)
             {
                 item.IsShellCompatibleMessage = "Shell is compatible.";
                 item.IsShellCompatible = serviceCompatibility;
@@ -418,7 +416,7 @@ namespace VisuNetCC.Wizards.General.Pages.FactoryReset
         private void OnDeviceChangedMessage(DbDeviceChangedMessage obj)
         {
             // Only modifications are handled. Added or deleted device messages are ignored.
-            if (obj.DeviceChangeType == DeviceChangeType.Modified)
+            if (obj.DeviceChangeType == DeviceChangeType.OnlineDataChanged)
             {
                 RefreshItem(obj.DeviceId);
             }

@@ -109,7 +109,7 @@ namespace VisuNetCC.Wizards.General.Steps.Credential
 
                 // The change message is sent only after the save has completed, so listeners read
                 // the new value.
-                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Timestamp, false));
+                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
                 return true;
             }
             catch (Exception ex)

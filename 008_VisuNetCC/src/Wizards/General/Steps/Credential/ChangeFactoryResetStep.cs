@@ -111,7 +111,7 @@ namespace VisuNetCC.Wizards.General.Steps.Credential
 
                 // Sent only after a successful save, so listeners never hear of a change that was
                 // not stored.
-                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Timestamp, false));
+                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
                 return true;
             }
             catch (Exception ex)

@@ -132,7 +132,7 @@ namespace VisuNetCC.Wizards.General.Steps.Credential
           }
 
           // Sent once per saved item, so listeners refresh after every password that is written.
-          messenger.Send(new DbDeviceChangedMessage(deviceId, Infrastructure.DataTypes.DeviceChangeType.Updated, false));
+          messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
         }
 
         return true;

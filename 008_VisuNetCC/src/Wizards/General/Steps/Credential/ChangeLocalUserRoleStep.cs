@@ -133,7 +133,7 @@ namespace VisuNetCC.Wizards.General.Steps.Credential
 
                         // Sent once per saved item, so listeners can see the offline data change
                         // more than once in one run.
-                        messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.OfflineData, false));
+                        messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
                     }
 
                     return true;

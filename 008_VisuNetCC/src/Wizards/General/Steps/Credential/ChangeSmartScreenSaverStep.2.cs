@@ -108,7 +108,7 @@ namespace VisuNetCC.Wizards.General.Steps.Credential
 
                 // Sent only after SaveChangesAsync has finished, so listeners reload the data as
                 // stored.
-                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Updated));
+                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed));
                 return true;
             }
             catch (Exception x)

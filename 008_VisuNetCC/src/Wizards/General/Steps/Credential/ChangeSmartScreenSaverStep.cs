@@ -93,7 +93,7 @@ namespace VisuNetCC.Wizards.General.Steps.Credential
                     await db.SaveChangesAsync();
                 }
                 // Sent only after the save succeeded, so listeners reload stored data.
-                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Updated, false));
+                messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
 
                 return true;
             }

@@ -72,7 +72,7 @@ namespace VisuNetCC.Wizards.General.Steps.Credential
                 // These messages are sent only after SaveChangesAsync has succeeded. One reports
                 // the updated credential row, the other requests a forced invalid-password check
                 // for the device.
-                messenger.Send(new DbCredentialChangedMessage(credentialId, Infrastructure.DataTypes.CredentialChangeType.Update));
+                messenger.Send(new DbCredentialChangedMessage(credentialId, Infrastructure.DataTypes.CredentialChangeType.Changed));
                 messenger.Send(new RequestForceInvalidPasswordCheckMessage(deviceId));
                 return true;
             }

@@ -70,7 +70,7 @@ namespace VisuNetCC.Wizards.General.Steps.Credential
                 }
                 // Sent only after the save has succeeded, so listeners never see a change that was
                 // not persisted.
-                messenger.Send(new DbCredentialChangedMessage(credentialId, Infrastructure.DataTypes.CredentialChangeType.Update));
+                messenger.Send(new DbCredentialChangedMessage(credentialId, Infrastructure.DataTypes.CredentialChangeType.Changed));
                 messenger.Send(new RequestForceInvalidPasswordCheckMessage(deviceId));
                 return true;
             }

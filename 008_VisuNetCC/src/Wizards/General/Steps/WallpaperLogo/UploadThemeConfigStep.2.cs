@@ -61,7 +61,7 @@ namespace VisuNetCC.Wizards.General.Steps.WallpaperLogo
                 // If the upload fails, the new theme selection stays in the database; it is not
                 // rolled back.
                 var result = await uploadService.UploadOfflineData(channel, deviceId);
-                if (result.Result == UploadResult.Okay)
+                if (result.Result == UploadResult.Success)
                 {
                     return true;
                 }
@@ -128,7 +128,7 @@ namespace VisuNetCC.Wizards.General.Steps.WallpaperLogo
 
             // Sent only after a successful save, so listeners reload the offline data of this
             // device.
-            messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.OfflineData, false));
+            messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
         }
     }
 }

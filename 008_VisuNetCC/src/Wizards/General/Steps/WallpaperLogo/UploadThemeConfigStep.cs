@@ -133,7 +133,7 @@ namespace VisuNetCC.Wizards.General.Steps.WallpaperLogo
             }
 
             // The message is sent only after the save has completed and the context is disposed.
-            messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.OfflineData, false));
+            messenger.Send(new DbDeviceChangedMessage(deviceId, DeviceChangeType.Changed, false));
         }
     }
 }

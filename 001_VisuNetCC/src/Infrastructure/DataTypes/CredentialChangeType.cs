@@ -1,0 +1,6 @@
+namespace VisuNetCC.Infrastructure.DataTypes {
+  public enum CredentialChangeType {
+    General,
+    Changed
+  }
+}

@@ -1,0 +1,7 @@
+namespace VisuNetCC.Infrastructure.DataTypes {
+  public enum DeviceGroupChangeType {
+    Added,
+    Edited,
+    Deleted
+  }
+}

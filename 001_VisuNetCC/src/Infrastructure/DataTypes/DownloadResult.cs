@@ -1,0 +1,8 @@
+namespace VisuNetCC.Infrastructure.DataTypes {
+  public enum DownloadResult {
+    Success,
+    PartialSuccess,
+    NoDevicesFound,
+    DownloadFailed
+  }
+}

@@ -1,0 +1,8 @@
+namespace VisuNetCC.Infrastructure.DataTypes {
+  public enum FunctionStepState {
+    Waiting,
+    InProgress,
+    Succeeded,
+    Failed
+  }
+}

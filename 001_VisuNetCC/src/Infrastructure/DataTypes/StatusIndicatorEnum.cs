@@ -1,0 +1,8 @@
+namespace VisuNetCC.Infrastructure.DataTypes {
+  public enum StatusIndicatorEnum {
+    Disabled,
+    Unknown,
+    OK,
+    Fault
+  }
+}

@@ -1,0 +1,10 @@
+namespace VisuNetCC.Infrastructure.DataTypes {
+  public enum UploadResult {
+    Success,
+    Warning,
+    Error,
+    UploadFailed,
+    UploadFailedSecureTunnel,
+    MissingCCLicense
+  }
+}

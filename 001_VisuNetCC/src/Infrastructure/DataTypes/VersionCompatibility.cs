@@ -1,0 +1,10 @@
+namespace VisuNetCC.Infrastructure.DataTypes {
+  public enum VersionCompatibility {
+    Disabled,
+    CompatibleVersion,
+    SuperiorVersion,
+    OLDER,
+    NotCompatible,
+    UnsupportedExceptContainerMode
+  }
+}

@@ -1,0 +1,6 @@
+namespace VisuNetCC.Infrastructure.Interfaces {
+  public interface ILastProjectService {
+    string GetLastProject();
+    void SetLastProject(string path);
+  }
+}

@@ -1,0 +1,20 @@
+namespace VisuNetCC.Db.Exceptions;
+
+using System;
+
+public class DbInvalidConnectionStringException : Exception
+{
+    public DbInvalidConnectionStringException() { }
+
+    public DbInvalidConnectionStringException(string message) : base(message) { }
+}
+
+public class DbDeviceNotFoundException : Exception
+{
+    public DbDeviceNotFoundException() { }
+
+    public DbDeviceNotFoundException(string message, int deviceId) : base($"{message} Device id: {deviceId}") { }
+
+    public DbDeviceNotFoundException(string message, InvalidOperationException innerException, int deviceId)
+        : base($"{message} Device id: {deviceId}", innerException) { }
+}

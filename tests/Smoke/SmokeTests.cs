@@ -1,9 +1,0 @@
-using Xunit;
-namespace VisuNetCC.Tests.Smoke
-{
-    public class SmokeTests
-    {
-        [Fact]
-        public void Runs() { Assert.True(true); }
-    }
-}
