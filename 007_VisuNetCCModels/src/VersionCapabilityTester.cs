@@ -227,6 +227,39 @@ namespace VisuNetCC.Models
                 shellVersion >= new Version(6, 0);
         }
 
+        /// <summary>
+        /// Apps came with service version 2.0 (shell 5); see ConverterForServiceVersion20To21.
+        /// </summary>
+        public bool SupportsAppList()
+        {
+            return protocolRevision >= new Version(2, 0);
+        }
+
+        public bool SupportsDisableTouchscreeen()
+        {
+            return
+                protocolRevision >= new Version(3, 3) &&
+                shellVersion >= new Version(6, 0);
+        }
+
+        /// <summary>
+        /// Service version 3.4 adds no offline data (ConverterForServiceVersion33To34); it is the
+        /// revision of the shell log operations.
+        /// </summary>
+        public bool SupportsLogEntries()
+        {
+            return
+                protocolRevision >= new Version(3, 4) &&
+                shellVersion >= new Version(6, 0);
+        }
+
+        public bool SupportsPasswordPolicySettings()
+        {
+            return
+                protocolRevision >= new Version(3, 5) &&
+                shellVersion >= new Version(6, 0);
+        }
+
         private static bool VersionAtLeast(Version serviceVersionToTest, Version serviceVersionAtLeast)
         {
             return serviceVersionToTest >= serviceVersionAtLeast;

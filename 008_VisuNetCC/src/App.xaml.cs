@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Reflection;
 using System.Windows;
 using VisuNetCC.Dialogs.App.AppDialogs.GenericApp.v60;
-using VisuNetCC.Dialogs.Profile.Chrome.v10;
+using VisuNetCC.ProfileDialogs.Chrome.v10;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Interfaces;
 using VisuNetCC.Models;

@@ -109,7 +109,7 @@ namespace VisuNetCC.CommunicationServices
                                 Filename = file.Name,
                                 PasswordHash = credentialService.GetPassword(deviceId),
                                 User = credentialService.GetUserName(deviceId),
-                                Path = FileUploadMessage.UploadPath.Firmware,
+                                Path = (int)PathTypeEnum.Update,
                                 Append = false,
                                 DataStream = filestream
                             };

@@ -55,7 +55,7 @@ namespace VisuNetCC.CommunicationServices
                             Filename = fileInfo.Name,
                             PasswordHash = credentialService.GetPassword(deviceId),
                             User = credentialService.GetUserName(deviceId),
-                            Path = FileUploadMessage.UploadPath.RFIDConfig,
+                            Path = (int)PathTypeEnum.Rfid,
                             Append = false,
                             DataStream = filestream
                         };

@@ -151,10 +151,10 @@ namespace VisuNetCC.CommunicationServices
                 }
             }
 
-            // Devices in ServiceBackend or RemoteManager mode are reported as
+            // Devices in a backend mode other than Normal are reported as
             // Faulty, even when the connection succeeded.
-            if (onlineData?.BackendMode == BackendModeEnum.ServiceBackend ||
-                onlineData?.BackendMode == BackendModeEnum.RemoteManager)
+            if (onlineData?.BackendMode == BackendModeEnum.UpdateModeStartSetup ||
+                onlineData?.BackendMode == BackendModeEnum.UpdateMode)
                 state = ConnectionStatus.Faulty;
 
             // A version that does not parse, including a null one when the call failed, leaves the

@@ -23,13 +23,13 @@ namespace VisuNetCC.CommunicationServices
     public virtual async Task TransferWallpaperFile(IRMShell4MaintenanceServiceClient channel, InstanceContext context,
       int deviceId, string fileName, string fullPath)
     {
-      await this.TransferFile(channel, context, deviceId, fileName, fullPath, PathTypeEnum.WallpaperExtern);
+      await this.TransferFile(channel, context, deviceId, fileName, fullPath, PathTypeEnum.Wallpaper);
     }
 
     public virtual async Task TransferLogoFile(IRMShell4MaintenanceServiceClient channel, InstanceContext context,
       int deviceId, string fileName, string fullPath)
     {
-      await this.TransferFile(channel, context, deviceId, fileName, fullPath, PathTypeEnum.LogoExtern);
+      await this.TransferFile(channel, context, deviceId, fileName, fullPath, PathTypeEnum.Logo);
     }
 
     private async Task TransferFile(IRMShell4MaintenanceServiceClient channel, InstanceContext context, int deviceId,

@@ -159,7 +159,7 @@ namespace VisuNetCC.ServiceClient
       }
 
       announcementServiceHost.Close();
-      announcementServiceHost.Dispose();
+      ((IDisposable)announcementServiceHost).Dispose();
       announcementServiceHost = null;
     }
 

@@ -122,6 +122,12 @@ namespace VisuNetServiceContracts
 
         [OperationContract]
         Task<List<LocalUserDataContract>> GetLocalUsersAsync();
+
+        [OperationContract]
+        Task<List<LogEntryItemCC>> GetLatestLogEntriesAsync(int count);
+
+        [OperationContract]
+        Task<List<LogEntryItemCC>> GetLogEntriesAsync(DateTime timestamp, int count);
         #endregion
     }
 }

@@ -46,6 +46,13 @@ namespace DevExpress.Mvvm
             return true;
         }
 
+        protected bool SetProperty<T>(ref T storage, T value, Action changedCallback, [CallerMemberName] string propertyName = null)
+        {
+            if (!SetProperty(ref storage, value, propertyName)) return false;
+            changedCallback?.Invoke();
+            return true;
+        }
+
         protected void RaisePropertyChanged()
         {
             RaisePropertiesChanged();

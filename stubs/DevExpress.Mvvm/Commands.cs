@@ -71,8 +71,8 @@ namespace DevExpress.Mvvm
 
     public class DelegateCommand : DelegateCommand<object>
     {
-        public DelegateCommand(Action executeMethod, Func<bool> canExecuteMethod = null, bool? useCommandManager = null)
-            : base(_ => executeMethod(), canExecuteMethod == null ? (Func<object, bool>)null : _ => canExecuteMethod())
+        public DelegateCommand(Action execute, Func<bool> canExecute = null, bool? useCommandManager = null)
+            : base(_ => execute(), canExecute == null ? (Func<object, bool>)null : _ => canExecute())
         {
         }
 

@@ -9,6 +9,7 @@ namespace DevExpress.Mvvm
     public interface IMessenger
     {
         void Register<TMessage>(object recipient, object token, Action<TMessage> action);
+        void Send<TMessage>(TMessage message);
         void Send<TMessage>(TMessage message, object token);
         void Unregister<TMessage>(object recipient, object token, Action<TMessage> action);
     }
@@ -18,11 +19,6 @@ namespace DevExpress.Mvvm
         public static void Register<TMessage>(this IMessenger messenger, object recipient, Action<TMessage> action)
         {
             messenger.Register(recipient, null, action);
-        }
-
-        public static void Send<TMessage>(this IMessenger messenger, TMessage message)
-        {
-            messenger.Send(message, null);
         }
 
         public static void Unregister<TMessage>(this IMessenger messenger, object recipient, Action<TMessage> action)
@@ -62,6 +58,11 @@ namespace DevExpress.Mvvm
                 Action = action.Target == recipient ? null : action
             };
             lock (registrations) registrations.Add(registration);
+        }
+
+        public void Send<TMessage>(TMessage message)
+        {
+            Send(message, null);
         }
 
         public void Send<TMessage>(TMessage message, object token)

@@ -56,6 +56,16 @@ namespace DevExpress.Xpf.Grid
             View = new TableView();
         }
 
+        // The rows the user selected, kept in the list that the view model binds (added and removed as the selection changes).
+        public static readonly DependencyProperty SelectedItemsProperty = DependencyProperty.Register(nameof(SelectedItems), typeof(IList),
+            typeof(GridControl));
+
+        public IList SelectedItems
+        {
+            get => (IList)GetValue(SelectedItemsProperty);
+            set => SetValue(SelectedItemsProperty, value);
+        }
+
         public object ItemsSource
         {
             get => GetValue(ItemsSourceProperty);
@@ -80,6 +90,12 @@ namespace DevExpress.Xpf.Grid
                 view?.Columns.Clear();
                 view = value;
                 view.Grid = this;
+                view.SelectionChanged += (s, e) =>
+                {
+                    if (SelectedItems == null) return;
+                    foreach (var item in e.RemovedItems) SelectedItems.Remove(item);
+                    foreach (var item in e.AddedItems) if (!SelectedItems.Contains(item)) SelectedItems.Add(item);
+                };
                 Child = view;
                 Refresh();
             }

@@ -47,6 +47,7 @@ namespace VisuNetCC.Tests.Db
             kernel.Rebind<OpenProjectCommand>().ToSelf().InSingletonScope();
             kernel.Rebind<SaveProjectCommand>().ToSelf().InSingletonScope();
             kernel.Rebind<SaveAsProjectCommand>().ToSelf().InSingletonScope();
+            kernel.Rebind<ChangeProjectPasswordCommand>().ToSelf().InSingletonScope();
             Messenger.Default.Register<DbProjectChangedMessage>(this, messages.Add);
         }
 
@@ -193,6 +194,24 @@ namespace VisuNetCC.Tests.Db
 
             Assert.Equal(target, kernel.Get<IDbProjectService>().GetOpenProjectFilePath());
             Assert.Equal(ProjectChangeType.Saved, messages.Last().ProjectChangeType);
+        }
+
+        [Fact]
+        public void ChangeProjectPassword_ReopensTheProjectUnderTheNewPassword()
+        {
+            var path = Create(NewFile("password.pfcc6"));
+            var change = kernel.Get<ChangeProjectPasswordCommand>();
+
+            // New passwords that differ keep the Apply button disabled: nothing happens.
+            user.Answer = vm => { var p = (ChangeProjectPasswordViewModel)vm; p.OldPassword = Password; p.NewPassword1 = "new"; p.NewPassword2 = "other"; };
+            change.Execute();
+            Assert.Single(messages);
+
+            user.Answer = vm => { var p = (ChangeProjectPasswordViewModel)vm; p.OldPassword = Password; p.NewPassword1 = p.NewPassword2 = "new"; };
+            change.Execute();
+
+            Assert.Equal(new[] { path, path }, messages.Where(m => m.ProjectChangeType == ProjectChangeType.Loaded).Select(m => m.ProjectFilePath));
+            Assert.Equal(0, user.MessagesShown);
         }
 
         /// <summary>

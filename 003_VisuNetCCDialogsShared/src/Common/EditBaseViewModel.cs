@@ -67,7 +67,12 @@ namespace VisuNetCC.Dialogs.Shared.Common
 
         #region EF Model Stuff
 
-        public Geometry Icon { get; set; }
+        /// <summary>
+        /// Read only when a view shows it, so loading, saving and validating never touch WPF.
+        /// </summary>
+        public object Icon => IconSource?.Invoke();
+
+        protected Func<object> IconSource;
 
         public int DeviceId
         {

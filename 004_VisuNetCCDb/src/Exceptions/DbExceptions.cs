@@ -15,6 +15,6 @@ public class DbDeviceNotFoundException : Exception
 
     public DbDeviceNotFoundException(string message, int deviceId) : base($"{message} Device id: {deviceId}") { }
 
-    public DbDeviceNotFoundException(string message, InvalidOperationException innerException, int deviceId)
+    public DbDeviceNotFoundException(string message, Exception innerException, int deviceId)
         : base($"{message} Device id: {deviceId}", innerException) { }
 }

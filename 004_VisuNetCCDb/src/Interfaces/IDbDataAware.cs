@@ -1,21 +1,13 @@
 namespace VisuNetCC.Db.Interfaces;
 
-using System;
-
 /// <summary>
-///     A view model that edits data of the database and saves it on demand.
+///     A view model that shows data of the database: it reloads it and listens for its change messages.
 /// </summary>
 public interface IDbDataAware
 {
-    bool IsError { get; set; }
+    void RefreshData();
 
-    void SaveData();
+    void RegisterMessages();
 
-    void OnLoaded();
-
-    void OnUnloaded();
-
-    void OnInternalNext(object sender, EventArgs eventArgs);
-
-    void OnInternalBack(object sender, EventArgs eventArgs);
+    void UnregisterMessages();
 }

@@ -21,7 +21,7 @@ namespace VisuNetCC.Dialogs.App.Common
         /// </summary>
         protected EditAppBaseViewModel(AppItem app, int deviceId) : base(deviceId, app.ReferencedApp.Guid, app.ReferencedApp.Name)
         {
-            Icon = app.Icon;
+            IconSource = () => app.Icon;
         }
 
         /// <summary>

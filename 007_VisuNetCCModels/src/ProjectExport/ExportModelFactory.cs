@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
-using VisuNetCC.Db.Db;
+using VisuNetCC.Db;
 using VisuNetCC.Db.Interfaces;
 using VisuNetCC.Db.Models;
 using VisuNetCC.Infrastructure;
@@ -37,7 +37,7 @@ public class ExportModelFactory : IExportModelFactory
         DeviceModel? deviceModel;
         // The context is disposed before any Fill step runs. The steps can therefore only read
         // what this query has already loaded onto the entity.
-        using (Db db = dbProvider.GetDb())
+        using (var db = dbProvider.GetDb())
         {
             // Only Credentials, OnlineData, OfflineData and ParentGroup are loaded explicitly. A
             // new Fill step that reads another navigation has to add its Include here, or it will

@@ -31,7 +31,10 @@ namespace VisuNetCC.Models.ServiceVersioning
                 new ConverterForServiceVersion24To25(),
                 new ConverterForServiceVersion25To30(),
                 new ConverterForServiceVersion30To31(),
-                new ConverterForServiceVersion31To32()
+                new ConverterForServiceVersion31To32(),
+                new ConverterForServiceVersion32To33(),
+                new ConverterForServiceVersion33To34(),
+                new ConverterForServiceVersion34To35()
             };
         }
         

@@ -48,11 +48,11 @@ internal class BroadcastMessageCommand
     {
         var buttonOk = new UICommand
         {
-            Caption = Strings.DialogButton_Okay, IsDefault = true, Command = okCommand, IsCancel = false, Id = MessageBoxResult.OK
+            Caption = Strings.DialogButton_Okay, IsDefault = true, Command = okCommand, IsCancel = false, Id = MessageResult.OK
         };
         var buttonCancel = new UICommand
         {
-            Caption = Strings.DialogButton_Cancel, IsDefault = false, IsCancel = true, Id = MessageBoxResult.Cancel
+            Caption = Strings.DialogButton_Cancel, IsDefault = false, IsCancel = true, Id = MessageResult.Cancel
         };
 
         dialogService.ShowDialog(new[] { buttonOk, buttonCancel }, Strings.BroadcastMessage_DialogTitle,

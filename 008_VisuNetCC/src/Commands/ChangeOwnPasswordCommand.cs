@@ -46,8 +46,8 @@ namespace VisuNetCC.Commands
                 IsDefault = true,
                 IsCancel = false,
                 Command = new DelegateCommand(() => { }, () => !viewModel.HasErrors),
-                Id = MessageBoxResult.OK,
-                Tag = MessageBoxResult.OK
+                Id = MessageResult.OK,
+                Tag = MessageResult.OK
             };
 
             var cancelCommand = new UICommand
@@ -55,20 +55,20 @@ namespace VisuNetCC.Commands
                 Caption = Strings.DialogButton_Cancel,
                 IsDefault = false,
                 IsCancel = true,
-                Id = MessageBoxResult.Cancel,
-                Tag = MessageBoxResult.Cancel
+                Id = MessageResult.Cancel,
+                Tag = MessageResult.Cancel
             };
 
             var addUicommand = dialogService.ShowDialog(new[] { changeCommand, cancelCommand }, "Change User Password", "ChangeOwnPasswordDialog", viewModel);
-            // A null command or a Tag that is not a MessageBoxResult, such as a dialog closed
+            // A null command or a Tag that is not a MessageResult, such as a dialog closed
             // without a button, ends here with nothing saved.
-            if (addUicommand?.Tag is not MessageBoxResult result)
+            if (addUicommand?.Tag is not MessageResult result)
             {
                 Log.Debug(this, "Unexpected Dialog result.");
                 return;
             }
 
-            if (result != MessageBoxResult.OK)
+            if (result != MessageResult.OK)
             {
                 Log.Debug(this, "Change own password canceled!");
                 return;
@@ -79,7 +79,7 @@ namespace VisuNetCC.Commands
             if (viewModel.HasErrors)
             {
                 Log.Error(this, "The change password data inside the viewmodel are invalid.");
-                messageBoxService.Show(Strings.ChangeOwnPasswordCommand_Execute_HasErrors, Strings.ChangeOwnPasswordCommand_Execute_HasErrorsTitle, MessageBoxButton.OK, MessageBoxImage.Hand);
+                messageBoxService.Show(Strings.ChangeOwnPasswordCommand_Execute_HasErrors, Strings.ChangeOwnPasswordCommand_Execute_HasErrorsTitle, MessageButton.OK, MessageIcon.Error);
                 return;
             }
 
@@ -94,6 +94,12 @@ namespace VisuNetCC.Commands
                     // First throws if no user has this Id; that case ends in the catch below and
                     // shows the generic error message.
                     var user = db.Users.First(x => x.Id == viewModel.UserId);
+                    if (viewModel.RequiresEnteringOldPassword && PasswordHashingService.VerifyHashedPassword(user.HashedPassword, viewModel.CurrentPassword) != PasswordVerificationResult.Success)
+                    {
+                        messageBoxService.Show(Strings.ChangeUserCommand_Execute_InvalidPasswordMessage, Strings.ChangeUserCommand_Execute_InvalidPasswordTitle, MessageButton.OK, MessageIcon.Error);
+                        return;
+                    }
+
                     user.HashedPassword = hash;
 
                     db.Users.Update(user);
@@ -103,7 +109,7 @@ namespace VisuNetCC.Commands
             catch (Exception ex)
             {
                 Log.Error(this, "Could not write new password inside the db.", ex);
-                messageBoxService.Show(Strings.ChangeOwnPasswordCommand_Execute_UnknownErrorMessage, Strings.ChangeOwnPasswordCommand_Execute_UnknownErrorTItle, MessageBoxButton.OK, MessageBoxImage.Hand);
+                messageBoxService.Show(Strings.ChangeOwnPasswordCommand_Execute_UnknownErrorMessage, Strings.ChangeOwnPasswordCommand_Execute_UnknownErrorTItle, MessageButton.OK, MessageIcon.Error);
             }
         }
 

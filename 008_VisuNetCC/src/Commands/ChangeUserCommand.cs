@@ -34,14 +34,16 @@ namespace VisuNetCC.Commands
         public void Execute()
         {
             var vm = GetViewModel();
+            vm.SingleSignOn = singleSignOnService.GetCurrentSingleSignOnName();
+            vm.ShowSso = !string.IsNullOrEmpty(vm.SingleSignOn);
 
             var okCommand = new UICommand
             {
                 Caption = Strings.DialogButton_Okay,
                 IsDefault = true,
                 IsCancel = false,
-                Id = MessageBoxResult.OK,
-                Tag = MessageBoxResult.OK
+                Id = MessageResult.OK,
+                Tag = MessageResult.OK
             };
 
             var cancelCommand = new UICommand
@@ -49,21 +51,21 @@ namespace VisuNetCC.Commands
                 Caption = Strings.DialogButton_Cancel,
                 IsDefault = false,
                 IsCancel = true,
-                Id = MessageBoxResult.Cancel,
-                Tag = MessageBoxResult.Cancel
+                Id = MessageResult.Cancel,
+                Tag = MessageResult.Cancel
             };
 
             var addUicommand = dialogService.ShowDialog(new[] { okCommand, cancelCommand }, "Project Login", "ProjectLoginDialog",
                 vm);
-            // Any result without a MessageBoxResult Tag is treated as no decision, and no login is
+            // Any result without a MessageResult Tag is treated as no decision, and no login is
             // attempted.
-            if (addUicommand?.Tag is not MessageBoxResult result)
+            if (addUicommand?.Tag is not MessageResult result)
             {
                 Log.Debug(this, "Unexpected Dialog result.");
                 return;
             }
 
-            if (result != MessageBoxResult.OK)
+            if (result != MessageResult.OK)
             {
                 Log.Debug(this, "Login into Project Canceled!");
                 return;
@@ -85,21 +87,21 @@ namespace VisuNetCC.Commands
             }
             catch (UserNotFoundException)
             {
-                messageBoxService.Show(Strings.ChangeUserCommand_Execute_UserNotFoundInsideTheDatabase, Strings.ChangeUserCommand_Execute_UserNotFoundTitle, MessageBoxButton.OK, MessageBoxImage.Hand);
+                messageBoxService.Show(Strings.ChangeUserCommand_Execute_UserNotFoundInsideTheDatabase, Strings.ChangeUserCommand_Execute_UserNotFoundTitle, MessageButton.OK, MessageIcon.Error);
             }
             catch (UserSingleSignOnException)
             {
-                messageBoxService.Show(Strings.ChangeUserCommand_Execute_SSOMessage, Strings.ChangeUserCommand_Execute_SSOTitle, MessageBoxButton.OK, MessageBoxImage.Hand);
+                messageBoxService.Show(Strings.ChangeUserCommand_Execute_SSOMessage, Strings.ChangeUserCommand_Execute_SSOTitle, MessageButton.OK, MessageIcon.Error);
             }
             catch (UserInvalidPasswordException)
             {
-                messageBoxService.Show(Strings.ChangeUserCommand_Execute_InvalidPasswordMessage, Strings.ChangeUserCommand_Execute_InvalidPasswordTitle, MessageBoxButton.OK, MessageBoxImage.Hand);
+                messageBoxService.Show(Strings.ChangeUserCommand_Execute_InvalidPasswordMessage, Strings.ChangeUserCommand_Execute_InvalidPasswordTitle, MessageButton.OK, MessageIcon.Error);
 
             }
             catch (Exception exception)
             {
                 Log.Error(this, "Unknown error on login.", exception);
-                messageBoxService.Show(Strings.ChangeUserCommand_Execute_UnknownErrorMessage, Strings.ChangeUserCommand_Execute_UnknownErrorTitle, MessageBoxButton.OK, MessageBoxImage.Hand);
+                messageBoxService.Show(Strings.ChangeUserCommand_Execute_UnknownErrorMessage, Strings.ChangeUserCommand_Execute_UnknownErrorTitle, MessageButton.OK, MessageIcon.Error);
             }
         }
 

@@ -207,7 +207,7 @@ namespace VisuNetCC.Commands
             {
                 messenger.Send(new DbDeviceChangedMessage(
                     deviceId: deviceId,
-                    changeType: DeviceChangeType.Changed));
+                    deviceChangeType: DeviceChangeType.Changed));
             }
         }
     }

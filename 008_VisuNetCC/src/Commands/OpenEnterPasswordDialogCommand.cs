@@ -47,7 +47,7 @@ namespace VisuNetCC.Commands
 
             // The dialog must be created and shown on the UI thread; results are copied out to
             // locals for use after the await.
-            await System.Windows.Application.Current.Dispatcher.InvokeAsync(() =>
+            await IoC.Instance.Get<Infrastructure.Interfaces.IDispatcher>().InvokeAsync(() =>
             {
                 var vm = EnterPasswordViewModel.Create();
                 vm.Host = $"{hostName}:{port}";

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Windows;
 using DevExpress.Mvvm;
 using VisuNetCC.Dialogs;
 using VisuNetCC.Properties;
@@ -28,8 +27,8 @@ namespace VisuNetCC.Commands
                 IsDefault = false,
                 IsCancel = false,
                 Command = new DelegateCommand(() => { }, () => { return vm.SelectedEndPoints.Count > 0; }),
-                Id = MessageBoxResult.OK,
-                Tag = MessageBoxResult.OK
+                Id = MessageResult.OK,
+                Tag = MessageResult.OK
             };
 
             var addAllCmd = new UICommand
@@ -37,8 +36,8 @@ namespace VisuNetCC.Commands
                 Caption = "Add All",
                 IsDefault = true,
                 IsCancel = false,
-                Id = MessageBoxResult.OK,
-                Tag = MessageBoxResult.OK
+                Id = MessageResult.OK,
+                Tag = MessageResult.OK
             };
 
             var cancelCommand = new UICommand
@@ -46,8 +45,8 @@ namespace VisuNetCC.Commands
                 Caption = Strings.DialogButton_Cancel,
                 IsDefault = false,
                 IsCancel = true,
-                Id = MessageBoxResult.Cancel,
-                Tag = MessageBoxResult.Cancel
+                Id = MessageResult.Cancel,
+                Tag = MessageResult.Cancel
             };
 
             var result =

@@ -29,7 +29,7 @@ namespace VisuNetCC.Dialogs
             // Starts with the "information not found" text so the type label is filled before the
             // first validation runs.
             this.LicenseTypeLocalized = Enums.ResourceManager.GetString(
-                string.Format("LicenseInfoEnum_{0}", LicenseInfoEnum.INFORMATION_NOT_FOUND));
+                string.Format("LicenseInfoEnum_{0}", LicenseInfoEnum.Invalid));
         }
 
         public string LicenseKey
@@ -77,7 +77,7 @@ namespace VisuNetCC.Dialogs
                 {
                     if (string.IsNullOrWhiteSpace(this.LicenseKey))
                     {
-                        var tempInformation = LicenseInfoEnum.INFORMATION_NOT_FOUND;
+                        var tempInformation = LicenseInfoEnum.Invalid;
                         this.LicenseTypeLocalized = Enums.ResourceManager.GetString(
                             string.Format("LicenseInfoEnum_{0}", tempInformation));
 
@@ -98,10 +98,10 @@ namespace VisuNetCC.Dialogs
                     {
                         var normalizedLicenseKey = LicenseHelper.NormalizeLicenseKey(this.LicenseKey);
 
-                        var data = LicenseInfoEnum.INFORMATION_NOT_FOUND;
+                        var data = LicenseInfoEnum.Invalid;
                         // Shell versions are tried in list order. An outdated result keeps
                         // searching and any other result stops at that version. With an empty
-                        // list, data stays INFORMATION_NOT_FOUND.
+                        // list, data stays Invalid.
                         foreach (var shellVersion in this.ShellVersions)
                         {
                             data = LicenseInformationService.GetLicenseInformation(normalizedLicenseKey, shellVersion);
@@ -113,7 +113,7 @@ namespace VisuNetCC.Dialogs
                                 this.LicenseTypeLocalized = "Invalid";
                             }
 
-                            if (data == LicenseInfoEnum.INFORMATION_OUTDATED)
+                            if (data == LicenseInfoEnum.WrongShellVersion)
                             {
                                 result = Strings.ResourceManager.GetString("Enums" + data.ToString());
                             }
@@ -137,15 +137,11 @@ namespace VisuNetCC.Dialogs
                             }
                         }
 
-                        // A key already in AllLicenses counts as a duplicate unless it is one of
-                        // the EMPTY variants. This check runs last, so it wins over the earlier
-                        // messages.
-                        if (this.AllLicenses.Contains(normalizedLicenseKey) && data != LicenseInfoEnum.EMPTY
-                            && data != LicenseInfoEnum.EMPTY_WITH_RUNTIME
-                            && data != LicenseInfoEnum.EMPTY_WITH_DRIVERS
-                            && data != LicenseInfoEnum.EMPTY_WITH_RUNTIME_AND_DRIVERS)
+                        // A key already in AllLicenses counts as a duplicate. This check runs
+                        // last, so it wins over the earlier messages.
+                        if (this.AllLicenses.Contains(normalizedLicenseKey))
                         {
-                            data = LicenseInfoEnum.DUPLICATE;
+                            data = LicenseInfoEnum.Duplicated;
                             this.LicenseTypeLocalized = Enums.ResourceManager.GetString(
                                 string.Format("LicenseInfoEnum_{0}", data));
 

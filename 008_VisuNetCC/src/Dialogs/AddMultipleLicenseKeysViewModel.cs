@@ -28,7 +28,7 @@ namespace VisuNetCC.Dialogs
         /// <summary>
         /// Must be set before the dialog closes. OnClose validates only when it equals OK.
         /// </summary>
-        public System.Windows.MessageBoxResult PressedDialogButton;
+        public MessageResult PressedDialogButton;
         private readonly IMessageBoxService messageBoxService;
 
         public AddMultipleLicenseKeysViewModel(List<Version> shellVersions, List<string> allLicenses)
@@ -81,7 +81,7 @@ namespace VisuNetCC.Dialogs
             if (licenseKeyList.Any() == false)
             {
                 return Enums.ResourceManager.GetString(
-                           string.Format("LicenseInfoEnum_{0}", LicenseInfoEnum.INFORMATION_NOT_FOUND))
+                           string.Format("LicenseInfoEnum_{0}", LicenseInfoEnum.Invalid))
                        + ": ";
             }
 
@@ -91,7 +91,7 @@ namespace VisuNetCC.Dialogs
 
                 if (string.IsNullOrWhiteSpace(license))
                 {
-                    var tempInformation = LicenseInfoEnum.INFORMATION_NOT_FOUND;
+                    var tempInformation = LicenseInfoEnum.Invalid;
                     var tempLicenseTypeLocalized = Enums.ResourceManager.GetString(
                         string.Format("LicenseInfoEnum_{0}", tempInformation));
 
@@ -105,14 +105,14 @@ namespace VisuNetCC.Dialogs
                     
                 var normalizedLicenseKey = LicenseHelper.NormalizeLicenseKey(license);
 
-                var data = LicenseInfoEnum.INFORMATION_NOT_FOUND;
+                var data = LicenseInfoEnum.Invalid;
                 // Outdated results keep searching the next shell version, and any other result
-                // stops. With no shell versions, data stays INFORMATION_NOT_FOUND.
+                // stops. With no shell versions, data stays Invalid.
                 foreach (var shellVersion in this.ShellVersions)
                 {
                     data = LicenseInformationService.GetLicenseInformation(normalizedLicenseKey, shellVersion);
 
-                    if (data != LicenseInfoEnum.INFORMATION_OUTDATED)
+                    if (data != LicenseInfoEnum.WrongShellVersion)
                     {
                         break;
                     }
@@ -132,14 +132,10 @@ namespace VisuNetCC.Dialogs
                     return result + ": " + license;
                 }
 
-                // Keys already in AllLicenses are duplicates unless their information is one of
-                // the EMPTY variants.
-                if (this.AllLicenses.Contains(normalizedLicenseKey) && data != LicenseInfoEnum.EMPTY
-                    && data != LicenseInfoEnum.EMPTY_WITH_RUNTIME
-                    && data != LicenseInfoEnum.EMPTY_WITH_DRIVERS
-                    && data != LicenseInfoEnum.EMPTY_WITH_RUNTIME_AND_DRIVERS)
+                // Keys already in AllLicenses are duplicates.
+                if (this.AllLicenses.Contains(normalizedLicenseKey))
                 {
-                    data = LicenseInfoEnum.DUPLICATE;
+                    data = LicenseInfoEnum.Duplicated;
                     var tmpLicenseTypeLocalized = Enums.ResourceManager.GetString(
                         string.Format("LicenseInfoEnum_{0}", data));
 
@@ -160,16 +156,16 @@ namespace VisuNetCC.Dialogs
         /// </summary>
         public void OnClose(CancelEventArgs e)
         {
-            if (this.PressedDialogButton == MessageBoxResult.OK)
+            if (this.PressedDialogButton == MessageResult.OK)
             {
                 string formatError = this.ValidateLicenses();
                 if (formatError != null)
                 {
-                    this.messageBoxService.Show(
+                    this.messageBoxService.ShowMessage(
                         formatError,
                         "Invalid License",
-                        MessageBoxButton.OK,
-                        MessageBoxImage.Hand);
+                        MessageButton.OK,
+                        MessageIcon.Error);
 
                     this.LicensesAreValidAndAddThem = false;
                     e.Cancel = true;

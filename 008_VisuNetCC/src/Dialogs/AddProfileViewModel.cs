@@ -12,9 +12,8 @@ namespace VisuNetCC.Dialogs
 
     using VisuNetCC.Db.Interfaces;
     using VisuNetCC.Db.Models;
-    using VisuNetCC.Dialogs.Profile.ViewModels;
     using VisuNetCC.Infrastructure;
-    using VisuNetCC.Shared.Services;
+    using VisuNetCC.ProfileDialogs.Services;
 
     using VisuNetServiceContracts;
 

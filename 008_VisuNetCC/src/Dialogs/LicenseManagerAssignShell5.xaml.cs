@@ -24,9 +24,9 @@ public partial class LicenseManagerAssignShell5
     private void RefreshFilterAndGroup()
     {
         this.resultShell5.ClearGrouping();
-        this.resultShell5.GroupBy(nameof(DataTypes.LicenseItems.ResultItemShell5.LicenseTypeName), false);
+        this.resultShell5.GroupBy(nameof(DataTypes.LicenseItems.LicenseManagerItem.LicenseTypeName), false);
         // Keeps rows with a non-empty LicenseType, LicenseVersion equal to the string '5.0' and
         // AssignedDeviceId of at least 1.
-        this.resultShell5.FilterString = $"[{nameof(DataTypes.LicenseItems.ResultItemShell5.LicenseType)}] IS NOT NULL AND [{nameof(DataTypes.LicenseItems.ResultItemShell5.LicenseType)}] != '' AND [{nameof(DataTypes.LicenseItems.ResultItemShell5.LicenseVersion)}] == '5.0' AND [{nameof(DataTypes.LicenseItems.ResultItemShell5.AssignedDeviceId)}] >= 1";
+        this.resultShell5.FilterString = $"[{nameof(DataTypes.LicenseItems.LicenseManagerItem.LicenseType)}] IS NOT NULL AND [{nameof(DataTypes.LicenseItems.LicenseManagerItem.LicenseType)}] != '' AND [{nameof(DataTypes.LicenseItems.LicenseManagerItem.LicenseVersion)}] == '5.0' AND [{nameof(DataTypes.LicenseItems.LicenseManagerItem.AssignedDeviceId)}] >= 1";
     }
 }

@@ -24,9 +24,9 @@ public partial class LicenseManagerAssignShell6
     private void RefreshFilterAndGroup()
     {
         this.resultShell6.ClearGrouping();
-        this.resultShell6.GroupBy(nameof(DataTypes.LicenseItems.ResultItemShell6.LicenseTypeName), false);
+        this.resultShell6.GroupBy(nameof(DataTypes.LicenseItems.LicenseManagerItem.LicenseTypeName), false);
         // Keeps rows with a non-empty LicenseType, LicenseVersion equal to the string '6.0' and
         // AssignedDeviceId of at least 1.
-        this.resultShell6.FilterString = $"[{nameof(DataTypes.LicenseItems.ResultItemShell6.LicenseType)}] IS NOT NULL AND [{nameof(DataTypes.LicenseItems.ResultItemShell6.LicenseType)}] != '' AND [{nameof(DataTypes.LicenseItems.ResultItemShell6.LicenseVersion)}] == '6.0' AND [{nameof(DataTypes.LicenseItems.ResultItemShell6.AssignedDeviceId)}] >= 1";
+        this.resultShell6.FilterString = $"[{nameof(DataTypes.LicenseItems.LicenseManagerItem.LicenseType)}] IS NOT NULL AND [{nameof(DataTypes.LicenseItems.LicenseManagerItem.LicenseType)}] != '' AND [{nameof(DataTypes.LicenseItems.LicenseManagerItem.LicenseVersion)}] == '6.0' AND [{nameof(DataTypes.LicenseItems.LicenseManagerItem.AssignedDeviceId)}] >= 1";
     }
 }

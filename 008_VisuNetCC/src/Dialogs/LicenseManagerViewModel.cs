@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
-using VisuNetCC.Db.Extensions;
 using VisuNetCC.Db.Interfaces;
 using VisuNetCC.Db.Models;
 using VisuNetCC.DataTypes.LicenseItems;
@@ -22,6 +21,7 @@ using VisuNetCC4.Shared.Services;
 using Microsoft.EntityFrameworkCore;
 using VisuNetCC.Commands.RMDevice;
 using VisuNetCC.Db.Properties;
+using Enums = VisuNetCC.Db.Properties.Enums;
 
 namespace VisuNetCC.Dialogs
 {

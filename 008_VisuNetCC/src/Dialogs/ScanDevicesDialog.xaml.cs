@@ -16,5 +16,15 @@ namespace VisuNetCC.Dialogs
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// Keeps the view model's SelectedEndPoints in step with the rows selected in the list.
+        /// </summary>
+        private void EndPoints_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var selected = ((ScanDevicesViewModel)DataContext).SelectedEndPoints;
+            foreach (Views.RMDevices.DataTypes.RMDeviceCommunicationItem item in e.RemovedItems) selected.Remove(item);
+            foreach (Views.RMDevices.DataTypes.RMDeviceCommunicationItem item in e.AddedItems) selected.Add(item);
+        }
     }
 }

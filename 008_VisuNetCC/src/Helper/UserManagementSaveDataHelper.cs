@@ -28,8 +28,8 @@ namespace VisuNetCC.Helper
 
       /// <summary>
       /// Groups are saved before users so a new group already has a database row when users are
-      /// attached to it. Any failure is logged and rethrown, and rows committed before the failure
-      /// stay saved.
+      /// attached to it; removed groups are deleted after the users have left them. Any failure is
+      /// logged and rethrown, and rows committed before the failure stay saved.
       /// </summary>
       public void SaveData(BindingListEx<BindableUserGroupModel> userGroups, BindingListEx<BindableUserModel> users)
       {
@@ -37,6 +37,7 @@ namespace VisuNetCC.Helper
          {
             SaveUserGroups(userGroups);
             SaveUsers(userGroups, users);
+            DeleteRemovedUserGroups(userGroups);
          }
          catch (System.Exception ex)
          {
@@ -53,36 +54,6 @@ namespace VisuNetCC.Helper
             // to exist in the database.
             var newUserGroups = userGroups.Where(x => x.DbId == -1);
             var existingUserGroups = userGroups.Where(x => x.DbId != -1);
-            var userGroupIdsFromDb = new List<int>();
-
-            using (var db = this.dbProvider.GetDb())
-            {
-               userGroupIdsFromDb = db.UserGroups.Select(x => x.Id).ToList();
-            }
-
-            // Materialised before the delete pass so it compares against the ids present when
-            // saving started.
-            var existingUserGroupIds = existingUserGroups.Select(y => y.DbId).ToList();
-
-            //delete removed Groups
-            foreach (var currentGroupIdFromDb in userGroupIdsFromDb)
-            {
-               // Any stored group whose id is absent from the edited list is deleted, so an empty
-               // list removes every group.
-               if (!existingUserGroupIds.Contains(currentGroupIdFromDb))
-               {
-                  using (var db = this.dbProvider.GetDb())
-                  {
-                     var groupToRemove = db.UserGroups.First(x => x.Id == currentGroupIdFromDb);
-                     db.UserGroups.Remove(groupToRemove);
-                     db.SaveChanges();
-                  }
-
-                  this.messenger.Send(new DbUserGroupChangedMessage(currentGroupIdFromDb,
-                     UserGroupChangeType.Deleted));
-               }
-            }
-
             //update existing
             foreach (var currentExistingGroup in existingUserGroups)
             {
@@ -133,6 +104,41 @@ namespace VisuNetCC.Helper
          {
             Log.Error(this, "Could not save user group", ex);
             throw;
+         }
+      }
+
+      /// <summary>
+      /// Runs after the users are saved, so a removed group no longer holds users when it is deleted.
+      /// </summary>
+      private void DeleteRemovedUserGroups(BindingListEx<BindableUserGroupModel> userGroups)
+      {
+         var userGroupIdsFromDb = new List<int>();
+
+         using (var db = this.dbProvider.GetDb())
+         {
+            userGroupIdsFromDb = db.UserGroups.Select(x => x.Id).ToList();
+         }
+
+         // New groups have their DbId by now, so they count as existing.
+         var existingUserGroupIds = userGroups.Select(y => y.DbId).ToList();
+
+         //delete removed Groups
+         foreach (var currentGroupIdFromDb in userGroupIdsFromDb)
+         {
+            // Any stored group whose id is absent from the edited list is deleted, so an empty
+            // list removes every group.
+            if (!existingUserGroupIds.Contains(currentGroupIdFromDb))
+            {
+               using (var db = this.dbProvider.GetDb())
+               {
+                  var groupToRemove = db.UserGroups.First(x => x.Id == currentGroupIdFromDb);
+                  db.UserGroups.Remove(groupToRemove);
+                  db.SaveChanges();
+               }
+
+               this.messenger.Send(new DbUserGroupChangedMessage(currentGroupIdFromDb,
+                  UserGroupChangeType.Deleted));
+            }
          }
       }
 
@@ -189,7 +195,7 @@ namespace VisuNetCC.Helper
                   existingUser.IsUsingSingleSignOn = currentExistingUser.IsUsingSingleSignOn;
                   existingUser.IsAdminUser = currentExistingUser.IsAdminUser;
                   existingUser.SingleSignOnName = currentExistingUser.SingleSignOnName;
-                  var userGroupId = userGroups.First(x => x.Id == currentExistingUser.ParentGroupId).Id;
+                  var userGroupId = userGroups.First(x => x.Id == currentExistingUser.ParentGroupId).DbId;
                   // The group is fetched through this same context so EF Core tracks it as an
                   // existing row.
                   var userGroup = db.UserGroups.First(x => x.Id == userGroupId);
@@ -215,7 +221,7 @@ namespace VisuNetCC.Helper
                };
                // Resolved before the context is opened. First throws if no edited group matches
                // the user's ParentGroupId.
-               var userGroupId = userGroups.First(x => x.Id == currentNewUser.ParentGroupId).Id;
+               var userGroupId = userGroups.First(x => x.Id == currentNewUser.ParentGroupId).DbId;
 
                using (var db = this.dbProvider.GetDb())
                {

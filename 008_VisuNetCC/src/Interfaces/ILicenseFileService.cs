@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using VisuNetCC.DataTypes;
 using VisuNetCC.DataTypes.LicenseItems;
-using VisuNetCC.Infrastructure.Constants;
 
 namespace VisuNetCC.Interfaces
 {

@@ -1,6 +1,5 @@
 using VisuNetCC.DataTypes;
 using VisuNetCC.Infrastructure;
-using VisuNetCC.ServiceClient.Models;
 
 namespace VisuNetCC.Interfaces
 {

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using CsvHelper.Configuration;
 using VisuNetCC.Interfaces;
-using VisuNetCC.Models.Models;
 
 namespace VisuNetCC.Services
 {

@@ -21,6 +21,7 @@ using VisuNetCC.Infrastructure;
 using VisuNetCC.Infrastructure.Interfaces;
 using VisuNetCC.Infrastructure.Services;
 using VisuNetCC.Interfaces;
+using VisuNetCC.Models.AppVersioning;
 using VisuNetCC.Models.Interfaces;
 using VisuNetCC.Models.ProfileVersioning;
 using VisuNetCC.Models.ProjectExport;
@@ -66,13 +67,14 @@ namespace VisuNetCC.Services
             // one instance without a singleton scope.
             kernel.Bind<IMessenger>().ToMethod(m => Messenger.Default);
             // No scope means transient: each resolve creates a new dialog, message box or save
-            // dialog service.
+            // dialog service. The WPF classes are built in lambdas (and the main window is bound in
+            // BindMainWindow), so this method names no WPF type and runs where WPF is missing.
             kernel.Bind<IDialogService>().To<DialogService>();
-            kernel.Bind<IMessageBoxService>().To<DXMessageBoxService>();
+            kernel.Bind<IMessageBoxService>().ToMethod<IMessageBoxService>(c => new DXMessageBoxService());
             kernel.Bind<IDispatcher>().To<Dispatcher>().InSingletonScope();
             kernel.Bind<ILogService>().To<LogService>().InSingletonScope();
 
-            kernel.Bind<ISaveFileDialogService>().To<SaveFileDialogService>();
+            kernel.Bind<ISaveFileDialogService>().ToMethod<ISaveFileDialogService>(c => new SaveFileDialogService());
 
             // Transient, so each consumer gets its own converter; only the profile converter below
             // is shared.
@@ -113,6 +115,7 @@ namespace VisuNetCC.Services
             kernel.Bind<SaveProjectCommand>().ToSelf().InSingletonScope();
             kernel.Bind<ExportDataCommand>().ToSelf().InSingletonScope();
             kernel.Bind<SaveAsProjectCommand>().ToSelf().InSingletonScope();
+            kernel.Bind<ChangeProjectPasswordCommand>().ToSelf().InSingletonScope();
             kernel.Bind<WelcomeCommand>().ToSelf().InSingletonScope();
             kernel.Bind<ChangeOwnPasswordCommand>().ToSelf().InSingletonScope();
             
@@ -176,10 +179,9 @@ namespace VisuNetCC.Services
                 c.Kernel.Get<CreateProjectCommand>(),
                 c.Kernel.Get<SaveProjectCommand>(),
                 c.Kernel.Get<SaveAsProjectCommand>(),
+                c.Kernel.Get<ChangeProjectPasswordCommand>(),
                 c.Kernel.Get<ChangeUserCommand>(),
                 c.Kernel.Get<IDbProjectService>())).InSingletonScope();
-            // Singleton so the window and its view model exist once for the whole session.
-            kernel.Bind<MainWindow>().ToSelf().InSingletonScope();
 
             kernel.Bind<IAppStoreService>().To<AppStoreService>().InSingletonScope();
             // This is the communication-layer firmware service, selected by the alias in the using
@@ -222,7 +224,13 @@ namespace VisuNetCC.Services
             kernel.Bind<IDeviceItemFactory>().To<DeviceItemFactory>().InSingletonScope();
             kernel.Bind<IUserManagementSaveDataHelper>().To<UserManagementSaveDataHelper>().InSingletonScope();
             kernel.Bind<IExportModelFactory>().To<ExportModelFactory>().InSingletonScope();
+            kernel.Bind<IAppTemplateProvider>().To<AppTemplateProvider>().InSingletonScope();
+
+            BindMainWindow(kernel);
         }
+
+        // Singleton so the window and its view model exist once for the whole session.
+        private static void BindMainWindow(IKernel kernel) => kernel.Bind<MainWindow>().ToSelf().InSingletonScope();
 
         /// <summary>
         /// Only clears the flag; bindings already registered on the kernel remain, so InitializeIoC

@@ -9,7 +9,6 @@ using VisuNetCC.Db.Exceptions;
 using VisuNetCC.Db.Interfaces;
 using VisuNetCC.Db.Messages;
 using VisuNetCC.Db.Models;
-using VisuNetCC.Db.TypeSerializers;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Infrastructure.DataTypes;
 using VisuNetCC.Models.ServiceVersioning;
@@ -111,7 +110,7 @@ namespace VisuNetCC.Services
                 // updates the full rm shell information
                 var shellInfo = serviceVersionConverter.DowngradeRmShellInformationForUpload(deviceFromDb.OfflineData, serviceVersion);
 
-                if (!await channel.SetRMShellInformationAsync(shellInfo.OfflineData, RequiredRestartMode.None))
+                if (!await channel.SetRMShellInformationAsync(shellInfo.OfflineData, RequiredRestartMode.NoRestartRequired))
                 {
                     // A failed upload with the secure tunnel enabled gets its own result so the
                     // user can be told the tunnel settings are the likely cause.

@@ -310,6 +310,9 @@ namespace VisuNetCC.Wizards
             // Clamped at 0, so Back on the first page leaves the index at 0.
             CurrentPageIndex = CurrentPageIndex >= 0 ? CurrentPageIndex : 0;
 
+            // The page change completes when the previous page has loaded, as in OnBaseNext.
+            WizardService.Navigate(WizardPageList[CurrentPageIndex].PageType.FullName, WizardPageList[CurrentPageIndex].PageButtonModel, this);
+
             CurrentWizardStep = WizardPageList[CurrentPageIndex].PageCategory;
 
             AfterOnBack();

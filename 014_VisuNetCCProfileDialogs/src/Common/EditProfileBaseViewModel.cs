@@ -39,6 +39,7 @@ namespace VisuNetCC.ProfileDialogs.Common
         private readonly IDbProvider dbProvider;
         private string[] _instancePropertyNames;
         private readonly IMessenger messenger;
+        private readonly ProfileItem profile;
 
         #endregion
 
@@ -76,9 +77,10 @@ namespace VisuNetCC.ProfileDialogs.Common
         #region Bindable properties
 
         /// <summary>
-        /// Image to represent the profile's type.
+        /// Image to represent the profile's type. Read only when a view shows it, so loading,
+        /// saving and validating never touch WPF.
         /// </summary>
-        public Geometry Icon { get; set; }
+        public object Icon => profile.Icon;
 
         public virtual string ProfileName { get; set; }
 
@@ -113,7 +115,7 @@ namespace VisuNetCC.ProfileDialogs.Common
             dbProvider = IoC.Instance.Get<IDbProvider>();
             messenger = IoC.Instance.Get<IMessenger>();
 
-            Icon = profile.Icon;
+            this.profile = profile;
             DeviceId = deviceId;
             ProfileGuid = profile.ReferencedProfile.Guid;
             
@@ -226,12 +228,12 @@ namespace VisuNetCC.ProfileDialogs.Common
             // loaded.
             AutoLoadProperties();
             OnLoad();
-            // Clean is marked after every property assignment made during loading, because each of
-            // those assignments raised a change and set IsDirty.
-            MarkClean();
             // With no property name, this raises the change event for all bindings so the view
             // refreshes everything.
             RaisePropertyChanged();
+            // Clean is marked after every property assignment made during loading and after the
+            // refresh above, because each of those raised a change and set IsDirty.
+            MarkClean();
         }
 
         protected virtual void OnSave() { }
@@ -477,9 +479,11 @@ namespace VisuNetCC.ProfileDialogs.Common
         private void RegisterHandlersForMarkingDirty()
         {
             // Changes to IsDirty itself must not re-mark dirty, and DisplayOptions is lookup data
-            // rather than a setting. Subclasses can add further names to this set.
+            // rather than a setting. IsValid is raised after every change, MarkClean's included.
+            // Subclasses can add further names to this set.
             IsDirtyIgnore.Add("IsDirty");
             IsDirtyIgnore.Add("DisplayOptions");
+            IsDirtyIgnore.Add("IsValid");
             PropertyChanged += (s, e) =>
             {
                 if (!IsDirtyIgnore.Contains(e.PropertyName)) { MarkDirty(); }

@@ -49,12 +49,12 @@ namespace VisuNetCC.ProfileDialogs.Services
 
 		public virtual bool RmHasCCLicense(int deviceId)
 		{
-			return RMHasLicense(deviceId, LicenseInfoEnum.VisuNetCC);
+			return RMHasLicense(deviceId, LicenseInfoEnum.CCMask);
 		}
 
 		public virtual bool RmHasProLicense(int deviceId)
 		{
-			return RMHasLicense(deviceId, LicenseInfoEnum.VisuNetPro);
+			return RMHasLicense(deviceId, LicenseInfoEnum.ProMask);
 		}
 
 		public virtual bool RMHasDuplicatedLicense(int deviceId)

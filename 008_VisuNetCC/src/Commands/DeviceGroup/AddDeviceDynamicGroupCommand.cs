@@ -41,8 +41,8 @@ namespace VisuNetCC.Commands.DeviceGroup
                 IsDefault = true,
                 Command = new DelegateCommand<CancelEventArgs>((e) => { }, (e) => !viewModel.ContainsError),
                 IsCancel = false,
-                Id = System.Windows.MessageBoxResult.OK,
-                Tag = System.Windows.MessageBoxResult.OK,
+                Id = MessageResult.OK,
+                Tag = MessageResult.OK,
             };
 
             var cancelCommand = new UICommand()
@@ -50,8 +50,8 @@ namespace VisuNetCC.Commands.DeviceGroup
                 Caption = Strings.DialogButton_Cancel,
                 IsDefault = false,
                 IsCancel = true,
-                Id = System.Windows.MessageBoxResult.Cancel,
-                Tag = System.Windows.MessageBoxResult.Cancel,
+                Id = MessageResult.Cancel,
+                Tag = MessageResult.Cancel,
             };
 
             var result = this.dialogService.ShowDialog(
@@ -62,9 +62,9 @@ namespace VisuNetCC.Commands.DeviceGroup
 
             // The chosen button is read from its Tag; a null result, such as closing the window,
             // is not a MessageBoxResult and is treated as cancel.
-            if (result is System.Windows.MessageBoxResult res)
+            if (result is MessageResult res)
             {
-                if (res != System.Windows.MessageBoxResult.OK)
+                if (res != MessageResult.OK)
                 {
                     Log.Debug(this, @"Add device dynamic group canceled.");
                     return;

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Linq;
-using System.Windows;
 
 using DevExpress.Mvvm;
 
@@ -56,8 +55,8 @@ namespace VisuNetCC.Commands.DeviceGroup
                 IsDefault = true,
                 Command = new DelegateCommand<CancelEventArgs>((x) => { return; }, (x) => !viewModel.ContainsError),
                 IsCancel = false,
-                Id = MessageBoxResult.OK,
-                Tag = MessageBoxResult.OK,
+                Id = MessageResult.OK,
+                Tag = MessageResult.OK,
             };
 
             var cancelCommand = new UICommand()
@@ -65,8 +64,8 @@ namespace VisuNetCC.Commands.DeviceGroup
                 Caption = Strings.DialogButton_Cancel,
                 IsDefault = false,
                 IsCancel = true,
-                Id = MessageBoxResult.Cancel,
-                Tag = MessageBoxResult.Cancel,
+                Id = MessageResult.Cancel,
+                Tag = MessageResult.Cancel,
             };
 
             var result = this.dialogService.ShowDialog(
@@ -75,11 +74,11 @@ namespace VisuNetCC.Commands.DeviceGroup
                     viewName: nameof(DynamicGroupDialog),
                     viewModel: viewModel).Tag;
 
-            // A null Tag, such as closing the window, is not a MessageBoxResult and is treated
+            // A null Tag, such as closing the window, is not a MessageResult and is treated
             // like cancel.
-            if (result is MessageBoxResult res)
+            if (result is MessageResult res)
             {
-                if (res != MessageBoxResult.OK)
+                if (res != MessageResult.OK)
                 {
                     Log.Debug(this, @"Edit device dynamic group canceled.");
                     return;

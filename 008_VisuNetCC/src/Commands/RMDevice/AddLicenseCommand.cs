@@ -34,8 +34,8 @@ namespace VisuNetCC.Commands.RMDevice
                 IsDefault = true,
                 IsCancel = false,
                 Command = new DelegateCommand(() => { }, () => AddLicenseCanExecute(addLicenseKeyViewModel.LicenseKey, allLicenses, shellVersions), true),
-                Id = MessageBoxResult.OK,
-                Tag = MessageBoxResult.OK
+                Id = MessageResult.OK,
+                Tag = MessageResult.OK
             };
             // Any view-model property change re-evaluates OK, so the button follows the key as it
             // is typed.
@@ -46,15 +46,15 @@ namespace VisuNetCC.Commands.RMDevice
             var cancelButton = new UICommand() {
                 Caption = Strings.DialogButton_Cancel,
                 IsCancel = true,
-                Id = MessageBoxResult.Cancel,
-                Tag = MessageBoxResult.Cancel
+                Id = MessageResult.Cancel,
+                Tag = MessageResult.Cancel
             };
 
             var addLicenseDialogResult = dialogService.ShowDialog(new[] { addButton, cancelButton }, "Add License Key", nameof(AddLicenseKeyDialog), addLicenseKeyViewModel);
-            // Only a MessageBoxResult tag is accepted. A null result or any other tag returns
+            // Only a MessageResult tag is accepted. A null result or any other tag returns
             // null, like cancel.
-            if (addLicenseDialogResult?.Tag != null && addLicenseDialogResult.Tag is System.Windows.MessageBoxResult messageBoxResult) {
-                if (messageBoxResult != MessageBoxResult.OK) {
+            if (addLicenseDialogResult?.Tag != null && addLicenseDialogResult.Tag is MessageResult messageBoxResult) {
+                if (messageBoxResult != MessageResult.OK) {
                     Log.Debug(this, "Add License Canceled!");
                     return null;
                 }
@@ -70,8 +70,8 @@ namespace VisuNetCC.Commands.RMDevice
 
         /// <summary>
         /// A key is accepted if it is not blank after normalization and is valid for at least one
-        /// shell version. A key already in the list is accepted only if it is use-once or
-        /// time-restricted.
+        /// shell version. A key already in the list is accepted only if it is time-restricted
+        /// (demo).
         /// </summary>
         protected bool AddLicenseCanExecute(string key, List<string> allLicenses, List<Version> shellVersions)
         {
@@ -81,7 +81,7 @@ namespace VisuNetCC.Commands.RMDevice
                 return false;
             }
 
-            var licInfo = LicenseInfoEnum.Default;
+            var licInfo = LicenseInfoEnum.None;
             var keyValid = false;
 
             // The first shell version that accepts the key sets the license type, so list order
@@ -100,8 +100,8 @@ namespace VisuNetCC.Commands.RMDevice
 
             // Contains compares exact strings, so allLicenses must already hold normalized keys
             // for duplicates to be found.
-            if (allLicenses.Contains(newKey) && // Allow multiple use-once and time-restricted licenses
-                licInfo != LicenseInfoEnum.PermanentUseOnceLicense && licInfo != LicenseInfoEnum.PermanentUseOnceLicenseForRM && licInfo != LicenseInfoEnum.TimeRestrictedLicense && licInfo != LicenseInfoEnum.TimeRestrictedLicenseForRM) {
+            if (allLicenses.Contains(newKey) && // Allow multiple time-restricted (demo) licenses
+                licInfo != LicenseInfoEnum.ProDemo && licInfo != LicenseInfoEnum.CCDemo && licInfo != LicenseInfoEnum.DRDCDemo) {
                 return false;
             }
 

@@ -33,9 +33,9 @@ namespace VisuNetCC.Commands.RMDevice
                 Caption = Strings.DialogButton_Okay,
                 IsDefault = true,
                 IsCancel = false,
-                Command = new DelegateCommand(() => vm.PressedDialogButton = MessageBoxResult.OK),
-                Id = MessageBoxResult.OK,
-                Tag = MessageBoxResult.OK
+                Command = new DelegateCommand(() => vm.PressedDialogButton = MessageResult.OK),
+                Id = MessageResult.OK,
+                Tag = MessageResult.OK
             };
             vm.PropertyChanged += (s, e) => {
                 ((DelegateCommand)addButton.Command).RaiseCanExecuteChanged();
@@ -44,15 +44,15 @@ namespace VisuNetCC.Commands.RMDevice
             var cancelButton = new UICommand() {
                 Caption = Strings.DialogButton_Cancel,
                 IsCancel = true,
-                Command = new DelegateCommand(() => vm.PressedDialogButton = MessageBoxResult.Cancel),
-                Id = MessageBoxResult.Cancel,
-                Tag = MessageBoxResult.Cancel
+                Command = new DelegateCommand(() => vm.PressedDialogButton = MessageResult.Cancel),
+                Id = MessageResult.Cancel,
+                Tag = MessageResult.Cancel
             };
 
             var addLicenseDialogResult = dialogService.ShowDialog(new[] { addButton, cancelButton }, "Add License Keys", nameof(AddMultipleLicenseKeysDialog), vm);
-            // A null result or a tag that is not a MessageBoxResult is treated as cancel.
-            if (addLicenseDialogResult?.Tag != null && addLicenseDialogResult.Tag is System.Windows.MessageBoxResult messageBoxResult) {
-                if (messageBoxResult != MessageBoxResult.OK) {
+            // A null result or a tag that is not a MessageResult is treated as cancel.
+            if (addLicenseDialogResult?.Tag != null && addLicenseDialogResult.Tag is MessageResult messageBoxResult) {
+                if (messageBoxResult != MessageResult.OK) {
                     Log.Debug(this, "Add License Canceled!");
                     return new List<string>();
                 }

@@ -54,13 +54,13 @@ namespace VisuNetCC.Commands.RMDevice
                 IsDefault = true,
                 IsCancel = false,
                 Command = new DelegateCommand<CancelEventArgs>(x => { }, x => viewModel.SelectedProfile != null),
-                Id = MessageBoxResult.OK
+                Id = MessageResult.OK
             };
             UICommand cancelButton = new UICommand() {
                 Caption = Strings.DialogButton_Cancel,
                 IsDefault = false,
                 IsCancel = true,
-                Id = MessageBoxResult.Cancel
+                Id = MessageResult.Cancel
             };
 
             var result = dialogService.ShowDialog(new[] { createButton, cancelButton }, title, nameof(AddProfileView), viewModel);

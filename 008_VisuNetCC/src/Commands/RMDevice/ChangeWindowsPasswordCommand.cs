@@ -8,7 +8,7 @@ using VisuNetCC.Infrastructure;
 using VisuNetCC.Infrastructure.DataTypes;
 using VisuNetCC.Models;
 using VisuNetCC.Properties;
-using VisuNetCC.Shared.Services;
+using VisuNetCC.ProfileDialogs.Services;
 using VisuNetCC.Views.RMDevices.ActionDialogs;
 
 namespace VisuNetCC.Commands.RMDevice

@@ -6,7 +6,7 @@ using VisuNetCC.Db.Interfaces;
 using VisuNetCC.Dialogs.ErrorDialogs;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Models.Helpers;
-using VisuNetCC.Shared.Services;
+using VisuNetCC.ProfileDialogs.Services;
 using VisuNetCC.Views.RMDevices.DataTypes;
 using VisuNetServiceContracts;
 

@@ -12,7 +12,7 @@ using VisuNetCC.Db.Models;
 using VisuNetCC.Dialogs.ErrorDialogs;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Infrastructure.DataTypes;
-using VisuNetCC.Shared.Services;
+using VisuNetCC.ProfileDialogs.Services;
 using VisuNetCC.Views.RMDevices.DataTypes;
 
 using VisuNetServiceContracts;

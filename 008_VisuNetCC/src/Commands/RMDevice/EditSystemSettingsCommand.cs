@@ -120,7 +120,7 @@ namespace VisuNetCC.Commands.RMDevice
                     (x) => !this.deviceSystemSettings.IsError,
                     true),
                 IsCancel = false,
-                Id = MessageBoxResult.OK,
+                Id = MessageResult.OK,
             };
             this.cancelButton = new UICommand
             {
@@ -131,7 +131,7 @@ namespace VisuNetCC.Commands.RMDevice
                     (x) => true,
                     true),
                 IsCancel = true,
-                Id = MessageBoxResult.Cancel,
+                Id = MessageResult.Cancel,
             };
         }
 

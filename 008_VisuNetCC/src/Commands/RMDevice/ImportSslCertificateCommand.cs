@@ -4,7 +4,7 @@ using VisuNetCC.Db.Interfaces;
 using VisuNetCC.Dialogs.ErrorDialogs;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Properties;
-using VisuNetCC.Shared.Services;
+using VisuNetCC.ProfileDialogs.Services;
 using VisuNetCC.Views.RMDevices.ActionDialogs;
 
 namespace VisuNetCC.Commands.RMDevice

@@ -10,7 +10,7 @@ using VisuNetCC.Dialogs.ErrorDialogs;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Models.Helpers;
 using VisuNetCC.Models.ProfileVersioning;
-using VisuNetCC.Shared.Services;
+using VisuNetCC.ProfileDialogs.Services;
 using VisuNetCC.Properties;
 using VisuNetCC.Db.Messages;
 using VisuNetCC.Infrastructure.DataTypes;
@@ -66,7 +66,7 @@ namespace VisuNetCC.Commands.RMDevice
                     byte[] data = Clipboard.GetData("VISUNET_CC_PROFILE_CLIPBOARD_FORMAT") as byte[];
                     if (data != null)
                     {
-                        List<ProfileInformation> profileInfoFromClipboard = data.DeserializeFromArray();
+                        List<ProfileInformation> profileInfoFromClipboard = ProfileInformationListExtension.DeserializeFromArray(data);
                         List<ProfileInformation> convertedProfilesInfoInClipboard = new List<ProfileInformation>();
                         List<ProfileTypeInformation> profileTypesInfoDeviceFromDb = new List<ProfileTypeInformation>();
                         List<ProfileInformation> profilesDeviceFromDb = new List<ProfileInformation>();

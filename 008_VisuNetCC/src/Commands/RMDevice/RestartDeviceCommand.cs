@@ -5,7 +5,7 @@ using VisuNetCC.Dialogs;
 using VisuNetCC.Dialogs.ErrorDialogs;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Properties;
-using VisuNetCC.Shared.Services;
+using VisuNetCC.ProfileDialogs.Services;
 using VisuNetCC.Views.RMDevices.ActionDialogs;
 using Microsoft.EntityFrameworkCore;
 

@@ -7,7 +7,7 @@ using VisuNetCC.Db.Interfaces;
 using VisuNetCC.Dialogs.ErrorDialogs;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Properties;
-using VisuNetCC.Shared.Services;
+using VisuNetCC.ProfileDialogs.Services;
 using VisuNetCC.Views.Shadowing;
 using Microsoft.EntityFrameworkCore;
 

@@ -5,7 +5,7 @@ using VisuNetCC.CommunicationServices;
 using VisuNetCC.CommunicationServices.Monitoring;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Dialogs.ErrorDialogs;
-using VisuNetCC.Shared.Services;
+using VisuNetCC.ProfileDialogs.Services;
 
 namespace VisuNetCC.Commands.RMDevice
 {

@@ -74,7 +74,7 @@ namespace VisuNetCC.DataTypes.LicenseItems
             foreach (var version in shellVersions)
             {
                 var licenseInformation = LicenseInformationService.GetLicenseInformation(licenseKeyNormalized, version);
-                if (licenseInformation != VisuNetServiceContracts.LicenseInfoEnum.UnsupportedKey && licenseInformation != VisuNetServiceContracts.LicenseInfoEnum.LicenseInvalid)
+                if (licenseInformation != VisuNetServiceContracts.LicenseInfoEnum.WrongShellVersion && licenseInformation != VisuNetServiceContracts.LicenseInfoEnum.Invalid)
                 {
                     isFound = true;
                     type = LicenseTypeMapper.MapLicenseInfoEnumToLicenseType(licenseInformation);

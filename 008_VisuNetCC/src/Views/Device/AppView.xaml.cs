@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using DevExpress.Xpf.Data;
 using DevExpress.Xpf.Grid;
-using VisuNetCC.Models.Device;
 
 namespace VisuNetCC.Views.Device
 {

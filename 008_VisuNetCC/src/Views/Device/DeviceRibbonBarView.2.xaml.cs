@@ -128,11 +128,11 @@ namespace VisuNetCC.Views.Device
         }
 
         /// <summary>
-        /// Maintenance mode can be left from any state other than None. The connection status is
+        /// Maintenance mode can be left from any state other than Normal. The connection status is
         /// not checked.
         /// </summary>
         public bool CanLeaveMaintenanceMode() =>
-            this.MaintenanceModeState != MaintenanceModeServiceState.None
+            this.MaintenanceModeState != MaintenanceModeServiceState.Normal
             && !this.IsServiceVersionTooNew;
 
 
@@ -380,7 +380,7 @@ namespace VisuNetCC.Views.Device
         {
             // Everything is reset to the state of an offline device that has no capabilities.
             this.Status = ConnectionStatus.Offline;
-            this.MaintenanceModeState = MaintenanceModeServiceState.None;
+            this.MaintenanceModeState = MaintenanceModeServiceState.Normal;
             // An unknown device is treated as having the write filter installed, not as lacking
             // it.
             this.IsWriteFilterInstalled = true;
@@ -427,7 +427,7 @@ namespace VisuNetCC.Views.Device
                     if (deviceModelFromDb?.OnlineData?.OnlineData != null && deviceModelFromDb?.OfflineData != null)
                     {
                         this.MaintenanceModeState = deviceModelFromDb?.OnlineData?.OnlineData?.MaintenanceModeState
-                                                    ?? MaintenanceModeServiceState.None;
+                                                    ?? MaintenanceModeServiceState.Normal;
                         this.IsWriteFilterInstalled = deviceModelFromDb?.OnlineData?.OnlineData?.UnifiedWriteFilterOnlineData
                                                           ?.IsInstalled ?? false;
                         this.IsWriteFilterInCurrentSessionEnabled = deviceModelFromDb?.OnlineData?.OnlineData?.UnifiedWriteFilterOnlineData

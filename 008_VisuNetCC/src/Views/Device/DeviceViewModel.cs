@@ -469,9 +469,9 @@ namespace VisuNetCC.Views.Device
                 }
 
                 // These states need no bar, so no request is sent to the device.
-                if (CleanupStatus == CleanupStatusOnlineDataEnum.Finished ||
-                    CleanupStatus == CleanupStatusOnlineDataEnum.Unkown ||
-                    CleanupStatus == CleanupStatusOnlineDataEnum.CanceledByDevice)
+                if (CleanupStatus == CleanupStatusOnlineDataEnum.Stopped ||
+                    CleanupStatus == CleanupStatusOnlineDataEnum.Init ||
+                    CleanupStatus == CleanupStatusOnlineDataEnum.Canceled)
                 {
                     CleanupNotificationText = string.Empty;
                     ShowCleanupNotificationBar = false;
@@ -481,7 +481,7 @@ namespace VisuNetCC.Views.Device
                 // RMDeviceService is null until navigation sets it; a call before then ends in the
                 // catch and only logs.
                 var cleanupStatusReport = await RMDeviceService.GetCleanupStatusAsync();
-                if (!cleanupStatusReport.IsSuccess || cleanupStatusReport.CurrentCleanupStatus == CleanupStatusOnlineDataEnum.Failed)
+                if (!cleanupStatusReport.IsSuccess || cleanupStatusReport.CurrentCleanupStatus == CleanupStatusOnlineDataEnum.Error)
                 {
                     CleanupNotificationText = string.IsNullOrEmpty(cleanupStatusReport.ErrorMessage)
                         ? "Cleanup disk failed."
@@ -644,7 +644,7 @@ namespace VisuNetCC.Views.Device
                         // CleanupStatus is only overwritten when online data exists; otherwise the
                         // previous value stays.
                         CleanupStatus = deviceModelFromDb?.OnlineData?.OnlineData?.CleanupStatus ??
-                                        CleanupStatusOnlineDataEnum.Unkown;
+                                        CleanupStatusOnlineDataEnum.Init;
                     }
                     else
                     {

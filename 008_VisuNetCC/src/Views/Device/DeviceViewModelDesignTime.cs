@@ -1,7 +1,6 @@
 namespace VisuNetCC.Views.Device
 {
     using System;
-    using VisuNetCC.ServiceClient.UserManagement.Users;
     using VisuNetServiceContracts;
 
     /// <summary>

@@ -19,7 +19,6 @@ namespace VisuNetCC.Views.Device
     using VisuNetCC.Infrastructure.DataTypes;
     using VisuNetCC.Infrastructure.Interfaces;
     using VisuNetCC.Infrastructure.Messages;
-    using VisuNetCC.ServiceClient.UserManagement.Users;
     using VisuNetServiceContracts;
 
     /// <summary>

@@ -24,7 +24,6 @@ namespace VisuNetCC.Views.Device
     using VisuNetCC.Infrastructure.Messages;
     using VisuNetCC.Services;
     using VisuNetCC.ServiceClient;
-    using VisuNetCC.ServiceClient.UserManagement.Users;
     using VisuNetServiceContracts;
 
     /// <summary>
@@ -101,7 +100,8 @@ namespace VisuNetCC.Views.Device
         [Command]
         public async Task EnterPassword()
         {
-            await new OpenEnterPasswordDialogCommand(this.dialogService, this.dbProvider, this.messenger).ExecuteAsync(DeviceId);
+            await new OpenEnterPasswordDialogCommand(this.dialogService, this.dbProvider).ExecuteAsync(DeviceId);
+            this.ForceRefresh();
         }
 
         /// <summary>
@@ -169,7 +169,7 @@ namespace VisuNetCC.Views.Device
         /// </summary>
         private void ClearOnlineData()
         {
-            this.CurrentUser = UserEnum.NoLogin;
+            this.CurrentUser = UserEnum.Observer;
             this.NetworkAdaptersOnlineData = new NetworkAdapterOnlineData[0];
             this.SerialNumber = string.Empty;
             this.RMShellAndImageVersion = string.Empty;
@@ -211,7 +211,7 @@ namespace VisuNetCC.Views.Device
                     {
                         // A device that reports no write filter shows it as disabled.
                         this.WriteFilterIsEnabledCurrentSession = deviceModelFromDb?.OnlineData?.OnlineData?.UnifiedWriteFilterOnlineData?.IsEnabledCurrentSession ?? false;
-                        this.CurrentUser = deviceModelFromDb?.OnlineData?.OnlineData?.CurrentUser ?? UserEnum.NoLogin;
+                        this.CurrentUser = deviceModelFromDb?.OnlineData?.OnlineData?.CurrentUser ?? UserEnum.Observer;
                         // The adapter list and serial number are taken as stored and may be null,
                         // unlike the empty values ClearOnlineData sets.
                         this.NetworkAdaptersOnlineData = deviceModelFromDb?.OnlineData?.OnlineData?.NetworkAdaptersOnlineData;

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using DevExpress.Xpf.Grid;
 using VisuNetCC.Extensions;
 using VisuNetCC.Infrastructure;
-using VisuNetCC.Views.TransmitPackages;
 
 namespace VisuNetCC.Views.Device
 {
@@ -19,25 +18,6 @@ namespace VisuNetCC.Views.Device
     public partial class ProfileView : UserControl
     {
         private const string REGISTRY_VALUE_LAYOUT_PROFILES = "LayoutDeviceViewProfiles";
-
-        public ProfileView()
-        {
-            InitializeComponent();
-            // Unloaded may not fire when the application closes, so the layout is also saved on
-            // dispatcher shutdown.
-            this.Dispatcher.ShutdownStarted += this.Dispatcher_ShutdownStarted;
-            this.gridProfiles.Focus();
-        }
-
-        /// <summary>
-        /// Leaving the event unhandled lets the wheel scroll the outer page instead of being taken
-        /// over by the grid.
-        /// </summary>
-        private void TableView_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
-        {
-            // forward the scroll wheel event to the scroll viewer in the device view parent view
-            e.Handled = false;
-        }
 
         private void gridProfiles_Unloaded(object sender, RoutedEventArgs e)
         {

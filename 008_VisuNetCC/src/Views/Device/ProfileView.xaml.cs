@@ -10,6 +10,9 @@ namespace VisuNetCC.Views.Device
         public ProfileView()
         {
             this.InitializeComponent();
+            // Unloaded may not fire when the application closes, so the layout is also saved on
+            // dispatcher shutdown.
+            this.Dispatcher.ShutdownStarted += this.Dispatcher_ShutdownStarted;
 
             // Requests keyboard focus for the profile grid as soon as the view is created.
             this.gridProfiles.Focus();

@@ -246,7 +246,7 @@ namespace VisuNetCC.Views.Device
                 {
                     if (profile != null)
                     {
-                        profile.ProfileState = ProfileStateEnum.Undefined;
+                        profile.ProfileState = null;
                     }
                 }
             }

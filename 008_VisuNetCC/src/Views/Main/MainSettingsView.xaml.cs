@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using DevExpress.Mvvm.POCO;
 
 namespace VisuNetCC.Views.Main
 {
@@ -11,6 +12,8 @@ namespace VisuNetCC.Views.Main
         {
             // Builds the controls declared in the XAML; this view has no code-behind logic.
             InitializeComponent();
+            // No caller creates the settings view model; the view does, as its POCO proxy.
+            DataContext = ViewModelSource.Create<MainSettingsViewModel>();
         }
     }
 }

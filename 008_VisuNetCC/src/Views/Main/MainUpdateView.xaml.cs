@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using DevExpress.Mvvm.POCO;
 
 namespace VisuNetCC.Views.Main
 {
@@ -7,6 +8,8 @@ namespace VisuNetCC.Views.Main
 		public MainUpdateView()
 		{
 			this.InitializeComponent();
+			// No caller creates the update view model; the view does, as its POCO proxy.
+			this.DataContext = ViewModelSource.Create<MainUpdateViewModel>();
 		}
 	}
 }

@@ -158,7 +158,7 @@ namespace VisuNetCC.Views.Main
 
 		private void StartInstaller(string resultPath)
 		{
-			string extractPath = resultPath + "\\extracted";
+			string extractPath = Path.Combine(resultPath, "extracted");
 			if (Directory.Exists(extractPath))
 			{
 				Directory.Delete(extractPath, true);
@@ -166,7 +166,7 @@ namespace VisuNetCC.Views.Main
 
 			Directory.CreateDirectory(extractPath);
 
-			appStoreService.ExtractZip(resultPath + "\\" + this.fileName, extractPath);
+			appStoreService.ExtractZip(Path.Combine(resultPath, this.fileName), extractPath);
 
 			var filesInPath = Directory.GetFiles(extractPath, "*.msi");
 			if (filesInPath.Length != 1)

@@ -5,13 +5,11 @@ using System.ComponentModel;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.WindowsUI.Navigation;
 using DevExpress.Mvvm.UI;
-using VisuNetCC.Models.Model;
 using Microsoft.Win32;
 using DevExpress.Mvvm;
 using VisuNetCC.Infrastructure.Messages;
 using VisuNetCC.Infrastructure;
 using DevExpress.Xpf.Printing;
-using VisuNetCC.Pages;
 
 namespace VisuNetCC.Views.Main
 {   

@@ -151,7 +151,7 @@ public abstract class DeviceSetManagementViewModelBase : NavigationViewModelBase
     /// removed the registrations.
     /// </summary>
     public virtual void OnViewLoadedExecute() {
-        Log.Debug(this, nameof(OnViewLoaded));
+        Log.Debug(this, nameof(OnViewLoadedExecute));
 
         if (!messagesRegistered) {
             RegisterMessages();
@@ -159,7 +159,7 @@ public abstract class DeviceSetManagementViewModelBase : NavigationViewModelBase
     }
 
     public virtual void OnViewUnloadedExecute() {
-        Log.Debug(this, nameof(OnViewUnloaded));
+        Log.Debug(this, nameof(OnViewUnloadedExecute));
 
         UnregisterMessages();
     }

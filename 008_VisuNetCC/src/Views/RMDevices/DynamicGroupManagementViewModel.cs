@@ -47,7 +47,7 @@ namespace VisuNetCC.Views.RMDevices
         /// A monitor is included only if its connection state matches one of the enabled flags;
         /// with all three flags off the list is empty.
         /// </summary>
-        protected override bool ShouldIncludeRmDevice(DataTypes.DeviceItems.DeviceItem rm)
+        protected override bool ShouldIncludeRmDevice(VisuNetCC.DataTypes.DeviceItems.DeviceItem rm)
         {
             if (OnlineStatusMatches(rm))
             {
@@ -57,7 +57,7 @@ namespace VisuNetCC.Views.RMDevices
             return false;
         }
 
-        private bool OnlineStatusMatches(DataTypes.DeviceItems.DeviceItem rm)
+        private bool OnlineStatusMatches(VisuNetCC.DataTypes.DeviceItems.DeviceItem rm)
         {
             // "Other" means any state that is neither Online nor Offline, so the three flags
             // together cover every state.

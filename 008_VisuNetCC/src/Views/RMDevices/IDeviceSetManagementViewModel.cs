@@ -2,14 +2,9 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using VisuNetCC.DataTypes.DeviceItems;
 using VisuNetCC.DataTypes.GroupItems;
-using VisuNetCC.Services.Localization;
 using VisuNetCC.Views.RMDevices.DataTypes;
-using VisuNetCC.Infrastructure.Constants;
 using System.Linq.Expressions;
-using VisuNetCC.Infrastructure.ExportToExcelAdapter;
 using System.Windows.Input;
-using VisuNetCC.Wizards.MaintenanceMode;
-using VisuNetCC.Wizards.MaintenanceMode.PropertyExtractLogic;
 using DevExpress.Mvvm;
 
 namespace VisuNetCC.Views.RMDevices

@@ -3,7 +3,6 @@ using VisuNetCC.CommunicationServices;
 using VisuNetCC.DataTypes.Tree;
 using VisuNetCC.Interfaces;
 using VisuNetCC.Views.RMDevices.ActionDialogs;
-using VisuNetCC.Views.RMDevices.ViewModels;
 
 namespace VisuNetCC.Views.RMDevices
 {

@@ -2,7 +2,6 @@ using DevExpress.Mvvm;
 
 using VisuNetCC.CommunicationServices;
 using VisuNetCC.Db.Messages;
-using VisuNetCC.Db.Queries;
 
 namespace VisuNetCC.Views.SettingsDialogs
 {

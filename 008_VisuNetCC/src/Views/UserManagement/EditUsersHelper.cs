@@ -64,7 +64,7 @@ namespace VisuNetCC.Views.UserManagement
                 Caption = Strings.DialogButton_Cancel,
                 IsDefault = false,
                 IsCancel = true,
-                Id = System.Windows.MessageBoxResult.Cancel
+                Id = MessageResult.Cancel
             };
             return resizeableDialogService.ShowDialog(
                 new UICommand[] { okButton, cancelButton, applyButton },

@@ -295,7 +295,7 @@ namespace VisuNetCC.Views.UserManagement
         {
             // Only these four properties mark the screen dirty; other notifications from the user
             // view model do not.
-            if (new[] { nameof(UsersViewModel.UserName), nameof(UsersViewModel.SingleSignOnName), nameof(UsersViewModel.UserGroupId), nameof(UsersViewModel.Password)}.Contains(e.PropertyName))
+            if (new[] { nameof(UsersViewModel.UserName), nameof(UsersViewModel.SingleSignOnName), nameof(UsersViewModel.UserGroupId), "Password"}.Contains(e.PropertyName))
             {
                 IsDirty = true;
             }

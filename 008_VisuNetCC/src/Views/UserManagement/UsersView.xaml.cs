@@ -209,7 +209,7 @@ namespace VisuNetCC.Views.UserManagement
                     okayCommand,
                     new UICommand{ Caption = Strings.DialogButton_Cancel, IsDefault = true, IsCancel=true }
                 },
-                $"Change password of {ReferencedUser.UserName}", typeof(ChangePasswordDialog).Name, vm);
+                $"Change password of {ReferencedUser.UserName}", nameof(ChangePasswordDialog), vm);
 
             // ShowDialog returns the command instance that closed the dialog, so a reference
             // comparison detects OK.

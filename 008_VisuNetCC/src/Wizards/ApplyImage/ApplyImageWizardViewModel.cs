@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using VisuNetCC.Wizards.General.Models;
 using VisuNetCC.Wizards.General.Pages.FactoryReset;
 using VisuNetCC.Wizards.ApplyImage.Pages;
-using RMShell.FactoryReset.Shared.Models.Backup;
 using VisuNetCC.Wizards.General.Models.FactoryReset;
 using RMShell.FactoryReset.Shared.Models.AutoRunScriptV2;
 
@@ -16,7 +15,7 @@ namespace VisuNetCC.Wizards.ApplyImage
         /// </summary>
         public List<AutoRunScriptWrapper> AutoRunScripts { get; } = new List<AutoRunScriptWrapper>();
 
-        public AutoRunTypeV2 AutoRunType { get; set; } = AutoRunTypeV2.Http;
+        public AutoRunTypeV2 AutoRunType { get; set; } = AutoRunTypeV2.ApplyImage;
 
         public ApplyImageWizardViewModel(List<int> selectedDeviceIds)
             : base(selectedDeviceIds)
@@ -24,8 +23,8 @@ namespace VisuNetCC.Wizards.ApplyImage
             LoadWizardCategorySteps();
             LoadWizardPageList();
 
-            WizardWidth = 1000.0;
-            WizardHeight = 600.0;
+            WizardWidth = 1000;
+            WizardHeight = 600;
         }
 
         private void LoadWizardCategorySteps()

@@ -12,7 +12,7 @@ namespace VisuNetCC.Wizards.CaptureImage
     public class CaptureImageWizardViewModel : WizardViewModel, IAutoRunScriptWizardViewModel
     {
         public List<General.Models.FactoryReset.AutoRunScriptWrapper> AutoRunScripts { get; } = new List<General.Models.FactoryReset.AutoRunScriptWrapper>();
-        public AutoRunTypeV2 AutoRunType { get; set; } = AutoRunTypeV2.APPLY_IMAGE;
+        public AutoRunTypeV2 AutoRunType { get; set; } = AutoRunTypeV2.Unknown;
         public General.Models.FactoryReset.FactoryRestActionModelBase ActionModel { get; set; }
 
         public CaptureImageWizardViewModel(List<int> selectedDeviceIds) : base(selectedDeviceIds)

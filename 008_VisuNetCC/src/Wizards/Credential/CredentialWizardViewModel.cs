@@ -4,7 +4,6 @@ using System.Linq;
 using VisuNetCC.Properties;
 using VisuNetCC.Wizards.Credential.Models;
 using VisuNetCC.Wizards.Credential.Pages;
-using VisuNetCC.Wizards.Dialogs.Profiles.Pages;
 using VisuNetCC.Wizards.General.Models;
 using VisuNetCC.Wizards.General.Pages;
 

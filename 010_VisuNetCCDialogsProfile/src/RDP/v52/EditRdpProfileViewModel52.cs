@@ -2,7 +2,7 @@ using System;
 using VisuNetCC.Dialogs.Profile.Common;
 using VisuNetCC.Dialogs.Profile.RDP.v52.Enum;
 using VisuNetCC.Dialogs.Profile.Properties;
-using VisuNetCC.Shared.Services;
+using VisuNetCC.ProfileDialogs.Services;
 using Strings = VisuNetCC.Dialogs.Profile.Properties.Strings;
 
 namespace VisuNetCC.Dialogs.Profile.RDP.v52

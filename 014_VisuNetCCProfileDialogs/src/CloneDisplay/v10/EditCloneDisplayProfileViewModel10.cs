@@ -1,12 +1,6 @@
 using VisuNetCC.ProfileDialogs.CloneDisplay.v10.Enum;
 using VisuNetCC.ProfileDialogs.Common;
 using VisuNetCC.Resources;
-using VisuNetCC.Resources.RMShell5.CloneDisplay;
-using VisuNetCC.Resources.RMShell5.Common;
-using VisuNetCC.Resources.RMShell5.VNC;
-using VisuNetCC.Services.Device;
-using VisuNetCC.Services.Device.Ef;
-using VisuNetCC.Services.SettingsAccessor;
 using VisuNetCC.Views.RMDevices.DataTypes;
 
 namespace VisuNetCC.ProfileDialogs.CloneDisplay.v10

@@ -6,12 +6,10 @@ namespace VisuNetCC.ProfileDialogs.CloneDisplay.v51
   using System.Linq;
   using System.Text;
   using VisuNetCC.Infrastructure;
-  using VisuNetCC.Infrastructure.Classes;
   using VisuNetCC.ProfileDialogs.CloneDisplay.v51.DataType;
   using VisuNetCC.ProfileDialogs.CloneDisplay.v51.Enum;
   using VisuNetCC.ProfileDialogs.Common;
   using VisuNetCC.Resources;
-  using VisuNetCC.Views.Common;
   using VisuNetCC.Views.RMDevices.DataTypes;
   using static VisuNetCC.Views.RMDevices.DataTypes.ProfileType;
   using VisuNetCC.Db;
@@ -76,12 +74,12 @@ namespace VisuNetCC.ProfileDialogs.CloneDisplay.v51
     public virtual string UserPasswordInUi
     {
       get => 
-        this.userPasswordInUi ??= (string.IsNullOrEmpty(this.UserPassword) ? string.Empty : this.PasswordPlaceholder);
+        this.userPasswordInUi ??= (string.IsNullOrEmpty(this.UserPassword) ? string.Empty : PasswordPlaceholder);
       set
       {
         // Ignores null and the unchanged placeholder so that reading the mask back never
         // overwrites the stored password with placeholder text.
-        if ((value != null) && (value != this.PasswordPlaceholder))
+        if ((value != null) && (value != PasswordPlaceholder))
         {
           this.UserPassword = value;
           base.SetProperty<string>(ref this.userPasswordInUi, value, nameof (UserPasswordInUi));
@@ -176,7 +174,7 @@ namespace VisuNetCC.ProfileDialogs.CloneDisplay.v51
     public virtual VncCursorModeEnum MouseCursorMode { get; set; }
     [XmlSetting]
     public virtual VncCursorTrackingModeEnum LocalCursor { get; set; }
-    [XmlSetting(XmlSettingsOptions.Optional, DefaultValue = "")]
+    [XmlSetting(XmlSettingsOptions.Optional, "")]
     public virtual string DisplayScreenDeviceName { get; set; }
     [XmlSetting]
     public virtual bool CaptureAltAndWinKey { get; set; }

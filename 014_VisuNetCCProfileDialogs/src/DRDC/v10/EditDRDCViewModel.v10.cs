@@ -1,8 +1,6 @@
 using System;
 using DevExpress.Mvvm.Native;
-using VisuNetCC.Infrastructure.Enums;
 using VisuNetCC.ProfileDialogs.Common;
-using VisuNetCC.ProfileDialogs.DRDC.v10.Enum;
 using VisuNetCC.Resources.RMShell5.DRDC;
 using VisuNetCC.Views.RMDevices.DataTypes;
 using VisuNetCC4.Shared;
@@ -51,7 +49,7 @@ namespace VisuNetCC.ProfileDialogs.DRDC.v10
     [XmlSetting]
     public virtual bool LifenessCheckEnabled { get; set; }
 
-    [XmlSetting(XmlSettingsOptions.Optional, DefaultValue = "")]
+    [XmlSetting(XmlSettingsOptions.Optional, "")]
     public virtual string DisplayScreenDeviceName { get; set; }
 
     [XmlSetting]

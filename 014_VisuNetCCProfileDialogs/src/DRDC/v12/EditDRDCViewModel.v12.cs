@@ -1,6 +1,5 @@
 using System;
 using DevExpress.Mvvm.Native;
-using VisuNetCC.Infrastructure.Enums;
 using VisuNetCC.ProfileDialogs.Common;
 using VisuNetCC.ProfileDialogs.DRDC.v12.Enum;
 using VisuNetCC.Resources.RMShell5.DRDC;
@@ -93,7 +92,7 @@ namespace VisuNetCC.ProfileDialogs.DRDC.v12
     [XmlSetting]
     public virtual bool BlockClose { get; set; }
 
-    [XmlSetting(XmlSettingsOptions.Optional, DefaultValue = "")]
+    [XmlSetting(XmlSettingsOptions.Optional, "")]
     public virtual string DisplayScreenDeviceName { get; set; }
 
     [XmlSetting]

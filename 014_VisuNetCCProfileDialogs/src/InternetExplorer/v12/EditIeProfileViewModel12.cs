@@ -10,42 +10,42 @@ namespace VisuNetCC.ProfileDialogs.InternetExplorer.v12
     public class EditIeProfileViewModel12 : EditProfileBaseViewModel
     {
         [XmlSetting]
-        public string Url
+        public virtual string Url
         {
             get; 
             set;
         }
 
         [XmlSetting]
-        public bool ShowUrl
+        public virtual bool ShowUrl
         {
             get; 
             set;
         }
 
         [XmlSetting]
-        public bool DisplayConnectionBar
+        public virtual bool DisplayConnectionBar
         {
             get; 
             set;
         }
 
         [XmlSetting]
-        public bool BlockClose
+        public virtual bool BlockClose
         {
             get; 
             set;
         }
 
         [XmlSetting]
-        public bool ShowScriptErrors
+        public virtual bool ShowScriptErrors
         {
             get; 
             set;
         }
 
         [XmlSetting]
-        public bool ShowContextMenu
+        public virtual bool ShowContextMenu
         {
             get;
             set;

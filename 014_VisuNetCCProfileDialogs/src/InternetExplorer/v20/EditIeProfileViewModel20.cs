@@ -10,35 +10,35 @@ namespace VisuNetCC.ProfileDialogs.InternetExplorer.v20
     public class EditIeProfileViewModel20 : EditProfileBaseViewModel
     {
         [XmlSetting]
-        public string Url
+        public virtual string Url
         {
             get; 
             set;
         }
 
         [XmlSetting]
-        public bool ShowUrl
+        public virtual bool ShowUrl
         {
             get; 
             set;
         }
 
         [XmlSetting]
-        public bool DisplayConnectionBar
+        public virtual bool DisplayConnectionBar
         {
             get; 
             set;
         }
 
         [XmlSetting]
-        public bool BlockClose
+        public virtual bool BlockClose
         {
             get; 
             set;
         }
 
         [XmlSetting]
-        public bool ShowScriptErrors
+        public virtual bool ShowScriptErrors
         {
             get; 
             set;
@@ -60,7 +60,7 @@ namespace VisuNetCC.ProfileDialogs.InternetExplorer.v20
         }
 
         [XmlSetting]
-        public bool ShowContextMenu
+        public virtual bool ShowContextMenu
         {
             get;
             set;

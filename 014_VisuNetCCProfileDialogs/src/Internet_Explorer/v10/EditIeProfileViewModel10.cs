@@ -10,42 +10,42 @@ namespace VisuNetCC.ProfileDialogs.Internet_Explorer.v10
     public class EditIeProfileViewModel10 : EditProfileBaseViewModel
     {
         [XmlSetting]
-        public string Url
+        public virtual string Url
         {
             get; 
             set;
         }
 
         [XmlSetting]
-        public bool ShowUrl
+        public virtual bool ShowUrl
         {
             get; 
             set;
         }
 
         [XmlSetting]
-        public bool DisplayConnectionBar
+        public virtual bool DisplayConnectionBar
         {
             get; 
             set;
         }
 
         [XmlSetting]
-        public bool ConnectionBarPinned
+        public virtual bool ConnectionBarPinned
         {
             get; 
             set;
         }
 
         [XmlSetting]
-        public bool ShowScriptErrors
+        public virtual bool ShowScriptErrors
         {
             get; 
             set;
         }
 
         [XmlSetting]
-        public bool ShowContextMenu
+        public virtual bool ShowContextMenu
         {
             get;
             set;

@@ -3,6 +3,7 @@ using VisuNetCC.Db;
 using VisuNetCC.ProfileDialogs.Common;
 using VisuNetCC.ProfileDialogs.Properties;
 using VisuNetCC.Resources;
+using RMShell5 = VisuNetCC.Resources.RMShell5;
 using VisuNetCC.Views.RMDevices.DataTypes;
 using VisuNetCC4.Shared.Localization;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Diagnostics.Eventing.Reader;
-using VisuNetCC.Db.Entities;
 using VisuNetCC.ProfileDialogs.Common;
 using VisuNetCC.ProfileDialogs.RDP.v12.Enum;
 using VisuNetCC.ProfileDialogs.RDP.v51.Enum;

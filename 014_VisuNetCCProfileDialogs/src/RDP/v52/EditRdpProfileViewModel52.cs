@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using VisuNetCC.Db.Entities;
 using VisuNetCC.ProfileDialogs.Common;
 using VisuNetCC.ProfileDialogs.RDP.v12.Enum;
 using VisuNetCC.ProfileDialogs.RDP.v52.Enum;

@@ -10,21 +10,21 @@ namespace VisuNetCC.ProfileDialogs.Raritan.v10
     public class EditRaritanProfileViewModel10 : EditProfileBaseViewModel
     {
         [XmlSetting]
-        public string RemoteServer
+        public virtual string RemoteServer
         {
             get; 
             set;
         }
 
         [XmlSetting]
-        public bool LifenessCheckEnabled
+        public virtual bool LifenessCheckEnabled
         {
             get; 
             set;
         }
 
         [XmlSetting]
-        public bool AddAkc
+        public virtual bool AddAkc
         {
             get; 
             set;
@@ -41,28 +41,28 @@ namespace VisuNetCC.ProfileDialogs.Raritan.v10
         }
 
         [XmlSetting]
-        public bool DisplayConnectionBar
+        public virtual bool DisplayConnectionBar
         {
             get;
             set;
         }
 
         [XmlSetting]
-        public bool ConnectionBarPinned
+        public virtual bool ConnectionBarPinned
         {
             get; 
             set;
         }
 
         [XmlSetting]
-        public bool EnableMultiMonitor
+        public virtual bool EnableMultiMonitor
         {
             get;
             set;
         }
 
         [XmlSetting]
-        public bool Fullscreen
+        public virtual bool Fullscreen
         {
             get;
             set;

@@ -5,8 +5,8 @@ using System.Windows.Data;
 namespace VisuNetCC.ProfileDialogs.VNC.v10
 {
     /// <summary>
-    /// One-way binding converter that turns a stretch mode into a flag: None gives false, Scale and
-    /// Fit give true.
+    /// One-way binding converter that turns a stretch mode into a flag: SSM_NONE gives false,
+    /// SSM_FREE and SSM_ASPECT give true.
     /// </summary>
     public class VncScreenStretchModeEnumToBooleanConverter : IValueConverter
     {
@@ -16,11 +16,11 @@ namespace VisuNetCC.ProfileDialogs.VNC.v10
             VncScreenStretchModeEnum screenStretchMode = (VncScreenStretchModeEnum) value;
             switch (screenStretchMode)
             {
-                case VncScreenStretchModeEnum.None:
+                case VncScreenStretchModeEnum.SSM_NONE:
                     return false;
 
-                case VncScreenStretchModeEnum.Scale:
-                case VncScreenStretchModeEnum.Fit:
+                case VncScreenStretchModeEnum.SSM_FREE:
+                case VncScreenStretchModeEnum.SSM_ASPECT:
                     return true;
 
                 // Any other enum value is passed through unchanged rather than mapped to a

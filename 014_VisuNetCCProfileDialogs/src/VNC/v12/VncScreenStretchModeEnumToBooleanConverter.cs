@@ -37,11 +37,11 @@ namespace VisuNetCC.ProfileDialogs.VNC.v12
 			switch (stretchMode)
 			{
 				// With no stretching the bound control shows false.
-				case VncScreenStretchModeEnum.None:
+				case VncScreenStretchModeEnum.SSM_NONE:
 					return false;
 				// Both scaling modes map to true, so this converter cannot tell them apart.
-				case VncScreenStretchModeEnum.AspectRatio:
-				case VncScreenStretchModeEnum.Full:
+				case VncScreenStretchModeEnum.SSM_ASPECT:
+				case VncScreenStretchModeEnum.SSM_FREE:
 					return true;
 				// Any other value, such as an undefined number, is passed back unchanged rather
 				// than as a bool.

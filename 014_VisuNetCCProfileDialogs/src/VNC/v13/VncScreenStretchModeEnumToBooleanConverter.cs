@@ -34,10 +34,10 @@ namespace VisuNetCC.ProfileDialogs.VNC.v13
 
 			switch (stretchMode)
 			{
-				case VncScreenStretchModeEnum.None:
+				case VncScreenStretchModeEnum.SSM_NONE:
 					return false;
-				case VncScreenStretchModeEnum.AspectRatio:
-				case VncScreenStretchModeEnum.Full:
+				case VncScreenStretchModeEnum.SSM_ASPECT:
+				case VncScreenStretchModeEnum.SSM_FREE:
 					return true;
 				default:
 					return value;

@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using VisuNetCC4.Shared.Localization;
 using VisuNetCC.Resources;
+using RMShell6 = VisuNetCC.Resources.RMShell6;
 
 namespace VisuNetCC.Dialogs.App.AppDialogs.GenericApp.v60
 {

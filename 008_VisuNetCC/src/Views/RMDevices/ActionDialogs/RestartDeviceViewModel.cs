@@ -1,7 +1,6 @@
 using DevExpress.Mvvm.Native;
 using DevExpress.Mvvm.POCO;
 using VisuNetCC.Views.RMDevices.DataTypes;
-using VisuNetServiceContracts.MessageContracts;
 
 namespace VisuNetCC.Views.RMDevices.ActionDialogs
 {

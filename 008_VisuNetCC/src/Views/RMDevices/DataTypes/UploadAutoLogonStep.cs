@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.ServiceModel;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Infrastructure.DataTypes;
-using VisuNetCC.Shared;
 using VisuNetRMShell4ServiceClient.Interfaces;
 using VisuNetServiceContracts.FaultContracts;
 

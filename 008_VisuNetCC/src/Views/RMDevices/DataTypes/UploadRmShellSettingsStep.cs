@@ -5,7 +5,6 @@ using Ninject;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Infrastructure.DataTypes;
 using VisuNetCC.Interfaces;
-using VisuNetCC.Shared;
 using VisuNetRMShell4ServiceClient.Interfaces;
 
 namespace VisuNetCC.Views.RMDevices.DataTypes

@@ -23,7 +23,7 @@ using VisuNetCC.Infrastructure.Interfaces;
 using VisuNetCC.Models;
 using VisuNetCC.Models.ServiceVersioning;
 using VisuNetCC.Resources.RMShell5;
-using VisuNetCC.Shared.Services;
+using VisuNetCC.ProfileDialogs.Services;
 using VisuNetCC.Views.RMDevices.DataTypes;
 using VisuNetCC4.Shared.Helper;
 using VisuNetCC4.Shared.Services;
@@ -31,7 +31,6 @@ using VisuNetServiceContracts;
 using VisuNetServiceContracts.DataTypes;
 using IDbAware = VisuNetCC.Db.Interfaces.IDbDataAware;
 using VisuNetCC.Infrastructure.Helper.PasswordValidator;
-using VisuNetCC.Infrastructure.Messenger.Message;
 using RMShell.FactoryReset.Shared.Services;
 
 namespace VisuNetCC.Views.SettingsDialogs.Shell5
@@ -600,11 +599,11 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell5
                         }
                         else
                         {
-                            this.messageBoxService.Show(
+                            this.messageBoxService.ShowMessage(
                                 "The Factory Reset Password have to be at least 6 characters long.",
                                 "Error Factory Reset Password",
-                                MessageBoxButton.OK,
-                                MessageBoxImage.Error
+                                MessageButton.OK,
+                                MessageIcon.Error
                             );
                         }
                     }
@@ -1086,7 +1085,7 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell5
 
             var licenseInfo = LicenseInformationService.GetLicenseInformation(licenseKey, version);
 
-            return licenseInfo.HasFlag(LicenseInfoEnum.IsProLicense);
+            return licenseInfo.HasFlag(LicenseInfoEnum.ProMask);
         }
         
         private void LicensesOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)

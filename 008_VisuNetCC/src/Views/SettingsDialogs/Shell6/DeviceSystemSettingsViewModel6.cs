@@ -29,8 +29,7 @@ using VisuNetCC.Infrastructure.Interfaces;
 using VisuNetCC.Models;
 using VisuNetCC.Models.ServiceVersioning;
 using VisuNetCC.Services;
-using VisuNetCC.Shared.Helper;
-using VisuNetCC.Shared.Services;
+using VisuNetCC.ProfileDialogs.Services;
 using VisuNetCC.Views.RMDevices.DataTypes;
 using VisuNetCC4.Shared.Helper;
 using VisuNetCC4.Shared.Services;
@@ -662,7 +661,7 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell6
                         }
                         else
                         {
-                            this.messageBoxService.Show("The Factory Reset Password have to be at least 6 characters long.", "Error Factory Reset Password", MessageBoxButton.OK, MessageBoxImage.Error);
+                            this.messageBoxService.ShowMessage("The Factory Reset Password have to be at least 6 characters long.", "Error Factory Reset Password", MessageButton.OK, MessageIcon.Error);
                         }
                     }
 
@@ -689,7 +688,7 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell6
             catch (Exception e)
             {
                 Log.Error(this, "Could not update offline data view.", e);
-                this.messageBoxService.Show("Error on saving device data. Exception:  " + e.Message, "Error on saving", MessageBoxButton.OK, MessageBoxImage.Error);
+                this.messageBoxService.ShowMessage("Error on saving device data. Exception:  " + e.Message, "Error on saving", MessageButton.OK, MessageIcon.Error);
                 this.ErrorOnSavingData = true;
             }
         }
@@ -780,7 +779,7 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell6
             {
                 Log.Error(this, "Could not update offline data view.", e);
                 this.ErrorOnLoadingData = true;
-                this.messageBoxService.Show("Error on loading device data. Exception:  " + e.Message, "Error on loading", MessageBoxButton.OK, MessageBoxImage.Error);
+                this.messageBoxService.ShowMessage("Error on loading device data. Exception:  " + e.Message, "Error on loading", MessageButton.OK, MessageIcon.Error);
             }
             finally
             {
@@ -1224,7 +1223,7 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell6
                 shellVersion = new Version(1, 0, 0);
             }
 
-            return LicenseInformationService.GetLicenseInformation(licenseKey, shellVersion).HasFlag(LicenseInfoEnum.SecureTunnelServer);
+            return LicenseInformationService.GetLicenseInformation(licenseKey, shellVersion).HasFlag(LicenseInfoEnum.ProMask);
         }
 
         private void LicensesOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)

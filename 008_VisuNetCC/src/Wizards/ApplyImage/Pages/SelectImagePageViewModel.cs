@@ -566,7 +566,7 @@ namespace VisuNetCC.Wizards.ApplyImage.Pages
                 {
                     if (string.Equals(device.Serial, autoRunScript.SerialNumber, StringComparison.OrdinalIgnoreCase))
                     {
-                        autoRunScript.AutoRunType = RMShell.FactoryReset.Shared.Models.AutoRunScriptV2.AutoRunTypeV2.Image;
+                        autoRunScript.AutoRunType = RMShell.FactoryReset.Shared.Models.AutoRunScriptV2.AutoRunTypeV2.ApplyImage;
                         // The script is switched to image mode even when no path was chosen. In
                         // that case its previous ImagePath stays unchanged.
                         if (string.IsNullOrWhiteSpace(device.ImagePath))

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using DevExpress.Mvvm;
-using VisuNetCC.Wizards.ApplyImage.Wizard;
 
 namespace VisuNetCC.Wizards.ApplyImage.Pages;
 

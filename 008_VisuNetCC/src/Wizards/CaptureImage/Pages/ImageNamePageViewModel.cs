@@ -11,23 +11,15 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using VisuNetCC.CommunicationServices.Models.Response;
-using VisuNetCC.CommunicationServices.V2.Communication;
-using VisuNetCC.Controls.ControlsV2.SocketProgessDialog;
 using VisuNetCC.DataTypes.DeviceItems;
 using VisuNetCC.Db.Interfaces;
 using VisuNetCC.Db.Messages;
-using VisuNetCC.Db.Messages.Messages;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Infrastructure.DataTypes;
 using VisuNetCC.Infrastructure.Interfaces;
 using VisuNetCC.Interfaces;
-using VisuNetCC.Ribbon;
-using VisuNetCC.ServiceContracts.DataTypes.Messages;
-using VisuNetCC.Tools;
 using VisuNetCC.Wizards.General.Models.FactoryReset;
 using VisuNetCC.Wizards.CaptureImage.Model;
-using VisuNetCC.Models.Device;
 using System.Reflection;
 using VisuNetCC.Db.Models;
 using VisuNetCC.Properties;
@@ -103,7 +95,7 @@ namespace VisuNetCC.Wizards.CaptureImage.Pages
 
             // Any pattern typed earlier is replaced by the default for the chosen type each time
             // the page loads.
-            if (((IAutoRunScriptWizardViewModel)Parent).AutoRunType == AutoRunTypeV2.Clone)
+            if (((IAutoRunScriptWizardViewModel)Parent).AutoRunType == AutoRunTypeV2.CaptureCloneImage)
             {
                 ImageName = "{DATE_YEAR}{DATE_MONTH}{DATE_DAY}_Clone_{DEVICE_NAME}";
             }
@@ -306,7 +298,7 @@ namespace VisuNetCC.Wizards.CaptureImage.Pages
                         break;
                     }
 
-                    if (((IAutoRunScriptWizardViewModel)Parent).AutoRunType == AutoRunTypeV2.Clone)
+                    if (((IAutoRunScriptWizardViewModel)Parent).AutoRunType == AutoRunTypeV2.CaptureCloneImage)
                     {
                         // For a clone, an existing "_backup" sibling also blocks: X.pfimage is
                         // rejected when X_backup.pfimage exists.

@@ -56,11 +56,11 @@ namespace VisuNetCC.Wizards.CaptureImage.Pages
             // Backup wins whenever its flag is set; otherwise Clone. Unknown is never written.
             if (IsBackupImageEnabled)
             {
-                autoRunType = AutoRunTypeV2.Backup;
+                autoRunType = AutoRunTypeV2.CaptureBackupImage;
             }
             else
             {
-                autoRunType = AutoRunTypeV2.Clone;
+                autoRunType = AutoRunTypeV2.CaptureCloneImage;
             }
 
             ((IAutoRunScriptWizardViewModel)Parent).AutoRunType = autoRunType;
@@ -83,7 +83,7 @@ namespace VisuNetCC.Wizards.CaptureImage.Pages
             dbProvider = IoC.Instance.Get<IDbProvider>();
 
             // Any type other than Backup, including Unknown, preselects Clone.
-            if (((IAutoRunScriptWizardViewModel)Parent).AutoRunType == AutoRunTypeV2.Backup)
+            if (((IAutoRunScriptWizardViewModel)Parent).AutoRunType == AutoRunTypeV2.CaptureBackupImage)
             {
                 IsBackupImageEnabled = true;
                 IsCloneImageEnabled = false;

@@ -1,5 +1,4 @@
 using DevExpress.Mvvm;
-using VisuNetCC.CommunicationServices.Models;
 
 namespace VisuNetCC.Wizards.CaptureImage.Pages
 {

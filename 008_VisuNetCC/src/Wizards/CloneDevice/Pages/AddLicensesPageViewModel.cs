@@ -11,7 +11,6 @@ using VisuNetCC.Infrastructure;
 using VisuNetCC.Infrastructure.Helper;
 using VisuNetCC.Wizards.CloneDevice.Model;
 using VisuNetCC.Wizards.General.Model;
-using VisuNetServiceContracts = VisuNetServiceContracts;
 
 namespace VisuNetCC.Wizards.CloneDevice.Pages
 {
@@ -82,7 +81,7 @@ namespace VisuNetCC.Wizards.CloneDevice.Pages
     {
       AllLicenses.Clear();
 
-      // Computed once and applied to every target. For example, 3 targets and {Visualization, Pro}
+      // Computed once and applied to every target. For example, 3 targets and {CC, Professional}
       // give 6 rows.
       var NeededLicenses = GetNeededLicenses();
 
@@ -131,20 +130,20 @@ namespace VisuNetCC.Wizards.CloneDevice.Pages
     /// <summary>
     /// new Version throws on a null or malformed shell version string, such as one without a dot.
     /// </summary>
-    private VisuNetServiceContracts::LicenseInfoEnum GetLicenseTypeFormKey(string key, string shellVersion)
+    private VisuNetServiceContracts.LicenseInfoEnum GetLicenseTypeFormKey(string key, string shellVersion)
     {
       return VisuNetCC4.Shared.Services.LicenseInformationService.GetLicenseInformation(key, new Version(shellVersion));
     }
 
     /// <summary>
-    /// Visualization is always needed. DirectRemoteControl and Pro are added when a selected
+    /// CC is always needed. DRDC and Professional are added when a selected
     /// profile's type matches, case-insensitively, a master profile type whose required licence has
     /// that flag. The HashSet keeps each type once.
     /// </summary>
-    private HashSet<VisuNetServiceContracts::LicenseInfoEnum> GetNeededLicenses()
+    private HashSet<VisuNetServiceContracts.LicenseInfoEnum> GetNeededLicenses()
     {
-      HashSet<VisuNetServiceContracts::LicenseInfoEnum> neededLicense = new HashSet<VisuNetServiceContracts::LicenseInfoEnum>();
-      neededLicense.Add(VisuNetServiceContracts.LicenseInfoEnum.Visualization);
+      HashSet<VisuNetServiceContracts.LicenseInfoEnum> neededLicense = new HashSet<VisuNetServiceContracts.LicenseInfoEnum>();
+      neededLicense.Add(VisuNetServiceContracts.LicenseInfoEnum.CC);
 
       foreach (var profile in model.SelectedProfiles)
       {
@@ -152,13 +151,13 @@ namespace VisuNetCC.Wizards.CloneDevice.Pages
         {
           if (string.Equals(profile.ReferencedProfile.Type, profileType.Type, StringComparison.OrdinalIgnoreCase))
           {
-            if (((VisuNetServiceContracts.LicenseInfoEnum)profileType.RequiredLicense).HasFlag(VisuNetServiceContracts.LicenseInfoEnum.DirectRemoteControl))
+            if (((VisuNetServiceContracts.LicenseInfoEnum)profileType.RequiredLicense).HasFlag(VisuNetServiceContracts.LicenseInfoEnum.DRDC))
             {
-              neededLicense.Add(VisuNetServiceContracts.LicenseInfoEnum.DirectRemoteControl);
+              neededLicense.Add(VisuNetServiceContracts.LicenseInfoEnum.DRDC);
             }
-            if (((VisuNetServiceContracts.LicenseInfoEnum)profileType.RequiredLicense).HasFlag(VisuNetServiceContracts.LicenseInfoEnum.Pro))
+            if (((VisuNetServiceContracts.LicenseInfoEnum)profileType.RequiredLicense).HasFlag(VisuNetServiceContracts.LicenseInfoEnum.Professional))
             {
-              neededLicense.Add(VisuNetServiceContracts.LicenseInfoEnum.Pro);
+              neededLicense.Add(VisuNetServiceContracts.LicenseInfoEnum.Professional);
             }
           }
         }
@@ -195,12 +194,12 @@ namespace VisuNetCC.Wizards.CloneDevice.Pages
       {
         licenses = db.Licenses.Include(x => x.AssignedDevice).ToList();
       }
-      var freeCCLicenses = licenses.Where(x => x.RMShellVersion.StartsWith(model.GoldenMaster.ShellVersion[0].ToString()) && x.Type == Db.Models.LicenseModel.LicenseTypes.Cc && x.AssignedDevice == null).Select(x => x.Key).ToList();
-      var allCCLicenses = licenses.Where(x => x.RMShellVersion.StartsWith(model.GoldenMaster.ShellVersion[0].ToString()) && x.Type == Db.Models.LicenseModel.LicenseTypes.Cc && (x.AssignedDevice != null && selectedDeviceIds.Contains(x.AssignedDevice.Id) || x.AssignedDevice == null)).Select(x => x.Key).ToList();
-      var freeDRDCLicenses = licenses.Where(x => x.RMShellVersion.StartsWith(model.GoldenMaster.ShellVersion[0].ToString()) && x.Type == Db.Models.LicenseModel.LicenseTypes.DrDc && x.AssignedDevice == null).Select(x => x.Key).ToList();
-      var allDRDCLicenses = licenses.Where(x => x.RMShellVersion.StartsWith(model.GoldenMaster.ShellVersion[0].ToString()) && x.Type == Db.Models.LicenseModel.LicenseTypes.DrDc && (x.AssignedDevice != null && selectedDeviceIds.Contains(x.AssignedDevice.Id) || x.AssignedDevice == null)).Select(x => x.Key).ToList();
-      var freeProLicenses = licenses.Where(x => x.RMShellVersion.StartsWith(model.GoldenMaster.ShellVersion[0].ToString()) && x.Type == Db.Models.LicenseModel.LicenseTypes.Pro && x.AssignedDevice == null).Select(x => x.Key).ToList();
-      var allProLicenses = licenses.Where(x => x.RMShellVersion.StartsWith(model.GoldenMaster.ShellVersion[0].ToString()) && x.Type == Db.Models.LicenseModel.LicenseTypes.Pro && (x.AssignedDevice != null && selectedDeviceIds.Contains(x.AssignedDevice.Id) || x.AssignedDevice == null)).Select(x => x.Key).ToList();
+      var freeCCLicenses = licenses.Where(x => x.RMShellVersion.StartsWith(model.GoldenMaster.ShellVersion[0].ToString()) && x.Type == Db.Models.LicenseType.CC && x.AssignedDevice == null).Select(x => x.Key).ToList();
+      var allCCLicenses = licenses.Where(x => x.RMShellVersion.StartsWith(model.GoldenMaster.ShellVersion[0].ToString()) && x.Type == Db.Models.LicenseType.CC && (x.AssignedDevice != null && selectedDeviceIds.Contains(x.AssignedDevice.Id) || x.AssignedDevice == null)).Select(x => x.Key).ToList();
+      var freeDRDCLicenses = licenses.Where(x => x.RMShellVersion.StartsWith(model.GoldenMaster.ShellVersion[0].ToString()) && x.Type == Db.Models.LicenseType.DRDC && x.AssignedDevice == null).Select(x => x.Key).ToList();
+      var allDRDCLicenses = licenses.Where(x => x.RMShellVersion.StartsWith(model.GoldenMaster.ShellVersion[0].ToString()) && x.Type == Db.Models.LicenseType.DRDC && (x.AssignedDevice != null && selectedDeviceIds.Contains(x.AssignedDevice.Id) || x.AssignedDevice == null)).Select(x => x.Key).ToList();
+      var freeProLicenses = licenses.Where(x => x.RMShellVersion.StartsWith(model.GoldenMaster.ShellVersion[0].ToString()) && x.Type == Db.Models.LicenseType.Pro && x.AssignedDevice == null).Select(x => x.Key).ToList();
+      var allProLicenses = licenses.Where(x => x.RMShellVersion.StartsWith(model.GoldenMaster.ShellVersion[0].ToString()) && x.Type == Db.Models.LicenseType.Pro && (x.AssignedDevice != null && selectedDeviceIds.Contains(x.AssignedDevice.Id) || x.AssignedDevice == null)).Select(x => x.Key).ToList();
 
       FreeCCLicenses.Clear();
       foreach (var item in freeCCLicenses)
@@ -233,17 +232,17 @@ namespace VisuNetCC.Wizards.CloneDevice.Pages
       {
         if (license.ValidationError != LicenseError.NoError)
         {
-          if (license.RequiredLicense == VisuNetServiceContracts.LicenseInfoEnum.Visualization && FreeCCLicenses.Count > 0)
+          if (license.RequiredLicense == VisuNetServiceContracts.LicenseInfoEnum.CC && FreeCCLicenses.Count > 0)
           {
             license.LicenseKey = FreeCCLicenses.First();
             FreeCCLicenses.Remove(license.LicenseKey);
           }
-          else if (license.RequiredLicense == VisuNetServiceContracts.LicenseInfoEnum.DirectRemoteControl && FreeDRDCLicenses.Count > 0)
+          else if (license.RequiredLicense == VisuNetServiceContracts.LicenseInfoEnum.DRDC && FreeDRDCLicenses.Count > 0)
           {
             license.LicenseKey = FreeDRDCLicenses.First();
             FreeDRDCLicenses.Remove(license.LicenseKey);
           }
-          else if (license.RequiredLicense == VisuNetServiceContracts.LicenseInfoEnum.Pro && FreeProLicenses.Count > 0)
+          else if (license.RequiredLicense == VisuNetServiceContracts.LicenseInfoEnum.Professional && FreeProLicenses.Count > 0)
           {
             license.LicenseKey = FreeProLicenses.First();
             FreeProLicenses.Remove(license.LicenseKey);

@@ -11,8 +11,6 @@ using VisuNetCC.Interfaces;
 using System.Threading.Tasks;
 using VisuNetCC.Db.Models;
 using System.Windows;
-using VisuNetCC.Views.Common.Dialogs;
-using VisuNetCC.Shared.Controls.Views.Common.Dialogs;
 using VisuNetCC.Views.RMDevices.DataTypes;
 using VisuNetCC.Wizards.CloneDevice.Model;
 using System.Collections.Generic;

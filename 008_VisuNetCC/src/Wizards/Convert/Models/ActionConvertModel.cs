@@ -26,8 +26,9 @@ namespace VisuNetCC.Wizards.Convert.Models
         /// <inheritdoc />
         public override void AddActionSteps(IActionTask task, int deviceId)
         {
-            // The pre-check reboots and warns but makes no backup before converting.
-            task.Steps.Add(new PreCheckStep(withReboot: true, withWarning: true, fullBackup: false, inplaceBackup: false));
+            // The device must be online with downloaded data; the licence checks are skipped, as
+            // the wizard assigns the new licences.
+            task.Steps.Add(new PreCheckStep(true, true, false, false));
             task.Steps.Add(new ConvertStep(workingCopyDevices));
             // The update step runs after conversion, so it acts on the settings already converted.
             task.Steps.Add(new UpdateVisuNetCCStep(workingCopyDevices));

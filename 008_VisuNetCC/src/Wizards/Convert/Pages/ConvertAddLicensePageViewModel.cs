@@ -160,17 +160,17 @@ namespace VisuNetCC.Wizards.Convert.Pages
 
         private LicenseInfoEnum ReplaceDemoLicenses(LicenseInfoEnum licenseInfo)
         {
-            if (licenseInfo.HasFlag(LicenseInfoEnum.EasyAccessDemoCC4))
+            if (licenseInfo.HasFlag(LicenseInfoEnum.CC))
             {
-                licenseInfo = LicenseInfoEnum.EasyAccessDemoCC4;
+                licenseInfo = LicenseInfoEnum.CC;
             }
-            else if (licenseInfo.HasFlag(LicenseInfoEnum.EasyAccessDemoDRDC4))
+            else if (licenseInfo.HasFlag(LicenseInfoEnum.DRDC))
             {
-                licenseInfo = LicenseInfoEnum.EasyAccessDemoDRDC4;
+                licenseInfo = LicenseInfoEnum.DRDC;
             }
-            else if (licenseInfo.HasFlag(LicenseInfoEnum.EasyAccessDemoPro))
+            else if (licenseInfo.HasFlag(LicenseInfoEnum.Professional))
             {
-                licenseInfo = LicenseInfoEnum.EasyAccessDemoPro;
+                licenseInfo = LicenseInfoEnum.Professional;
             }
 
             return licenseInfo;
@@ -184,7 +184,7 @@ namespace VisuNetCC.Wizards.Convert.Pages
             System.Collections.Generic.HashSet<LicenseInfoEnum> neededLicenses = new();
             // Every device needs the CC type; DRDC and Pro are added only when an active profile's
             // type requires them.
-            neededLicenses.Add(LicenseInfoEnum.EasyAccessDemoCC4);
+            neededLicenses.Add(LicenseInfoEnum.CC);
 
             foreach (var activeProfileInfo in device.OfflineData.OfflineData.ProfilesInfo)
             {
@@ -194,14 +194,14 @@ namespace VisuNetCC.Wizards.Convert.Pages
                     // compared case-insensitively.
                     if (string.Equals(activeProfileInfo.Type, profileType.Type, StringComparison.OrdinalIgnoreCase))
                     {
-                        if (((LicenseInfoEnum)(int)profileType.RequiredLicense).HasFlag(LicenseInfoEnum.EasyAccessDemoDRDC4))
+                        if (((LicenseInfoEnum)(int)profileType.RequiredLicense).HasFlag(LicenseInfoEnum.DRDC))
                         {
-                            neededLicenses.Add(LicenseInfoEnum.EasyAccessDemoDRDC4);
+                            neededLicenses.Add(LicenseInfoEnum.DRDC);
                         }
 
-                        if (((LicenseInfoEnum)(int)profileType.RequiredLicense).HasFlag(LicenseInfoEnum.EasyAccessDemoPro))
+                        if (((LicenseInfoEnum)(int)profileType.RequiredLicense).HasFlag(LicenseInfoEnum.Professional))
                         {
-                            neededLicenses.Add(LicenseInfoEnum.EasyAccessDemoPro);
+                            neededLicenses.Add(LicenseInfoEnum.Professional);
                         }
                     }
                 }
@@ -228,16 +228,16 @@ namespace VisuNetCC.Wizards.Convert.Pages
              * get licences of the same shell version that are free or assigned to the selected devices
              */
 
-            var freeCCLicense = licensesList.Where(x => x.RMShellVersion.StartsWith(targetShellVersion[0].ToString()) && x.Type == VisuNetServiceContracts.LicenseInfoEnum.CCMediaLicense && x.AssignedDevice == null).Select(x => x.Key).ToList();
+            var freeCCLicense = licensesList.Where(x => x.RMShellVersion.StartsWith(targetShellVersion[0].ToString()) && x.Type == LicenseType.CC && x.AssignedDevice == null).Select(x => x.Key).ToList();
             // "Available" means free or already assigned to one of the selected devices, so
             // devices can keep or swap their own keys.
-            var availableCCLicense = licensesList.Where(x => x.RMShellVersion.StartsWith(targetShellVersion[0].ToString()) && x.Type == VisuNetServiceContracts.LicenseInfoEnum.CCMediaLicense && ((x.AssignedDevice != null && selectedDeviceIds.Contains(x.AssignedDevice.Id)) || x.AssignedDevice == null)).Select(x => x.Key).ToList();
+            var availableCCLicense = licensesList.Where(x => x.RMShellVersion.StartsWith(targetShellVersion[0].ToString()) && x.Type == LicenseType.CC && ((x.AssignedDevice != null && selectedDeviceIds.Contains(x.AssignedDevice.Id)) || x.AssignedDevice == null)).Select(x => x.Key).ToList();
 
-            var freeDRDCLicense = licensesList.Where(x => x.RMShellVersion.StartsWith(targetShellVersion[0].ToString()) && x.Type == VisuNetServiceContracts.LicenseInfoEnum.DRDCLicense && x.AssignedDevice == null).Select(x => x.Key).ToList();
-            var availableDRDCLicense = licensesList.Where(x => x.RMShellVersion.StartsWith(targetShellVersion[0].ToString()) && x.Type == VisuNetServiceContracts.LicenseInfoEnum.DRDCLicense && ((x.AssignedDevice != null && selectedDeviceIds.Contains(x.AssignedDevice.Id)) || x.AssignedDevice == null)).Select(x => x.Key).ToList();
+            var freeDRDCLicense = licensesList.Where(x => x.RMShellVersion.StartsWith(targetShellVersion[0].ToString()) && x.Type == LicenseType.DRDC && x.AssignedDevice == null).Select(x => x.Key).ToList();
+            var availableDRDCLicense = licensesList.Where(x => x.RMShellVersion.StartsWith(targetShellVersion[0].ToString()) && x.Type == LicenseType.DRDC && ((x.AssignedDevice != null && selectedDeviceIds.Contains(x.AssignedDevice.Id)) || x.AssignedDevice == null)).Select(x => x.Key).ToList();
 
-            var freeProLicenses = licensesList.Where(x => x.RMShellVersion.StartsWith(targetShellVersion[0].ToString()) && x.Type == VisuNetServiceContracts.LicenseInfoEnum.ProLicense && x.AssignedDevice == null).Select(x => x.Key).ToList();
-            var availableProLicenses = licensesList.Where(x => x.RMShellVersion.StartsWith(targetShellVersion[0].ToString()) && x.Type == VisuNetServiceContracts.LicenseInfoEnum.ProLicense && ((x.AssignedDevice != null && selectedDeviceIds.Contains(x.AssignedDevice.Id)) || x.AssignedDevice == null)).Select(x => x.Key).ToList();
+            var freeProLicenses = licensesList.Where(x => x.RMShellVersion.StartsWith(targetShellVersion[0].ToString()) && x.Type == LicenseType.Pro && x.AssignedDevice == null).Select(x => x.Key).ToList();
+            var availableProLicenses = licensesList.Where(x => x.RMShellVersion.StartsWith(targetShellVersion[0].ToString()) && x.Type == LicenseType.Pro && ((x.AssignedDevice != null && selectedDeviceIds.Contains(x.AssignedDevice.Id)) || x.AssignedDevice == null)).Select(x => x.Key).ToList();
 
             this.FreeCCLicenses.Clear();
             foreach (var item in freeCCLicense)
@@ -284,7 +284,7 @@ namespace VisuNetCC.Wizards.Convert.Pages
                 // alone.
                 if (licensItem.ValidationError != LicenseError.NoError)
                 {
-                    if (licensItem.RequiredLicense == LicenseInfoEnum.EasyAccessDemoCC4
+                    if (licensItem.RequiredLicense == LicenseInfoEnum.CC
                         && this.FreeCCLicenses.Count > 0)
                     {
                         licensItem.LicenseKey = this.FreeCCLicenses.First();
@@ -292,13 +292,13 @@ namespace VisuNetCC.Wizards.Convert.Pages
                         // key.
                         this.FreeCCLicenses.Remove(licensItem.LicenseKey);
                     }
-                    else if (licensItem.RequiredLicense == LicenseInfoEnum.EasyAccessDemoDRDC4
+                    else if (licensItem.RequiredLicense == LicenseInfoEnum.DRDC
                         && this.FreeDRDCLicenses.Count > 0)
                     {
                         licensItem.LicenseKey = this.FreeDRDCLicenses.First();
                         this.FreeDRDCLicenses.Remove(licensItem.LicenseKey);
                     }
-                    else if (licensItem.RequiredLicense == LicenseInfoEnum.EasyAccessDemoPro
+                    else if (licensItem.RequiredLicense == LicenseInfoEnum.Professional
                         && this.FreeProLicenses.Count > 0)
                     {
                         licensItem.LicenseKey = this.FreeProLicenses.First();

@@ -6,7 +6,6 @@ using VisuNetCC.Commands;
 using VisuNetCC.DataTypes.CredentialItems;
 using VisuNetCC.Dialogs;
 using VisuNetCC.Infrastructure;
-using VisuNetCC.Models.Stores;
 using VisuNetCC.Properties;
 using VisuNetCC.Wizards.Credential.Models;
 

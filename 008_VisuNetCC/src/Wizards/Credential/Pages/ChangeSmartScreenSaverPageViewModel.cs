@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using VisuNetCC.DataTypes.CredentialItems;
 using VisuNetCC.Dialogs;
-using VisuNetCC.Infrastructure.Helper.CredentialItemProvider;
 using VisuNetCC.Infrastructure.Helper.PasswordValidator;
 using VisuNetCC.Properties;
 using VisuNetCC.Wizards.Credential.Models;

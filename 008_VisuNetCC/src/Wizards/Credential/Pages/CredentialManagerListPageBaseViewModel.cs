@@ -152,8 +152,8 @@ namespace VisuNetCC.Wizards.Credential.Pages
                 Log.Error(this, "Could not export credentials.", e);
 
                 this.MessageBoxService.Show(Strings.CredentialManagerListPageBaseViewModel_Export_ErrorExportText,
-                    Strings.CredentialManagerListPageBaseViewModel_Export_ErrorTitle, MessageBoxButton.OK,
-                    MessageBoxImage.Error);
+                    Strings.CredentialManagerListPageBaseViewModel_Export_ErrorTitle, MessageButton.OK,
+                    MessageIcon.Error);
             }
         }
         

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows.Controls;
 using VisuNetCC.Infrastructure;
-using VisuNetCC.ViewModels.Main;
 
 namespace VisuNetCC.Wizards.Credential.Pages
 {

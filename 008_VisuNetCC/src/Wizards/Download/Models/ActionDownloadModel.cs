@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VisuNetCC.Interfaces;
-using VisuNetCC.Wizards.Download.Tasks;
 using VisuNetCC.Wizards.General.Models;
 using VisuNetCC.Wizards.General.Steps;
 using VisuNetCC.Wizards.General.Tasks;

@@ -11,7 +11,6 @@ using DevExpress.Utils;
 using DevExpress.Xpf.Grid;
 using Microsoft.EntityFrameworkCore;
 using VisuNetCC.DataTypes.DeviceItems;
-using VisuNetCC.Db.Extensions;
 using VisuNetCC.Db.Interfaces;
 using VisuNetCC.Db.Messages;
 using VisuNetCC.Db.Models;
@@ -19,9 +18,7 @@ using VisuNetCC.Infrastructure;
 using VisuNetCC.Infrastructure.DataTypes;
 using VisuNetCC.Interfaces;
 using VisuNetCC.Properties;
-using VisuNetCC.Shared.Helper;
-using VisuNetCC.Shared.Services;
-using VisuNetCC.Utility.Helper;
+using VisuNetCC.ProfileDialogs.Services;
 using VisuNetCC.Wizards.FirmwareUpdate.Models;
 using VisuNetCC4.Shared.Localization;
 

@@ -10,7 +10,7 @@ using VisuNetCC.DataTypes.DeviceItems;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Interfaces;
 using VisuNetCC.Properties;
-using VisuNetCC.Shared.Services;
+using VisuNetCC.ProfileDialogs.Services;
 using VisuNetCC.Wizards.CloneDevice.Model;
 using VisuNetCC.Wizards.Convert.Models;
 using VisuNetCC.Wizards.Credential.Models;

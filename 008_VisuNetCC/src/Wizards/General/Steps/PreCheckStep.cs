@@ -8,8 +8,7 @@ using VisuNetCC.Db.Interfaces;
 using VisuNetCC.Db.Models;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Properties;
-using VisuNetCC.Shared.Services;
-using VisuNetCC.Wizards.Common;
+using VisuNetCC.ProfileDialogs.Services;
 using VisuNetRMShell4ServiceClient.Interfaces;
 
 #endregion

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Infrastructure.DataTypes;
 using VisuNetCC.Interfaces;
-using VisuNetCC.Wizards.Common;
 using VisuNetRMShell4ServiceClient.Interfaces;
 
 #endregion

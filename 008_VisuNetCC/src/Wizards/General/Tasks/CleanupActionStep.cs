@@ -26,10 +26,10 @@ namespace VisuNetCC.Wizards.General.Tasks
 
             var dataObject = await rmService.GetCleanupStatusAsync();
 
-            // A cleanup that is already resetting, waiting, running or canceling is not started
+            // A cleanup that is already starting, running, stopping or canceling is not started
             // again, and the step fails instead.
-            if(dataObject.CurrentCleanupStatus == CleanupStatusOnlineDataEnum.RMShellResetting
-                || dataObject.CurrentCleanupStatus == CleanupStatusOnlineDataEnum.Waiting
+            if(dataObject.CurrentCleanupStatus == CleanupStatusOnlineDataEnum.Stopping
+                || dataObject.CurrentCleanupStatus == CleanupStatusOnlineDataEnum.Starting
                 || dataObject.CurrentCleanupStatus == CleanupStatusOnlineDataEnum.Running
                 || dataObject.CurrentCleanupStatus == CleanupStatusOnlineDataEnum.Canceling)
             {
@@ -39,15 +39,15 @@ namespace VisuNetCC.Wizards.General.Tasks
             
             await rmService.StartCleanupAsync();
 
-            // Seeded with Waiting so the loop runs at least once; the real status is read inside
+            // Seeded with Starting so the loop runs at least once; the real status is read inside
             // it.
-            CleanupStatusOnlineDataEnum status = CleanupStatusOnlineDataEnum.Waiting;
+            CleanupStatusOnlineDataEnum status = CleanupStatusOnlineDataEnum.Starting;
 
             bool cleanupSuccessfulExecuted = true;
             
-            // Ends on Finished or Error. Canceled, a failed status query or RMShellRestart break
-            // out earlier.
-            while (status != CleanupStatusOnlineDataEnum.Finished && status != CleanupStatusOnlineDataEnum.Error)
+            // Ends on Stopped. Canceled, a failed status query or Error break out
+            // earlier.
+            while (status != CleanupStatusOnlineDataEnum.Stopped && status != CleanupStatusOnlineDataEnum.Error)
             {
                 dataObject = await rmService.GetCleanupStatusAsync();
                 status = dataObject.CurrentCleanupStatus;
@@ -60,9 +60,9 @@ namespace VisuNetCC.Wizards.General.Tasks
                     break;
                 }
 
-                // RMShellRestart counts as failure here even when the status query itself
+                // Error counts as failure here even when the status query itself
                 // succeeded.
-                if ((dataObject.IsSuccess) && (status != CleanupStatusOnlineDataEnum.RMShellRestart))
+                if ((dataObject.IsSuccess) && (status != CleanupStatusOnlineDataEnum.Error))
                 {
                     string message = $"Cleanup disk running. {dataObject.Percentage} %";
                     MessageCallback.Invoke(message);

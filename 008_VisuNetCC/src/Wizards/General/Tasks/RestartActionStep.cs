@@ -20,7 +20,7 @@ namespace VisuNetCC.Wizards.General.Tasks
     /// </summary>
     public class RestartActionStep : ActionStep
     {
-        private Shared.Services.LicenseChecker licenseChecker;
+        private VisuNetCC.ProfileDialogs.Services.LicenseChecker licenseChecker;
         private readonly SelectRestartOptionEnum restartOption;
 
         public RestartActionStep(SelectRestartOptionEnum restartOption)
@@ -37,7 +37,7 @@ namespace VisuNetCC.Wizards.General.Tasks
             try
             {
                 // Resolved on each run rather than in the constructor.
-                this.licenseChecker = IoC.Instance.Get<Shared.Services.LicenseChecker>();
+                this.licenseChecker = IoC.Instance.Get<VisuNetCC.ProfileDialogs.Services.LicenseChecker>();
                 this.MessageCallback.Invoke("Restart Device");
                 // Check if Device has CC License
                 if (!this.licenseChecker.RmHasCCLicense(deviceId))

@@ -2,7 +2,7 @@ using System;
 using System.ServiceModel;
 using System.Threading.Tasks;
 using VisuNetCC.Infrastructure;
-using VisuNetCC.Shared.Services;
+using VisuNetCC.ProfileDialogs.Services;
 using VisuNetCC.Wizards.General.Steps;
 
 namespace VisuNetCC.Wizards.General.Tasks

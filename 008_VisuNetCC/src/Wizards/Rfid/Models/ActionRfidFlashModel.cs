@@ -30,7 +30,7 @@ namespace VisuNetCC.Wizards.Rfid.Models
         {
             task.Steps.Add(new PreCheckStep(true, true, true, true));
             task.Steps.Add(new EnterMaintenanceModeActionStep(forceMaintenanceMode: ForceMaintenanceMode));
-            task.Steps.Add(new FlashRfidFirmwareActionStep(rfidConfigFilePath: RfidConfigFilePath));
+            task.Steps.Add(new FlashRfidFirmwareActionStep(fileInfo: RfidConfigFilePath));
             task.Steps.Add(new LeaveMaintenanceModeActionStep());
         }
     }

@@ -15,7 +15,7 @@ using VisuNetCC.Interfaces;
 using VisuNetCC.DataTypes.DeviceItems;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Infrastructure.DataTypes;
-using VisuNetCC.Shared.Services;
+using VisuNetCC.ProfileDialogs.Services;
 using VisuNetCC.Wizards.Theme.Models;
 #pragma warning disable 618
 

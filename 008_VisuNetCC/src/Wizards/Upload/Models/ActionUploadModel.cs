@@ -1,13 +1,8 @@
 using VisuNetCC.Infrastructure.Services;
 using VisuNetCC.Interfaces;
-using VisuNetCC.Models.DTO;
-using VisuNetCC.Services.Interfaces;
 using VisuNetCC.Wizards.General.Models;
 using VisuNetCC.Wizards.General.Steps;
 using VisuNetCC.Wizards.General.Tasks;
-using VisuNetCC.Wizards.Helpers;
-using VisuNetCC.Wizards.Shared;
-using VisuNetCC.Wizards.Upload.Steps;
 using System.Collections.Generic;
 
 namespace VisuNetCC.Wizards.Upload.Models

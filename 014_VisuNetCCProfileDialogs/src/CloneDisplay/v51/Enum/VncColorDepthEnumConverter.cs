@@ -6,6 +6,19 @@ using VisuNetCC4.Shared.Localization;
 namespace VisuNetCC.ProfileDialogs.CloneDisplay.v51.Enum
 {
     /// <summary>
+    /// Names are persisted, so renaming breaks saved settings. COLOR_FULL is the fallback on parse
+    /// failure.
+    /// </summary>
+    [System.ComponentModel.TypeConverter(typeof(VncColorDepthEnumConverter))]
+    public enum VncColorDepthEnum
+    {
+        COLOR_FULL,
+        COLOR_256,
+        COLOR_64,
+        COLOR_8
+    }
+
+    /// <summary>
     /// Shows ColorDepth values by localized name. Resource keys are looked up in the shared Enums
     /// table under this prefix.
     /// </summary>

@@ -1,5 +1,6 @@
 using VisuNetCC.ProfileDialogs.RDP.v12.Enum;
 using VisuNetCC.Resources;
+using RMShell5 = VisuNetCC.Resources.RMShell5;
 using VisuNetCC4.Shared.Localization;
 
 namespace VisuNetCC.ProfileDialogs.RDP.v12.Enum

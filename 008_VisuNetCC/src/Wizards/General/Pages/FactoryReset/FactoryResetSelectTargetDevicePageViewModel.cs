@@ -6,25 +6,16 @@ using System.Linq;
 using DevExpress.Mvvm;
 using Microsoft.EntityFrameworkCore;
 using RMShell.FactoryReset.Shared.Models.AutoRunScriptV2;
-using RMShell.FactoryReset.Shared.Models.Version;
-using VisuNetCC.Db.Enums;
 using VisuNetCC.Db.Interfaces;
 using VisuNetCC.Db.Messages;
 using VisuNetCC.Db.Models;
-using VisuNetCC.Dialogs.DeviceProfile;
-using VisuNetCC.Dialogs.DeviceProfile.Models;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Infrastructure.DataTypes;
-using VisuNetCC.Infrastructure.Server;
 using VisuNetCC.Interfaces;
 using VisuNetCC.Models;
 using VisuNetCC.Properties;
 using VisuNetCC.Services;
-using VisuNetCC.Wizards.General.Models.ComponentTelegram;
 using VisuNetCC.Wizards.General.Models.FactoryReset;
-using VisuNetCC.Wizards.General.Models.VisuNetService;
-using VisuNetCC.Wizards.Shared.Models.Action;
-using VisuNetCC.Wizards.Shared.Models.Result;
 using VisuNetCC4.Shared;
 using DeviceType = VisuNetCC.Infrastructure.DataTypes.DeviceType;
 
@@ -88,7 +79,7 @@ namespace VisuNetCC.Wizards.General.Pages.FactoryReset
 
             // The cast throws InvalidCastException if the parent wizard does not implement
             // IAutoRunScriptWizardViewModel.
-            if (((IAutoRunScriptWizardViewModel)Parent).AutoRunType == RMShell.FactoryReset.Shared.Models.AutoRunScriptV2.AutoRunTypeV2.DropAgent)
+            if (((IAutoRunScriptWizardViewModel)Parent).AutoRunType == RMShell.FactoryReset.Shared.Models.AutoRunScriptV2.AutoRunTypeV2.ApplyImage)
             {
                 Title = Properties.Strings.Wizard_SelectTargetDevicePageView_Title;
             }

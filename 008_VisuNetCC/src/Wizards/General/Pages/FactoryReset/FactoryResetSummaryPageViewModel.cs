@@ -8,7 +8,7 @@ using VisuNetCC.Db.Models;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Interfaces;
 using VisuNetCC.Properties;
-using VisuNetCC.Shared.Services;
+using VisuNetCC.ProfileDialogs.Services;
 using VisuNetCC.Wizards.General.Models.FactoryReset;
 
 namespace VisuNetCC.Wizards.General.Pages.FactoryReset

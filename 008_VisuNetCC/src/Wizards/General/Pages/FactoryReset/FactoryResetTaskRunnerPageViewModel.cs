@@ -1,6 +1,5 @@
 using DevExpress.Mvvm;
 using System.Collections.ObjectModel;
-using VisuNetCC.Controls.Wizard;
 using VisuNetCC.Db.Models;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Interfaces;

@@ -18,7 +18,6 @@ using VisuNetCC.Properties;
 using VisuNetCC.Wizards.Credential.Models;
 using VisuNetCC4.Shared.Helper;
 using VisuNetRMShell4ServiceClient.Interfaces;
-using VisuNetRMShell4ServiceClient.Interfaces.Services.MaintenanceServices.Models;
 
 namespace VisuNetCC.Wizards.General.Steps.Credential
 {
@@ -85,7 +84,7 @@ namespace VisuNetCC.Wizards.General.Steps.Credential
                 }
                 // Encryption happens before the second context is opened, so an encryption failure
                 // leaves the database untouched.
-                var encryptedPassword = Convert.ToBase64String(AesEncryption.EncryptStringToBytes(credentialItem.Password));
+                var encryptedPassword = System.Convert.ToBase64String(AesEncryption.EncryptStringToBytes(credentialItem.Password));
                 // A fresh context is used because the first one was disposed after reading the
                 // versions, and this query loads OfflineData, not OnlineData.
                 using (var db = dbProvider.GetDb())

@@ -17,7 +17,6 @@ using VisuNetCC.Models;
 using VisuNetCC.Properties;
 using VisuNetCC.Wizards.Credential.Models;
 using VisuNetRMShell4ServiceClient.Interfaces;
-using VisuNetRMShell4ServiceClient.Interfaces.Services.MaintenanceServices.Models;
 
 namespace VisuNetCC.Wizards.General.Steps.Credential
 {

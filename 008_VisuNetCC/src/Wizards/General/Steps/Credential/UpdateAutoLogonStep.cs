@@ -10,7 +10,7 @@ using VisuNetServiceContracts;
 using VisuNetServiceContracts.FaultContracts;
 using VisuNetRMShell4ServiceClient.Interfaces;
 using VisuNetCC.Infrastructure.Exceptions;
-using VisuNetCC.Shared.Services;
+using VisuNetCC.ProfileDialogs.Services;
 using VisuNetCC.Models;
 
 namespace VisuNetCC.Wizards.General.Steps.Credential

@@ -7,7 +7,7 @@ using Microsoft.EntityFrameworkCore;
 using VisuNetCC.Db;
 using VisuNetCC.Db.Interfaces;
 using VisuNetCC.Db.Models;
-using VisuNetCC.Dialogs.Profile;
+using VisuNetCC.ProfileDialogs;
 using VisuNetCC.Wizards.Credential.Models;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.DataTypes.CredentialItems;
@@ -15,7 +15,7 @@ using VisuNetCC.Infrastructure.Exceptions;
 using VisuNetCC.Views.RMDevices.DataTypes;
 using VisuNetRMShell4ServiceClient.Interfaces;
 using System.ServiceModel;
-using VisuNetCC.Dialogs.Profile.Common;
+using VisuNetCC.ProfileDialogs.Common;
 
 namespace VisuNetCC.Wizards.General.Steps.Credential
 {

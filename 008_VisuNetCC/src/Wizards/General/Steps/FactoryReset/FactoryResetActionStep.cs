@@ -53,14 +53,14 @@ namespace VisuNetCC.Wizards.General.Steps.FactoryReset
         public async Task Execute(IRMShell4MaintenanceServiceClient channel, InstanceContext context, int deviceId,
             AutoRunScriptWrapper autoRunScriptWrapper)
         {
-            // Running is shown before the work starts. The step then ends as Success or Failed
+            // Running is shown before the work starts. The step then ends as Succeeded or Failed
             // depending on the result from OnExecute.
             Status = ActionStepStatus.Running;
 
             try
             {
                 var result = await OnExecute(channel, context, deviceId, autoRunScriptWrapper);
-                Status = result ? ActionStepStatus.Success : ActionStepStatus.Failed;
+                Status = result ? ActionStepStatus.Succeeded : ActionStepStatus.Failed;
             }
             catch (Exception exception)
             {

@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using System.Timers;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Infrastructure.Interfaces;
-using VisuNetCC.Models.Devices.BasicInfos;
 using VisuNetCC.Wizards.General.Models;
 using VisuNetCC.Wizards.General.Models.FactoryReset;
 using VisuNetRMShell4ServiceClient.Interfaces;
@@ -228,7 +227,7 @@ namespace VisuNetCC.Wizards.General.Steps.FactoryReset
         /// </summary>
         private bool CheckAutoRunScriptState()
         {
-            if(autoRunScriptWrapper != null && autoRunScriptWrapper.AutoRunScript.AutoRunType == AutoRunTypeV2.CaptureClonePartition)
+            if(autoRunScriptWrapper != null && autoRunScriptWrapper.AutoRunScript.AutoRunType == AutoRunTypeV2.CaptureCloneImage)
             {
                 return CheckCaptureCloneState();
             }
@@ -310,7 +309,7 @@ namespace VisuNetCC.Wizards.General.Steps.FactoryReset
             {
                 Message = message,
                 Step = StatusReportStep.Unknown,
-                AutoRunType = AutoRunTypeV2.BasicInfos,
+                AutoRunType = AutoRunTypeV2.Unknown,
                 Percent = 100,
                 CurrentStep = 0,
                 TotalSteps = 0

@@ -5,8 +5,7 @@ using System.ServiceModel;
 using System.Threading.Tasks;
 using VisuNetCC.CommunicationServices;
 using VisuNetCC.Infrastructure;
-using VisuNetCC.Shared.Services;
-using VisuNetCC.Wizards.Common;
+using VisuNetCC.ProfileDialogs.Services;
 using VisuNetRMShell4ServiceClient.Interfaces;
 
 #endregion

@@ -6,7 +6,6 @@ using System.ServiceModel;
 using System.Threading.Tasks;
 using VisuNetCC.CommunicationServices;
 using VisuNetCC.Infrastructure;
-using VisuNetCC.Wizards.Common;
 using VisuNetRMShell4ServiceClient.Interfaces;
 
 #endregion

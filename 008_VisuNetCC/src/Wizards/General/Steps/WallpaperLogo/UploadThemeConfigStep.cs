@@ -13,9 +13,8 @@ using VisuNetCC.Db.Models;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Infrastructure.DataTypes;
 using VisuNetCC.Interfaces;
-using VisuNetCC.Shared.Services;
+using VisuNetCC.ProfileDialogs.Services;
 using VisuNetCC.Views.RMDevices.DataTypes;
-using VisuNetCC.Wizards.Common;
 using VisuNetRMShell4ServiceClient.Interfaces;
 
 #endregion

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 
-namespace VisuNetCC.Infrastructure.Extensions {
+namespace VisuNetServiceContracts.DataTypes {
   /// <summary>
   /// One line of the device's own log as its service sends it.
   /// </summary>

@@ -1,0 +1,22 @@
+using System;
+
+namespace VisuNetCC.Annotations
+{
+    /// <summary>
+    /// Indicates that the value of the marked element can never be null.
+    /// </summary>
+    [AttributeUsage(
+        AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property |
+        AttributeTargets.Delegate | AttributeTargets.Field | AttributeTargets.Event |
+        AttributeTargets.Class | AttributeTargets.Interface | AttributeTargets.GenericParameter)]
+    public sealed class NotNullAttribute : Attribute { }
+
+    /// <summary>
+    /// Indicates that the value of the marked element could be null sometimes.
+    /// </summary>
+    [AttributeUsage(
+        AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property |
+        AttributeTargets.Delegate | AttributeTargets.Field | AttributeTargets.Event |
+        AttributeTargets.Class | AttributeTargets.Interface | AttributeTargets.GenericParameter)]
+    public sealed class CanBeNullAttribute : Attribute { }
+}
