@@ -13,7 +13,8 @@ namespace VisuNetCC.Infrastructure.Services {
     }
 
     public string Decrypt(string encryptedText) {
-      return AesEncryption.DecryptStringFromBytes(Convert.FromBase64String(encryptedText));
+      // A setting that holds no password (null) reads as an empty one.
+      return AesEncryption.DecryptStringFromBytes(Convert.FromBase64String(encryptedText ?? string.Empty));
     }
   }
 }
