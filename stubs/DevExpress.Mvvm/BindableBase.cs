@@ -7,10 +7,12 @@ using System.Runtime.CompilerServices;
 
 namespace DevExpress.Mvvm
 {
+    [Serializable] // the program deep-copies its [Serializable] items (DeviceItem) by DataContractSerializer
     public abstract class BindableBase : INotifyPropertyChanged
     {
         private Dictionary<string, object> propertyBag;
 
+        [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
 
         private static string GetPropertyName(LambdaExpression expression)

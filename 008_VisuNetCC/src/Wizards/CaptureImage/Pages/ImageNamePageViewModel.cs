@@ -259,9 +259,9 @@ namespace VisuNetCC.Wizards.CaptureImage.Pages
                     return false;
                 }
 
-                string username = firstAutoRunScriptWrapper.AutoRunScript.NetworkShareParameters.Username;
+                string username = firstAutoRunScriptWrapper.NetworkShareUser;
                 string password = firstAutoRunScriptWrapper.NetworkSharePasswordPlainText;
-                string path = firstAutoRunScriptWrapper.AutoRunScript.NetworkShareParameters.Path;
+                string path = firstAutoRunScriptWrapper.NetworkSharePath;
                 // A failed connection is only logged. The File.Exists checks below still run
                 // against the share.
                 if (!IoC.Instance.Get<INetworkShareService>().ConnectToNetworkShare(username, password, path))
