@@ -204,12 +204,12 @@ namespace VisuNetCC.Tests.Actions
             LogIn(Privilege.ShutdownDevice, Privilege.ReadWriteDevices);
             var ribbon = await Ribbon(deviceId);
 
-            foreach (var action in new[] { "RestartSingleDevice", "ShutdownSingleDevice", "UploadSingleSettings" })
+            foreach (var action in new[] { "RestartSingleDevice", "ShutdownSingleDevice", "UploadSingleSettings", "ImportSslCertificate", "AutoLogon", "ChangeWindowsPassword" })
             {
                 Command(ribbon, action).Execute(null);
             }
 
-            Assert.Equal(Enumerable.Repeat("Invalid License: The license is not valid.", 3), messages);
+            Assert.Equal(Enumerable.Repeat("Invalid License: The license is not valid.", 6), messages);
             Assert.Empty(dialogs);
         }
 

@@ -62,7 +62,7 @@ namespace VisuNetCC.Commands.RMDevice
                 
                 if(device?.OnlineData?.OnlineData == null)
                 {
-                    messageBoxService.Show(Strings.AutoLogonCommand_Execute_NoOnlineData, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                    messageBoxService.ShowMessage(Strings.AutoLogonCommand_Execute_NoOnlineData, "Error", MessageButton.OK, MessageIcon.Error);
                     Log.Error(this, "Could not get the online data.");
                     return;
                 }
@@ -75,7 +75,7 @@ namespace VisuNetCC.Commands.RMDevice
             // entered.
             if(!tester.SupportsAutoLogonInterface())
             {
-                messageBoxService.Show(Strings.AutoLogonCommand_Execute_NotSupported, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                messageBoxService.ShowMessage(Strings.AutoLogonCommand_Execute_NotSupported, "Error", MessageButton.OK, MessageIcon.Error);
                 Log.Debug(this, $"The Auto Logon interface is not available for {deviceId}");
                 return;
             }
@@ -88,23 +88,23 @@ namespace VisuNetCC.Commands.RMDevice
                 Caption = Strings.DialogButton_Upload,
                 IsDefault = true,
                 IsCancel = false,
-                Id = MessageBoxResult.OK,
-                Tag = MessageBoxResult.OK
+                Id = MessageResult.OK,
+                Tag = MessageResult.OK
             };
 
             var dataDialogCancelButton = new UICommand() {
                 Caption = Strings.DialogButton_Cancel,
                 IsDefault = false,
                 IsCancel = true,
-                Id = MessageBoxResult.Cancel,
-                Tag = MessageBoxResult.Cancel
+                Id = MessageResult.Cancel,
+                Tag = MessageResult.Cancel
             };
 
             var dataDialogResult = dialogService.ShowDialog(new[] { dataDialogUploadButton, dataDialogCancelButton }, Strings.AutoLogonCommand_TitleDataDialog, "AutoLogonDataDialog", dataViewModel);
 
-            // A null result or a tag that is not a MessageBoxResult counts as cancel.
-            if (dataDialogResult?.Tag != null && dataDialogResult.Tag is System.Windows.MessageBoxResult messageBoxResult) {
-                if (messageBoxResult != MessageBoxResult.OK) {
+            // A null result or a tag that is not a MessageResult counts as cancel.
+            if (dataDialogResult?.Tag != null && dataDialogResult.Tag is MessageResult messageBoxResult) {
+                if (messageBoxResult != MessageResult.OK) {
                     Log.Debug(this, "Upload Auto Logon Data Canceled!");
                     return;
                 }

@@ -60,8 +60,8 @@ namespace VisuNetCC.Commands.RMDevice
                 // command stops with an error.
                 if (device?.OnlineData?.OnlineData == null)
                 {
-                    messageBoxService.Show(Strings.ChangeWindowsPasswordCommand_Execute_OnlineDataError,
-                        "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                    messageBoxService.ShowMessage(Strings.ChangeWindowsPasswordCommand_Execute_OnlineDataError,
+                        "Error", MessageButton.OK, MessageIcon.Error);
                     Log.Error(this, "Could not get the online data.");
                     return;
                 }
@@ -73,8 +73,8 @@ namespace VisuNetCC.Commands.RMDevice
 
             if (!versionCapabilityTester.SupportsChangeWindowsPasswordInterface())
             {
-                messageBoxService.Show(Strings.ChangeWindowsPasswordCommand_Execute_NotSupported,
-                    "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                messageBoxService.ShowMessage(Strings.ChangeWindowsPasswordCommand_Execute_NotSupported,
+                    "Error", MessageButton.OK, MessageIcon.Error);
                 Log.Debug(this, $"The Change Windows Password interface is not available for {deviceId}");
                 return;
             }
@@ -90,8 +90,8 @@ namespace VisuNetCC.Commands.RMDevice
                 Caption = Strings.DialogButton_Upload,
                 IsDefault = true,
                 Command = new DelegateCommand(() => { }, () => !dataViewModel.HasError),
-                Id = MessageBoxResult.OK,
-                Tag = MessageBoxResult.OK,
+                Id = MessageResult.OK,
+                Tag = MessageResult.OK,
                 IsCancel = false
             };
 
@@ -100,8 +100,8 @@ namespace VisuNetCC.Commands.RMDevice
                 Caption = Strings.DialogButton_Cancel,
                 IsDefault = false,
                 IsCancel = true,
-                Id = MessageBoxResult.Cancel,
-                Tag = MessageBoxResult.Cancel
+                Id = MessageResult.Cancel,
+                Tag = MessageResult.Cancel
             };
 
             var dataDialogResult = dialogService.ShowDialog(new[] { okCommand, cancelCommand },
@@ -110,21 +110,21 @@ namespace VisuNetCC.Commands.RMDevice
                 dataViewModel);
 
             // The result is taken from Tag. A null dialog result, or a Tag that is not a
-            // MessageBoxResult, ends the command.
-            if (!(dataDialogResult?.Tag is MessageBoxResult result))
+            // MessageResult, ends the command.
+            if (!(dataDialogResult?.Tag is MessageResult result))
             {
                 Log.Debug(this, "Unexpected Dialog result.");
                 return;
             }
 
-            if (result == MessageBoxResult.OK)
+            if (result == MessageResult.OK)
             {
                 // HasError is checked again after the dialog closes, so only credentials the view
                 // model reports as error-free are uploaded.
                 if (dataViewModel.HasError)
                 {
-                    messageBoxService.Show(Strings.ChangeWindowsPasswordCommand_Execute_HasError, "Error",
-                        MessageBoxButton.OK, MessageBoxImage.Error);
+                    messageBoxService.ShowMessage(Strings.ChangeWindowsPasswordCommand_Execute_HasError, "Error",
+                        MessageButton.OK, MessageIcon.Error);
                     Log.Warn(this, "User entered invalid credentials.");
                     return;
                 }

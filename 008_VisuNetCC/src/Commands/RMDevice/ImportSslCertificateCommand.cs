@@ -54,8 +54,8 @@ namespace VisuNetCC.Commands.RMDevice
                 Caption = "Import",
                 IsCancel = false,
                 IsDefault = true,
-                Id = System.Windows.MessageBoxResult.OK,
-                Tag = System.Windows.MessageBoxResult.OK,
+                Id = MessageResult.OK,
+                Tag = MessageResult.OK,
                 Command = new DelegateCommand<System.ComponentModel.CancelEventArgs>(
                     (x) => { },
                     (x) => dataViewModel.CertificateFile != null),
@@ -63,8 +63,8 @@ namespace VisuNetCC.Commands.RMDevice
 
             var cancelButton = new UICommand
             {
-                Id = System.Windows.MessageBoxResult.Cancel,
-                Tag = System.Windows.MessageBoxResult.Cancel,
+                Id = MessageResult.Cancel,
+                Tag = MessageResult.Cancel,
                 Caption = Strings.DialogButton_Cancel,
                 IsCancel = true,
                 IsDefault = false,
@@ -78,9 +78,9 @@ namespace VisuNetCC.Commands.RMDevice
 
             // The result is read from Tag. A null result or a missing tag ends the command the
             // same way as Cancel.
-            if (dialogResult?.Tag is System.Windows.MessageBoxResult messageBoxResult)
+            if (dialogResult?.Tag is MessageResult messageBoxResult)
             {
-                if (messageBoxResult != System.Windows.MessageBoxResult.OK)
+                if (messageBoxResult != MessageResult.OK)
                 {
                     Log.Debug(this, "Import Certificate canceled!");
                     return;
