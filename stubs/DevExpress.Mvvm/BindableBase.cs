@@ -80,11 +80,6 @@ namespace DevExpress.Mvvm
             foreach (var name in propertyNames) RaisePropertyChanged(name);
         }
 
-        protected void RaisePropertiesChanged<T>(Expression<Func<T>> expression)
-        {
-            RaisePropertyChanged(expression);
-        }
-
         protected void RaisePropertiesChanged<T1, T2>(Expression<Func<T1>> expression1, Expression<Func<T2>> expression2)
         {
             RaisePropertyChanged(expression1);

@@ -1,6 +1,5 @@
 // Stand-in for DevExpress MVVM (commands), written from the program's callers alone.
 using System;
-using System.ComponentModel;
 using System.Globalization;
 using System.Threading;
 using System.Threading.Tasks;
@@ -84,30 +83,27 @@ namespace DevExpress.Mvvm
 
     // Refuses re-entry while a run is in progress (unless AllowMultipleExecution) and gives each
     // run a fresh CancellationTokenSource, readable from inside the running method.
-    public class AsyncCommand<T> : CommandBase<T>, IAsyncCommand, INotifyPropertyChanged
+    public class AsyncCommand<T> : CommandBase<T>, IAsyncCommand
     {
         private readonly Func<T, Task> executeMethod;
         private bool isExecuting;
 
-        public AsyncCommand(Func<T, Task> executeMethod, Func<T, bool> canExecuteMethod = null, bool? useCommandManager = null)
+        public AsyncCommand(Func<T, Task> executeMethod, Func<T, bool> canExecuteMethod = null)
             : base(canExecuteMethod)
         {
             this.executeMethod = executeMethod;
         }
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
         public bool AllowMultipleExecution { get; set; }
 
         public CancellationTokenSource CancellationTokenSource { get; private set; } = new CancellationTokenSource();
 
-        public bool IsExecuting
+        private bool IsExecuting
         {
             get => isExecuting;
-            private set
+            set
             {
                 isExecuting = value;
-                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsExecuting)));
                 RaiseCanExecuteChanged();
             }
         }
@@ -140,7 +136,7 @@ namespace DevExpress.Mvvm
 
     public class AsyncCommand : AsyncCommand<object>
     {
-        public AsyncCommand(Func<Task> executeMethod, Func<bool> canExecuteMethod = null, bool? useCommandManager = null)
+        public AsyncCommand(Func<Task> executeMethod, Func<bool> canExecuteMethod = null)
             : base(_ => executeMethod(), canExecuteMethod == null ? (Func<object, bool>)null : _ => canExecuteMethod())
         {
         }

@@ -35,11 +35,6 @@ namespace DevExpress.Mvvm
             this.owner = owner;
         }
 
-        public void RegisterService(object service)
-        {
-            RegisterService(null, service);
-        }
-
         public void RegisterService(string key, object service)
         {
             lock (services)

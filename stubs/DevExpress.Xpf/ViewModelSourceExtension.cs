@@ -8,10 +8,6 @@ namespace DevExpress.Mvvm.UI
 {
     public class ViewModelSourceExtension : MarkupExtension
     {
-        public ViewModelSourceExtension()
-        {
-        }
-
         public ViewModelSourceExtension(Type type)
         {
             Type = type;

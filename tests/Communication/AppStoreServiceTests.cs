@@ -38,7 +38,7 @@ namespace VisuNetCC.Tests.Communication
             + "</xs:sequence><xs:attribute name='Version' type='xs:string' use='required'/><xs:attribute name='EDMNumber' type='xs:string' use='required'/>"
             + "</xs:complexType></xs:element></xs:sequence></xs:complexType></xs:element></xs:sequence></xs:complexType></xs:element></xs:schema>";
 
-        private readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+        internal readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
         private readonly X509Certificate2 certificate = TestCertificate.Create();
         private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
@@ -73,7 +73,7 @@ namespace VisuNetCC.Tests.Communication
             Directory.Delete(dir, true);
         }
 
-        private string Url(string file) => $"https://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/{file}";
+        internal string Url(string file) => $"https://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/{file}";
 
         private async Task ServeAsync()
         {
@@ -103,7 +103,7 @@ namespace VisuNetCC.Tests.Communication
             }
         }
 
-        private static byte[] Zip(params (string Name, string Content)[] entries)
+        internal static byte[] Zip(params (string Name, string Content)[] entries)
         {
             using (var stream = new MemoryStream())
             {
@@ -122,40 +122,12 @@ namespace VisuNetCC.Tests.Communication
             }
         }
 
-        private static string Update(string version, string date) =>
+        internal static string Update(string version, string date) =>
             $"<VisuNetCCUpdate Version='{version}' EDMNumber='18-{version}'><Title><Text>VisuNet CC {version}</Text><Text lang='xx-XX'>other</Text></Title>"
             + $"<Description><Text>Description</Text></Description><Changelog><Text>line 1\\nline 2</Text></Changelog><URL>{{0}}</URL>{date}</VisuNetCCUpdate>";
 
-        private void PublishList(params string[] updates) =>
+        internal void PublishList(params string[] updates) =>
             files["appstore.zip"] = Zip(("AppStore.xml", $"<AppStore xmlns='{Ns}'><Updates>{string.Join("", updates)}</Updates></AppStore>"), ("AppStore.xsd", Xsd));
-
-        [Fact]
-        public async Task CheckForUpdates_ListsNewerUpdates_AndDownloadsOneWithProgress()
-        {
-            var url = Url("update.zip");
-            PublishList(
-                string.Format(Update("6.0.0", "<Date>2020-01-01</Date>"), url),
-                string.Format(Update("6.2.0", "<Date>2021-02-03</Date>"), url),
-                string.Format(Update("7.0.0", "<Date>2022-03-04</Date>"), url));
-            files["update.zip"] = Zip(("setup.msi", new string('x', 200000)));
-
-            var updates = await appStore.GetCCUpdatesAsync(new Version(6, 1, 0), CancellationToken.None);
-
-            Assert.Equal(new[] { "6.2.0", "7.0.0" }, updates.Select(x => x.Version.ToString()).OrderBy(x => x));
-            var newest = updates.OrderByDescending(x => x.Version).First();
-            Assert.Equal("VisuNet CC 7.0.0", newest.Title);
-            Assert.Equal("line 1" + Environment.NewLine + "line 2", newest.ChangeLog);
-            Assert.Equal(new DateTime(2022, 3, 4), newest.DateTime);
-
-            double progress = 0;
-            var zipFile = Path.Combine(dir, "VisuNetCCUpdate.zip");
-            await appStore.DownloadFileFromEDMAsync(newest.Url, zipFile, p => progress = Math.Max(progress, p.DownloadPercentage), CancellationToken.None);
-            appStore.ExtractZip(zipFile, Path.Combine(dir, "extracted"));
-
-            // WebClient posts its progress events; the last may arrive after the download ends.
-            Assert.True(SpinWait.SpinUntil(() => progress > 0, 5000));
-            Assert.Equal(200000, new FileInfo(Path.Combine(dir, "extracted", "setup.msi")).Length);
-        }
 
         [Fact]
         public async Task CheckForUpdates_RefusesAListThatBreaksTheSchema()

@@ -34,15 +34,7 @@ namespace VisuNetCC.Tests.Db
 
         public ProjectTests()
         {
-            // Bound as IoCInitializer binds them; the last project list is not kept here.
-            kernel.Rebind<IMessenger>().ToMethod(m => Messenger.Default);
-            kernel.Rebind<IDialogService>().ToConstant(user);
-            kernel.Rebind<IMessageBoxService>().ToConstant(user);
-            kernel.Rebind<ILastProjectService>().To<NullLastProjectService>().InSingletonScope();
-            kernel.Rebind<IDbProvider>().To<DbProvider>().InSingletonScope();
-            kernel.Rebind<IDbInitializer>().To<DbInitializer>().InSingletonScope();
-            kernel.Rebind<IDbProjectService>().To<DbProjectService>().InSingletonScope();
-            kernel.Rebind<ILicenseService>().To<LicenseService>().InSingletonScope();
+            BindProjectServices(kernel, user);
             kernel.Rebind<CreateProjectCommand>().ToSelf().InSingletonScope();
             kernel.Rebind<OpenProjectCommand>().ToSelf().InSingletonScope();
             kernel.Rebind<SaveProjectCommand>().ToSelf().InSingletonScope();
@@ -55,6 +47,19 @@ namespace VisuNetCC.Tests.Db
         {
             Messenger.Default.Unregister<DbProjectChangedMessage>(this, messages.Add);
             Directory.Delete(dir, true);
+        }
+
+        /// <summary>Binds the project's services as IoCInitializer binds them; the last project list is not kept.</summary>
+        internal static void BindProjectServices<TUser>(IKernel kernel, TUser user) where TUser : IDialogService, IMessageBoxService
+        {
+            kernel.Rebind<IMessenger>().ToMethod(m => Messenger.Default);
+            kernel.Rebind<IDialogService>().ToConstant(user);
+            kernel.Rebind<IMessageBoxService>().ToConstant(user);
+            kernel.Rebind<ILastProjectService>().To<NullLastProjectService>().InSingletonScope();
+            kernel.Rebind<IDbProvider>().To<DbProvider>().InSingletonScope();
+            kernel.Rebind<IDbInitializer>().To<DbInitializer>().InSingletonScope();
+            kernel.Rebind<IDbProjectService>().To<DbProjectService>().InSingletonScope();
+            kernel.Rebind<ILicenseService>().To<LicenseService>().InSingletonScope();
         }
 
         private string NewFile(string name) => Path.Combine(dir, name);
@@ -218,7 +223,7 @@ namespace VisuNetCC.Tests.Db
         /// The user at the dialogs: fills in the dialog, then clicks its default button if it is
         /// enabled, else cancels; message boxes are read and closed.
         /// </summary>
-        private class User : IDialogService, IMessageBoxService
+        internal class User : IDialogService, IMessageBoxService
         {
             public Action<object> Answer { get; set; }
 
@@ -229,8 +234,8 @@ namespace VisuNetCC.Tests.Db
             public UICommand ShowDialog(IEnumerable<UICommand> dialogCommands, string title, string documentType, object viewModel, object parameter, object parentViewModel)
             {
                 Answer(viewModel);
-                var ok = dialogCommands.Single(c => c.IsDefault);
-                return !Cancels && ok.Command.CanExecute(null) ? ok : dialogCommands.Single(c => c.IsCancel);
+                var ok = dialogCommands?.Single(c => c.IsDefault);
+                return ok == null || (!Cancels && ok.Command.CanExecute(null)) ? ok : dialogCommands.Single(c => c.IsCancel);
             }
 
             public MessageResult Show(string messageBoxText, string caption, MessageButton button, MessageIcon icon, MessageResult defaultResult)

@@ -18,6 +18,7 @@ using VisuNetCC.Infrastructure.Interfaces;
 using VisuNetCC.Infrastructure.Messages;
 using VisuNetCC.Models.ProjectExport;
 using VisuNetCC.Services;
+using VisuNetCC.Tests.Db;
 using VisuNetCC.Views.Main;
 using VisuNetServiceContracts;
 using Xunit;
@@ -35,19 +36,13 @@ namespace VisuNetCC.Tests.Program
         private const string Password = "secret";
         private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
         private readonly object lastProject = Registry.GetValue(Key, "LastProject", null);
-        private readonly User user = new User();
+        private readonly ProjectTests.User user = new ProjectTests.User();
         private readonly IKernel kernel = IoC.Instance.Kernel;
 
         public ProjectPagesTests()
         {
-            kernel.Rebind<IMessenger>().ToMethod(m => Messenger.Default);
-            kernel.Rebind<IDialogService>().ToConstant(user);
-            kernel.Rebind<IMessageBoxService>().ToConstant(user);
+            ProjectTests.BindProjectServices(kernel, user);
             kernel.Rebind<ILastProjectService>().To<LastProjectService>().InSingletonScope();
-            kernel.Rebind<IDbProvider>().To<DbProvider>().InSingletonScope();
-            kernel.Rebind<IDbInitializer>().To<DbInitializer>().InSingletonScope();
-            kernel.Rebind<IDbProjectService>().To<DbProjectService>().InSingletonScope();
-            kernel.Rebind<ILicenseService>().To<LicenseService>().InSingletonScope();
             kernel.Rebind<IExportModelFactory>().To<ExportModelFactory>().InSingletonScope();
             kernel.Rebind<CreateProjectCommand>().ToSelf().InSingletonScope();
             kernel.Rebind<OpenProjectCommand>().ToSelf().InSingletonScope();
@@ -141,24 +136,6 @@ namespace VisuNetCC.Tests.Program
 
             Messenger.Default.Unregister(this, count);
             Assert.Equal(3, changes);
-        }
-
-        /// <summary>
-        /// The user at the dialogs: fills in the dialog, then clicks its default button if it is
-        /// enabled; message boxes are read and closed.
-        /// </summary>
-        private class User : IDialogService, IMessageBoxService
-        {
-            public Action<object> Answer { get; set; }
-
-            public UICommand ShowDialog(IEnumerable<UICommand> dialogCommands, string title, string documentType, object viewModel, object parameter, object parentViewModel)
-            {
-                Answer(viewModel);
-                var ok = dialogCommands?.Single(c => c.IsDefault);
-                return ok == null || ok.Command.CanExecute(null) ? ok : dialogCommands.Single(c => c.IsCancel);
-            }
-
-            public MessageResult Show(string messageBoxText, string caption, MessageButton button, MessageIcon icon, MessageResult defaultResult) => MessageResult.OK;
         }
     }
 }

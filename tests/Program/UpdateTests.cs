@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.POCO;
@@ -18,7 +16,7 @@ namespace VisuNetCC.Tests.Program
 {
     /// <summary>
     /// The update page against the local HTTPS server of <see cref="AppStoreServiceTests"/>, which
-    /// also points the program's update address at it; its publishing helpers are used as they are.
+    /// also points the program's update address at it, with its publishing helpers.
     /// </summary>
     public class UpdateTests : IDisposable
     {
@@ -31,27 +29,21 @@ namespace VisuNetCC.Tests.Program
             Directory.Delete(dir, true);
         }
 
-        private object Call(string name, params object[] args) =>
-            typeof(AppStoreServiceTests).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).Invoke(server, args);
-
         [Fact]
         public async Task Update_ListsNewerUpdates_DownloadsOneWithProgress_AndOffersItsWebPage()
         {
             IoC.Instance.Kernel.Rebind<IAppStoreService>().To<AppStoreService>().InSingletonScope();
             var user = new User { Folder = dir };
             var page = ViewModelSource.Create<MainUpdateViewModel>();
-            ((ISupportServices)page).ServiceContainer.RegisterService(user);
+            ((ISupportServices)page).ServiceContainer.RegisterService(null, user);
             var running = page.Version;
-            var url = (string)Call("Url", "update.zip");
-            string Update(Version v, string more) => string.Format((string)Call("Update", v.ToString(3), more + "<Date>2022-03-04</Date>"), url);
-            Call("PublishList", new object[] { new[]
-            {
+            var url = server.Url("update.zip");
+            string Update(Version v, string more) => string.Format(AppStoreServiceTests.Update(v.ToString(3), more + "<Date>2022-03-04</Date>"), url);
+            server.PublishList(
                 Update(running, ""),
                 Update(new Version(running.Major + 1, 0, 0), "<Webpage><Text>https://www.example.com/next</Text></Webpage>"),
-                Update(new Version(running.Major + 1, 1, 0), "<Webpage><Text>https://www.example.com/newest</Text></Webpage>"),
-            } });
-            var files = (Dictionary<string, byte[]>)typeof(AppStoreServiceTests).GetField("files", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
-            files["update.zip"] = (byte[])Call("Zip", new object[] { new[] { ("setup.msi", new string('x', 200000)) } });
+                Update(new Version(running.Major + 1, 1, 0), "<Webpage><Text>https://www.example.com/newest</Text></Webpage>"));
+            server.files["update.zip"] = AppStoreServiceTests.Zip(("setup.msi", new string('x', 200000)));
 
             page.OnViewLoaded();
             await page.CheckForUpdatesAsync();

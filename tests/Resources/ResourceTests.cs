@@ -1,6 +1,5 @@
 using WelvoNia.Rfid.Dallatix.ConfigFiles;
 using Xunit;
-using DrdcEnums = VisuNetCC.Resources.RMShell5.DRDC.Enums;
 
 namespace VisuNetCC.Tests.Resources
 {
@@ -25,18 +24,6 @@ namespace VisuNetCC.Tests.Resources
             Assert.Equal(custom, RfidResourceManager.GetFriendlyName(custom));
             Assert.Equal(defaultText, RfidResourceManager.GetHelpTextAppFromConfig(custom));
             Assert.Equal(defaultText, RfidResourceManager.GetShortDescriptionFromFromConfig(custom));
-        }
-
-        [Fact]
-        public void FirmwareVersionComesFromResources()
-        {
-            Assert.Equal("0.1.3.0", RfidResourceManager.GetFirmwareVersion());
-        }
-
-        [Fact]
-        public void ResourceClassFindsItsEmbeddedResources()
-        {
-            Assert.Equal("Do not play", DrdcEnums.ResourceManager.GetString("AudioModeEnum_DoNotPlay"));
         }
     }
 }

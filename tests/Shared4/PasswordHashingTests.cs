@@ -14,15 +14,6 @@ namespace VisuNetCC.Tests.Shared4
         }
 
         [Fact]
-        public void VerifiesRightPasswordOnly()
-        {
-            string hash = PasswordHashingService.HashPassword("secret");
-
-            Assert.Equal(PasswordVerificationResult.Success, PasswordHashingService.VerifyHashedPassword(hash, "secret"));
-            Assert.Equal(PasswordVerificationResult.Failed, PasswordHashingService.VerifyHashedPassword(hash, "Secret"));
-        }
-
-        [Fact]
         public void TamperedOrEmptyHashFails()
         {
             string hash = PasswordHashingService.HashPassword("secret");

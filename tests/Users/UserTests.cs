@@ -21,6 +21,7 @@ using VisuNetCC.Infrastructure.Interfaces;
 using VisuNetCC.Interfaces;
 using VisuNetCC.Properties;
 using VisuNetCC.Services;
+using VisuNetCC.Tests.Db;
 using VisuNetCC.Views.UserManagement;
 using VisuNetCC4.Shared.Services;
 using Xunit;
@@ -44,15 +45,7 @@ namespace VisuNetCC.Tests.Users
 
         public UserTests()
         {
-            // Bound as IoCInitializer binds them; the last project list is not kept here.
-            kernel.Rebind<IMessenger>().ToMethod(m => Messenger.Default);
-            kernel.Rebind<IDialogService>().ToConstant(user);
-            kernel.Rebind<IMessageBoxService>().ToConstant(user);
-            kernel.Rebind<ILastProjectService>().To<NullLastProjectService>().InSingletonScope();
-            kernel.Rebind<IDbProvider>().To<DbProvider>().InSingletonScope();
-            kernel.Rebind<IDbInitializer>().To<DbInitializer>().InSingletonScope();
-            kernel.Rebind<IDbProjectService>().To<DbProjectService>().InSingletonScope();
-            kernel.Rebind<ILicenseService>().To<LicenseService>().InSingletonScope();
+            ProjectTests.BindProjectServices(kernel, user);
             kernel.Rebind<ISingleSignOnService>().To<SingleSignOnService>();
             kernel.Rebind<IPrivilegeService>().To<PrivilegeService>().InSingletonScope();
             kernel.Rebind<IUserManagementSaveDataHelper>().To<UserManagementSaveDataHelper>().InSingletonScope();
@@ -182,7 +175,7 @@ namespace VisuNetCC.Tests.Users
             var page = UsersViewModel.Create(privileges, users, added);
             page.UserName = "Operator";
             page.UserGroupId = groups.Single(g => g.IsAdminUserGroup).Id;
-            ((ISupportServices)page).ServiceContainer.RegisterService(user);
+            ((ISupportServices)page).ServiceContainer.RegisterService(null, user);
             user.Answer = vm => { vm.GetType().GetProperty("Password").SetValue(vm, "reset"); vm.GetType().GetProperty("Password2").SetValue(vm, "reset"); };
             page.ChangePassword();
             Save(groups, users);

@@ -31,14 +31,7 @@ namespace VisuNetCC.Tests.Wizards
 
         public WizardProject()
         {
-            Kernel.Rebind<IMessenger>().ToMethod(m => Messenger.Default);
-            Kernel.Rebind<IDialogService>().ToConstant(User);
-            Kernel.Rebind<IMessageBoxService>().ToConstant(User);
-            Kernel.Rebind<ILastProjectService>().To<NullLastProjectService>().InSingletonScope();
-            Kernel.Rebind<IDbProvider>().To<DbProvider>().InSingletonScope();
-            Kernel.Rebind<IDbInitializer>().To<DbInitializer>().InSingletonScope();
-            Kernel.Rebind<IDbProjectService>().To<DbProjectService>().InSingletonScope();
-            Kernel.Rebind<ILicenseService>().To<LicenseService>().InSingletonScope();
+            Tests.Db.ProjectTests.BindProjectServices(Kernel, User);
             Kernel.Rebind<IDeviceItemFactory>().To<VisuNetCC.DataTypes.DeviceItems.DeviceItemFactory>().InSingletonScope();
             Kernel.Rebind<LicenseChecker>().ToSelf().InSingletonScope();
             Kernel.Rebind<ICredentialItemProvider>().To<CredentialItemProvider>().InSingletonScope();
@@ -91,7 +84,7 @@ namespace VisuNetCC.Tests.Wizards
         public async Task<T> Show<T>(WizardViewModel wizard, T page) where T : PageViewModelBase
         {
             ((ISupportParentViewModel)page).ParentViewModel = wizard;
-            ((ISupportServices)page).ServiceContainer.RegisterService(User);
+            ((ISupportServices)page).ServiceContainer.RegisterService(null, User);
             await page.OnLoadedBase();
             return page;
         }

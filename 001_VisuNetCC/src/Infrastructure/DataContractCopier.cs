@@ -1,22 +1,12 @@
-using System.IO;
-using System.Runtime.Serialization;
+using RMShell.FactoryReset.Shared.Extensions;
 
 namespace VisuNetCC.Infrastructure {
   public static class DataContractCopier {
     /// <summary>
-    /// Copies through a DataContractSerializer round trip, so the copy shares no instance with the
-    /// source. Null gives null (default).
+    /// The shared deep copy (a DataContractSerializer round trip) under the name callers use.
     /// </summary>
     public static T GetDeepCopy<T>(this T source) {
-      if (source == null) {
-        return default(T);
-      }
-      var serializer = new DataContractSerializer(typeof(T));
-      using (var stream = new MemoryStream()) {
-        serializer.WriteObject(stream, source);
-        stream.Position = 0;
-        return (T)serializer.ReadObject(stream);
-      }
+      return DeepCopyExtensions.GetDeepCopy(source);
     }
   }
 }

@@ -4,15 +4,11 @@ using System;
 
 public class DbInvalidConnectionStringException : Exception
 {
-    public DbInvalidConnectionStringException() { }
-
     public DbInvalidConnectionStringException(string message) : base(message) { }
 }
 
 public class DbDeviceNotFoundException : Exception
 {
-    public DbDeviceNotFoundException() { }
-
     public DbDeviceNotFoundException(string message, int deviceId) : base($"{message} Device id: {deviceId}") { }
 
     public DbDeviceNotFoundException(string message, Exception innerException, int deviceId)

@@ -96,24 +96,12 @@ public class DbCredentialChangedMessage
 {
     public DbCredentialChangedMessage(int credentialId, CredentialChangeType credentialChangeType)
     {
-        CredentialId = credentialId;
-        CredentialChangeType = credentialChangeType;
     }
-
-    public int CredentialId { get; }
-
-    public CredentialChangeType CredentialChangeType { get; }
 }
 
 public class DbLicenseModelChangedMessage
 {
     public DbLicenseModelChangedMessage(int licenseId, LicenseChangeType licenseChangeType)
     {
-        LicenseId = licenseId;
-        LicenseChangeType = licenseChangeType;
     }
-
-    public int LicenseId { get; }
-
-    public LicenseChangeType LicenseChangeType { get; }
 }

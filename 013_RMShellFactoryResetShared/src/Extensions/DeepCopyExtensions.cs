@@ -1,27 +1,27 @@
 using System.IO;
-using System.Xml.Serialization;
+using System.Runtime.Serialization;
 
 namespace RMShell.FactoryReset.Shared.Extensions
 {
     public static class DeepCopyExtensions
     {
         /// <summary>
-        /// Copies the object through the XmlSerializer, the form the scripts are stored in, so the
-        /// copy shares no instance with the source. Null gives null.
+        /// Copies through a DataContractSerializer round trip, so the copy shares no instance with
+        /// the source. Null gives null (default).
         /// </summary>
-        public static T GetDeepCopy<T>(this T source) where T : class
+        public static T GetDeepCopy<T>(this T source)
         {
             if (source == null)
             {
-                return null;
+                return default(T);
             }
 
-            var serializer = new XmlSerializer(typeof(T));
+            var serializer = new DataContractSerializer(typeof(T));
             using (var stream = new MemoryStream())
             {
-                serializer.Serialize(stream, source);
+                serializer.WriteObject(stream, source);
                 stream.Position = 0;
-                return (T)serializer.Deserialize(stream);
+                return (T)serializer.ReadObject(stream);
             }
         }
     }

@@ -40,10 +40,5 @@ namespace RMShell.FactoryReset.Shared.Models
         {
             return steps.FirstOrDefault(step => step.Value == value) ?? Unknown;
         }
-
-        public override string ToString()
-        {
-            return Name;
-        }
     }
 }

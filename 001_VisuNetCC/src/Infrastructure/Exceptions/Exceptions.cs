@@ -74,17 +74,14 @@ namespace VisuNetCC.Infrastructure.Exceptions {
   }
 
   public class UserInvalidPasswordException : Exception {
-    public UserInvalidPasswordException(int userId, string message) : base(message) { UserId = userId; }
-    public int UserId { get; }
+    public UserInvalidPasswordException(int userId, string message) : base(message) { }
   }
 
   public class UserNotFoundException : Exception {
-    public UserNotFoundException(int userId, string message) : base(message) { UserId = userId; }
-    public int UserId { get; }
+    public UserNotFoundException(int userId, string message) : base(message) { }
   }
 
   public class UserSingleSignOnException : Exception {
-    public UserSingleSignOnException(int userId, string message, Exception innerException) : base(message, innerException) { UserId = userId; }
-    public int UserId { get; }
+    public UserSingleSignOnException(int userId, string message, Exception innerException) : base(message, innerException) { }
   }
 }

@@ -4,10 +4,8 @@ namespace VisuNetCC.Infrastructure.Helper {
     /// <param name="totalSize">Size of the whole download as the app store reports it.</param>
     public DownloadProgress(double downloadPercentage, long totalSize) {
       DownloadPercentage = downloadPercentage;
-      TotalSize = totalSize;
     }
 
     public double DownloadPercentage { get; }
-    public long TotalSize { get; }
   }
 }

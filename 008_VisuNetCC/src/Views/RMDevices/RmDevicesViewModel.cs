@@ -753,7 +753,7 @@ namespace VisuNetCC.Views.RMDevices
                 {
                     TreeName = "Remote Monitors",
                     View = "DeviceManagementView",
-                    ViewModel = new AllDevicesManagementViewModel()
+                    ViewModel = ViewModelSource.Create(() => new AllDevicesManagementViewModel())
                 };
                 // The device root must be the first entry of TreeItems, because Navigate(int)
                 // takes the first root item.

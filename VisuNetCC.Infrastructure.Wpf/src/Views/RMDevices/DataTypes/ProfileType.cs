@@ -1,16 +1,9 @@
 namespace VisuNetCC.Views.RMDevices.DataTypes
 {
     /// <summary>
-    /// The seven kinds of profile, one per ProfileItem class.
+    /// Named by a using static only; no member is used.
     /// </summary>
     public enum ProfileType
     {
-        Chrome,
-        IE,
-        CloneDisplay,
-        Drdc,
-        RaritanKvm,
-        Rdp,
-        Vnc
     }
 }
