@@ -90,6 +90,43 @@ namespace DevExpress.Mvvm
         void OnDestroy();
     }
 
+    // How a dialog of the dialog service ends, as the program's view models expect: a button runs its command with a
+    // CancelEventArgs and, unless that cancels, closes the dialog; the view model (IDocumentContent) may keep it open in
+    // OnClose; a close without a button answers as the cancel command; OnDestroy follows the close.
+    public class DialogCourse
+    {
+        private readonly IEnumerable<UICommand> commands;
+        private readonly IDocumentContent content;
+        private UICommand pressed;
+
+        public DialogCourse(IEnumerable<UICommand> commands, object viewModel)
+        {
+            this.commands = commands;
+            content = viewModel as IDocumentContent;
+        }
+
+        public UICommand Result { get; private set; }
+
+        // True when the button's command lets the dialog close.
+        public bool Press(UICommand command)
+        {
+            var args = new CancelEventArgs();
+            pressed = command;
+            command.Command?.Execute(args);
+            if (args.Cancel) pressed = null;
+            return !args.Cancel;
+        }
+
+        public void Closing(CancelEventArgs e)
+        {
+            content?.OnClose(e);
+            if (e.Cancel) pressed = null;
+            else Result = pressed ?? commands?.FirstOrDefault(c => c.IsCancel);
+        }
+
+        public void Closed() => content?.OnDestroy();
+    }
+
     public interface IDocumentManagerService
     {
         IEnumerable<IDocument> Documents { get; }

@@ -70,10 +70,11 @@ namespace DevExpress.Mvvm.UI
             var view = documentType != null ? ViewLocator.Default.ResolveView(documentType) as FrameworkElement
                 : template?.LoadContent() as FrameworkElement ?? new ContentPresenter { Content = viewModel };
             if (viewModel != null) view.DataContext = viewModel;
-            else viewModel = view.DataContext;
+            // A view with no view model of its own shows the one handed over as parameter.
+            else viewModel = view.DataContext ??= parameter;
             if (viewModel is ISupportParentViewModel child && parentViewModel != null && !ReferenceEquals(viewModel, parentViewModel))
                 child.ParentViewModel = parentViewModel;
-            if (viewModel is ISupportParameter target && parameter != null) target.Parameter = parameter;
+            if (viewModel is ISupportParameter target && parameter != null && !ReferenceEquals(viewModel, parameter)) target.Parameter = parameter;
             return view;
         }
     }

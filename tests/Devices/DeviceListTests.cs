@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
@@ -78,18 +79,22 @@ namespace VisuNetCC.Tests.Devices
             Directory.Delete(dir, true);
         }
 
-        /// <summary>The user fills in the dialog, then clicks its default button if enabled, else cancels.</summary>
+        /// <summary>
+        /// The user fills in the dialog, then clicks its default button if enabled and meant, else closes the window with
+        /// its close button; the dialog ends as the dialog service ends it.
+        /// </summary>
         UICommand IDialogService.ShowDialog(IEnumerable<UICommand> dialogCommands, string title, string documentType, object viewModel, object parameter, object parentViewModel)
         {
             answer(viewModel);
+            var course = new DialogCourse(dialogCommands, viewModel);
             var ok = dialogCommands.First(c => c.IsDefault);
-            if (messageAnswer != MessageResult.OK || ok.Command?.CanExecute(null) == false)
+            if (messageAnswer == MessageResult.OK && ok.Command?.CanExecute(null) != false)
             {
-                return dialogCommands.Single(c => c.IsCancel);
+                course.Press(ok);
             }
 
-            ok.Command?.Execute(null);
-            return ok;
+            course.Closing(new CancelEventArgs());
+            return course.Result;
         }
 
         MessageResult IMessageBoxService.Show(string messageBoxText, string caption, MessageButton button, MessageIcon icon, MessageResult defaultResult) => messageAnswer;
@@ -345,6 +350,16 @@ namespace VisuNetCC.Tests.Devices
             answer = vm => { ((DynamicGroupDialogViewModel)vm).ShowOnline = false; ((DynamicGroupDialogViewModel)vm).ShowOffline = true; };
             kernel.Get<EditDeviceDynamicGroupCommand>().Execute(id);
             Assert.Equal(new[] { offline }, Members(id, online, offline));
+
+            // Closed with the window's close button, each dialog cancels.
+            messageAnswer = MessageResult.Cancel;
+            answer = vm => ((DynamicGroupDialogViewModel)vm).Name = "Closed";
+            kernel.Get<AddDeviceDynamicGroupCommand>().Execute();
+            kernel.Get<EditDeviceDynamicGroupCommand>().Execute(id);
+            using (var db = Db())
+            {
+                Assert.Equal(new[] { "Live" }, db.DeviceDynamicGroups.Select(g => g.Name));
+            }
 
             messageAnswer = MessageResult.Yes;
             kernel.Get<DeleteDeviceDynamicGroupCommand>().Execute(id);

@@ -269,8 +269,9 @@ namespace VisuNetCC.Tests.Licenses
         }
 
         /// <summary>
-        /// The user at the dialogs: fills in the dialog, clicks its default button if enabled (the
-        /// dialog closes unless the view model keeps it open), else cancels; message boxes are read.
+        /// The user at the dialogs: fills in the dialog, clicks its default button if enabled, and
+        /// cancels where it stays disabled or the view model keeps the dialog open; the dialog ends
+        /// as the dialog service ends it; message boxes are read.
         /// </summary>
         private class User : IDialogService, IMessageBoxService
         {
@@ -281,17 +282,21 @@ namespace VisuNetCC.Tests.Licenses
             public UICommand ShowDialog(IEnumerable<UICommand> dialogCommands, string title, string documentType, object viewModel, object parameter, object parentViewModel)
             {
                 Answer(viewModel);
-                var ok = dialogCommands.Single(c => c.IsDefault);
-                var cancel = dialogCommands.Single(c => c.IsCancel);
-                if (!ok.Command.CanExecute(null))
+                var course = new DialogCourse(dialogCommands, viewModel);
+                foreach (var button in new[] { dialogCommands.Single(c => c.IsDefault), dialogCommands.Single(c => c.IsCancel) })
                 {
-                    return cancel;
+                    var closing = new CancelEventArgs();
+                    if (button.Command?.CanExecute(null) != false && course.Press(button))
+                    {
+                        course.Closing(closing);
+                        if (!closing.Cancel)
+                        {
+                            break;
+                        }
+                    }
                 }
 
-                ok.Command.Execute(null);
-                var closing = new CancelEventArgs();
-                (viewModel as IDocumentContent)?.OnClose(closing);
-                return closing.Cancel ? cancel : ok;
+                return course.Result;
             }
 
             public MessageResult Show(string messageBoxText, string caption, MessageButton button, MessageIcon icon, MessageResult defaultResult)
