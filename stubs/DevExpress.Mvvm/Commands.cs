@@ -1,6 +1,7 @@
 // Stand-in for DevExpress MVVM (commands), written from the program's callers alone.
 using System;
 using System.Globalization;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -21,17 +22,38 @@ namespace DevExpress.Mvvm
         CancellationTokenSource CancellationTokenSource { get; }
     }
 
-    // Runs only when CanExecute holds; CanExecuteChanged is raised directly (no WPF CommandManager).
+    // Runs only when CanExecute holds; CanExecuteChanged is raised directly. Where WPF runs, a command that uses the command
+    // manager (the default) is also re-queried whenever WPF's CommandManager suggests it (found by name: this part
+    // references no WPF).
     public abstract class CommandBase<T> : ICommand<T>, IDelegateCommand
     {
-        private readonly Func<T, bool> canExecuteMethod;
+        private static readonly EventInfo RequerySuggested = Type.GetType(
+            "System.Windows.Input.CommandManager, PresentationCore, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35", false)
+            ?.GetEvent("RequerySuggested");
 
-        protected CommandBase(Func<T, bool> canExecuteMethod)
+        private readonly Func<T, bool> canExecuteMethod;
+        private readonly bool useCommandManager;
+        private EventHandler canExecuteChanged;
+
+        protected CommandBase(Func<T, bool> canExecuteMethod, bool? useCommandManager = null)
         {
             this.canExecuteMethod = canExecuteMethod;
+            this.useCommandManager = useCommandManager ?? true;
         }
 
-        public event EventHandler CanExecuteChanged;
+        public event EventHandler CanExecuteChanged
+        {
+            add
+            {
+                canExecuteChanged += value;
+                if (useCommandManager) RequerySuggested?.AddEventHandler(null, value);
+            }
+            remove
+            {
+                canExecuteChanged -= value;
+                if (useCommandManager) RequerySuggested?.RemoveEventHandler(null, value);
+            }
+        }
 
         public virtual bool CanExecute(object parameter)
         {
@@ -42,7 +64,7 @@ namespace DevExpress.Mvvm
 
         public void RaiseCanExecuteChanged()
         {
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+            canExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
 
         protected static T GetParameter(object parameter)
@@ -57,7 +79,7 @@ namespace DevExpress.Mvvm
         private readonly Action<T> executeMethod;
 
         public DelegateCommand(Action<T> executeMethod, Func<T, bool> canExecuteMethod = null, bool? useCommandManager = null)
-            : base(canExecuteMethod)
+            : base(canExecuteMethod, useCommandManager)
         {
             this.executeMethod = executeMethod;
         }
@@ -71,7 +93,7 @@ namespace DevExpress.Mvvm
     public class DelegateCommand : DelegateCommand<object>
     {
         public DelegateCommand(Action execute, Func<bool> canExecute = null, bool? useCommandManager = null)
-            : base(_ => execute(), canExecute == null ? (Func<object, bool>)null : _ => canExecute())
+            : base(_ => execute(), canExecute == null ? (Func<object, bool>)null : _ => canExecute(), useCommandManager)
         {
         }
 

@@ -11,7 +11,7 @@ namespace DevExpress.Mvvm.DataAnnotations
     [AttributeUsage(AttributeTargets.Method)]
     public class CommandAttribute : Attribute
     {
-        public bool UseCommandManager { get; set; }
+        public bool UseCommandManager { get; set; } = true;
     }
 
     [AttributeUsage(AttributeTargets.Method)]
