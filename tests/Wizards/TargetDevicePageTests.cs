@@ -43,8 +43,15 @@ namespace VisuNetCC.Tests.Wizards
             Assert.Equal(new[] { ready, filtered }, download.SelectedDevices.Select(d => d.DeviceId));
             Assert.True(download.CanGoForward);
 
+            // Next asks the page the view passes: with no device chosen it stays.
+            var chosen = download.SelectedDevices.ToList();
+            download.SelectedDevices.Clear();
+            wizard.NextCommand.Execute(download);
+            Assert.Null(wizard.ActionModel);
+
             // Next: the chosen devices' working copies and the download action go to the wizard.
-            wizard.NextCommand.Execute(null);
+            chosen.ForEach(download.SelectedDevices.Add);
+            wizard.NextCommand.Execute(download);
             Assert.Equal(new[] { "ready", "filtered" }, wizard.WorkingCopyDevices.OrderBy(d => d.Id).Select(d => d.Name));
             Assert.Equal(new[] { ready, filtered }, wizard.ActionModel.DeviceIds);
         }

@@ -106,8 +106,8 @@ namespace VisuNetCC.Wizards
 
         public ICommand FinishCommand { get; private set; }
         public ICommand ViewLoadedCommand { get; private set; }
-        public DelegateCommand NextCommand { get; private set; }
-        public DelegateCommand BackCommand { get; private set; }
+        public DelegateCommand<object> NextCommand { get; private set; }
+        public DelegateCommand<object> BackCommand { get; private set; }
 
         #endregion
 
@@ -248,8 +248,6 @@ namespace VisuNetCC.Wizards
                 return;
             }
             IsPageChangeRunning = true;
-            // NextCommand does not use the CommandManager, so its disabled state has to be pushed
-            // explicitly.
             NextCommand.RaiseCanExecuteChanged();
 
             // Call before we change active Page index to have an action on last ative page
@@ -338,10 +336,10 @@ namespace VisuNetCC.Wizards
         {
             ViewLoadedCommand = new DelegateCommand(OnLoaded);
             FinishCommand = new DelegateCommand(OnFinished);
-            // With useCommandManager set to false, CanExecute is evaluated again only when
-            // RaiseCanExecuteChanged is called.
-            NextCommand = new DelegateCommand(OnBaseNext, () => { return !IsPageChangeRunning; }, false);
-            BackCommand = new DelegateCommand(OnBaseBack, false);
+            // The view passes the current page; through the command manager WPF re-queries Next,
+            // Execute and Back against its CanGoForward / CanGoBack.
+            NextCommand = new DelegateCommand<object>(page => OnBaseNext(), page => !IsPageChangeRunning && (page as ISupportWizardNextCommand)?.CanGoForward != false);
+            BackCommand = new DelegateCommand<object>(page => OnBaseBack(), page => (page as ISupportWizardBackCommand)?.CanGoBack != false);
         }
 
 

@@ -3,6 +3,7 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Flyout;
 using System.Windows;
 using System.Windows.Controls;
+using VisuNetCC.DataTypes.DeviceItems;
 
 namespace VisuNetCC.Wizards.ApplyImage.Pages
 {
@@ -26,6 +27,8 @@ namespace VisuNetCC.Wizards.ApplyImage.Pages
             if (!(sender is FrameworkElement btn))
                 return;
 
+            // The flyout shows the row's device.
+            ((SelectImagePageViewModel)DataContext).SelectedDevice = (ImageDeviceItem)btn.DataContext;
             flyoutControl.PlacementTarget = btn;
             flyoutControl.IsOpen = true;
         }
