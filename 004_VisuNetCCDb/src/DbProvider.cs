@@ -7,6 +7,7 @@ using Exceptions;
 using Infrastructure;
 using Interfaces;
 using Microsoft.Data.Sqlite;
+using Microsoft.EntityFrameworkCore;
 using VisuNetCC.Infrastructure.DataTypes;
 
 /// <summary>
@@ -86,6 +87,22 @@ public class DbProvider : IDbProvider
         // The same password and fixed salt always yield the same key, which is what lets an
         // existing database be reopened; 64 derived bytes become an 88 character Base64 string.
         aesKey = GetAESKeyFromPassword(passwordBytes, salt);
+    }
+
+    /// <inheritdoc />
+    public void RekeyDb(string dbPassword)
+    {
+        using (var db = GetDb())
+        using (var command = db.Database.GetDbConnection().CreateCommand())
+        {
+            // The key line as Db builds it, the key value quoted by SQLite.
+            command.CommandText = "SELECT quote($key);";
+            command.Parameters.Add(new SqliteParameter("$key", "x'" + GetAESKeyFromPassword(Encoding.UTF8.GetBytes(dbPassword), salt) + "'"));
+            command.CommandText = "PRAGMA rekey = " + command.ExecuteScalar() + ";";
+            command.ExecuteNonQuery();
+        }
+
+        ConfigureDbProvider(DbLocation, dbPassword);
     }
 
     /// <summary>

@@ -176,7 +176,7 @@ namespace VisuNetCC.CommunicationServices
 
         public virtual async Task ShowNotificationAsync(string title, string text)
         {
-            Log.Debug(this, $"Showing notification: {title} \"text\"");
+            Log.Debug(this, $"Showing notification: {title} \"{text}\"");
             await UsingServiceClient(async client => { await client.ShowNotificationAsync(title, text); });
         }
 

@@ -64,7 +64,7 @@ namespace VisuNetCC.ServiceClient
       // Case 2: The certificate of the connection is new, so we need to check it now and show the dialog to the user!
       bool chainTrustError = true;           // The certificate chain could not be resolved to a trusted root authority.
       bool trustFailure = true;              // The hostname and the CN of the certificate subject does not match.
-      bool validityPeriodError;              // The current UTC date is not within the certificate validity period. System clock wrong? Certificate expired?
+      bool validityPeriodError;              // The current local date is not within the certificate validity period. System clock wrong? Certificate expired?
 
       try
       {
@@ -98,7 +98,7 @@ namespace VisuNetCC.ServiceClient
         trustFailure = true;
       }
 
-      validityPeriodError = DateTime.UtcNow < certificate.NotBefore || DateTime.UtcNow > certificate.NotAfter;
+      validityPeriodError = DateTime.Now < certificate.NotBefore || DateTime.Now > certificate.NotAfter;
 
       if (!chainTrustError && !trustFailure && !validityPeriodError)
       {

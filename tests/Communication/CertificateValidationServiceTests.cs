@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
+using System.Text;
 using System.Threading.Tasks;
 using DevExpress.Mvvm;
 using VisuNetCC.Commands;
@@ -92,6 +93,29 @@ namespace VisuNetCC.Tests.Communication
             Assert.True(dialog.HasChainTrustError);
             Assert.False(dialog.HasNameMismatch);
             Assert.False(dialog.HasValidTimeError);
+        }
+
+        [Fact]
+        public void FreshCertificate_IsWithinItsValidityWhereLocalTimeIsAheadOfUtc()
+        {
+            // The test certificate valid from this second on: only its dates change, its signature is not checked.
+            var raw = TestCertificate.Create().RawData;
+            var der = Encoding.GetEncoding("ISO-8859-1").GetString(raw);
+            Encoding.ASCII.GetBytes(DateTime.UtcNow.ToString("yyMMddHHmmss'Z'")).CopyTo(raw, der.IndexOf(TestCertificate.Create().NotBefore.ToUniversalTime().ToString("yyMMddHHmmss'Z'")));
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Etc/GMT-14");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                Assert.Throws<CertificateValidationException>(() => new CertificateValidationService(AddDevice("rm1.example")).Validate(new X509Certificate2(raw)));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+
+            Assert.False(Assert.Single(asked).HasValidTimeError);
         }
 
         [Fact]

@@ -39,7 +39,7 @@ namespace VisuNetCC.Tests.Db
             kernel.Rebind<OpenProjectCommand>().ToSelf().InSingletonScope();
             kernel.Rebind<SaveProjectCommand>().ToSelf().InSingletonScope();
             kernel.Rebind<SaveAsProjectCommand>().ToSelf().InSingletonScope();
-            kernel.Rebind<ChangeProjectPasswordCommand>().ToSelf().InSingletonScope();
+            kernel.Rebind<ChangeProjectPasswordCommand>().ToSelf();
             Messenger.Default.Register<DbProjectChangedMessage>(this, messages.Add);
         }
 
@@ -202,7 +202,7 @@ namespace VisuNetCC.Tests.Db
         }
 
         [Fact]
-        public void ChangeProjectPassword_ReopensTheProjectUnderTheNewPassword()
+        public void ChangeProjectPassword_SavesTheProjectUnderTheNewPassword()
         {
             var path = Create(NewFile("password.pfcc6"));
             var change = kernel.Get<ChangeProjectPasswordCommand>();
@@ -215,7 +215,7 @@ namespace VisuNetCC.Tests.Db
             user.Answer = vm => { var p = (ChangeProjectPasswordViewModel)vm; p.OldPassword = Password; p.NewPassword1 = p.NewPassword2 = "new"; };
             change.Execute();
 
-            Assert.Equal(new[] { path, path }, messages.Where(m => m.ProjectChangeType == ProjectChangeType.Loaded).Select(m => m.ProjectFilePath));
+            Assert.Equal(new[] { ProjectChangeType.Loaded, ProjectChangeType.Saved }, messages.Where(m => m.ProjectFilePath == path).Select(m => m.ProjectChangeType).ToArray());
             Assert.Equal(0, user.MessagesShown);
         }
 

@@ -356,6 +356,31 @@ namespace VisuNetCC.Tests.Devices
             Assert.Equal(new[] { "Added", "Edited", "Deleted" }, groupMessages.Cast<DbDeviceDynamicGroupChangedMessage>().Select(m => m.DeviceGroupChangeType.ToString()));
         }
 
+        [Fact]
+        public void DeviceList_ShowsTheLiveStatusTheMonitorSends()
+        {
+            var id = AddDevice("rm1");
+            // The list's view model builds a WPF CollectionViewSource, so it is taken uncreated with its own services.
+            var list = (DynamicGroupManagementViewModel)FormatterServices.GetUninitializedObject(typeof(DynamicGroupManagementViewModel));
+            var devices = new ObservableCollection<DeviceItem> { kernel.Get<IDeviceItemFactory>().CreateItem<DeviceItem>(id) };
+            foreach (var (name, value) in new (string, object)[] { ("lockObj", new object()), ("AllRmDevices", devices), ("deviceItemFactory", kernel.Get<IDeviceItemFactory>()), ("Messenger", messenger), ("dispatcher", this) })
+            {
+                typeof(DeviceSetManagementViewModelBase).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(list, value);
+            }
+
+            list.RegisterMessages();
+            using (var db = Db())
+            {
+                db.Devices.Single().Status = ConnectionStatus.Online;
+                db.SaveChanges();
+            }
+
+            // As the monitor sends it once it has stored what it read from the device.
+            messenger.Send(new DbDeviceChangedMessage(id, DeviceChangeType.OnlineDataChanged, true));
+
+            Assert.Equal(ConnectionStatus.Online, devices.Single().OnlineStatus);
+        }
+
         /// <summary>
         /// The dynamic group's list filter. Its view model builds a WPF CollectionViewSource, so it is
         /// taken uncreated: its own Refresh reads the group's filter from the database.

@@ -62,6 +62,19 @@ namespace VisuNetCC.Tests.Program
             Assert.Equal(1, user.Asked);
         }
 
+        [Fact]
+        public async Task Update_OffersNoReleaseUpToTheProgramsVersion6_AndSaysUpToDate()
+        {
+            IoC.Instance.Kernel.Rebind<IAppStoreService>().To<AppStoreService>().InSingletonScope();
+            var page = ViewModelSource.Create<MainUpdateViewModel>();
+            server.PublishList(string.Format(AppStoreServiceTests.Update("5.9.0", "<Date>2021-03-04</Date>") + AppStoreServiceTests.Update("6.0.0", "<Date>2022-03-04</Date>"), server.Url("update.zip")));
+
+            await page.CheckForUpdatesAsync();
+
+            Assert.Empty(page.Updates);
+            Assert.Equal("No update found. VisuNet CC is up to date.", page.NoUpdateFoundMessage);
+        }
+
         /// <summary>
         /// Picks the download folder and declines to run the installer.
         /// </summary>

@@ -22,6 +22,7 @@ using VisuNetCC.Interfaces;
 using VisuNetCC.Properties;
 using VisuNetCC.Services;
 using VisuNetCC.Tests.Db;
+using VisuNetCC.Views.Main;
 using VisuNetCC.Views.UserManagement;
 using VisuNetCC4.Shared.Services;
 using Xunit;
@@ -142,14 +143,18 @@ namespace VisuNetCC.Tests.Users
             var op = AddUser("Operator", "pw");
             privileges.LoginUser(op, "pw");
             var change = kernel.Get<ChangeOwnPasswordCommand>();
+            var unsaved = new MainWindowIsDirtyCollector();
 
             user.Answer = vm => { var p = (ChangeOwnPasswordDialogViewModel)vm; Assert.True(p.RequiresEnteringOldPassword); p.CurrentPassword = "wrong"; p.Password1 = p.Password2 = "new"; };
             change.Execute();
             Assert.Equal(Strings.ChangeUserCommand_Execute_InvalidPasswordTitle, user.Captions.Single());
             Assert.Throws<UserInvalidPasswordException>(() => privileges.LoginUser(op, "new"));
+            Assert.False(unsaved.IsProjectDirty);
 
             user.Answer = vm => { var p = (ChangeOwnPasswordDialogViewModel)vm; p.CurrentPassword = "pw"; p.Password1 = p.Password2 = "new"; };
             change.Execute();
+            unsaved.Dispose();
+            Assert.True(unsaved.IsProjectDirty);
             privileges.LoginUser(op, "new");
             Assert.Throws<UserInvalidPasswordException>(() => privileges.LoginUser(op, "pw"));
 
@@ -243,12 +248,11 @@ namespace VisuNetCC.Tests.Users
             var admin = Load().Users.Single(u => u.IsAdminUser).DbId;
             privileges.LoginUser(admin, string.Empty);
             AddUser("Operator", "pw");
-            kernel.Get<IDbProjectService>().SaveProject(); // as the main window offers before
 
             user.Answer = vm => { var p = (ChangeProjectPasswordViewModel)vm; p.OldPassword = ProjectPassword; p.NewPassword1 = p.NewPassword2 = "new"; };
             kernel.Get<ChangeProjectPasswordCommand>().Execute();
 
-            // Reopened under the new password, the project keeps its users and its user logged in.
+            // Re-keyed and saved, the project keeps its unsaved users and its user logged in.
             Assert.Equal(admin, privileges.CurrentUserId);
             kernel.Get<IDbProjectService>().OpenProject(new FileInfo(projectFile), "new");
             Assert.Contains("Operator", Load().Users.Select(u => u.UserName));

@@ -91,7 +91,7 @@ namespace VisuNetCC.Tests.Wizards
             var script = (AutoRunScriptDataContract)channel.Call.Args[0];
             Assert.Equal("pw", channel.Call.Args[1]);
             Assert.Equal(AutoRunTypeDataContract.CaptureCloneImage, script.AutoRunType);
-            Assert.Equal(Path.Combine(share, "SN-panel1_clone.pfimage"), script.ImageFilePath);
+            Assert.Equal(Path.Combine(share + "\\", "SN-panel1_clone.pfimage"), script.ImageFilePath);
             Assert.Equal((share, "user"), (script.NetworkShareParameters.Path, script.NetworkShareParameters.Username));
             Assert.Equal("6.1.0.100", script.ShellVersion);
             Assert.Single(script.NetworkInterfaceDatas);

@@ -31,4 +31,9 @@ public interface IDbProvider
     ///     Sets the database file and the password that opens it.
     /// </summary>
     void ConfigureDbProvider(string dbLocation, string dbPassword);
+
+    /// <summary>
+    ///     Re-keys the database under the new password, which then opens it.
+    /// </summary>
+    void RekeyDb(string dbPassword);
 }

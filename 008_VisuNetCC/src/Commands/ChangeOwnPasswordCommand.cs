@@ -6,6 +6,7 @@ using DevExpress.Mvvm;
 
 using VisuNetCC.Db;
 using VisuNetCC.Db.Interfaces;
+using VisuNetCC.Db.Messages;
 using VisuNetCC.Infrastructure;
 using VisuNetCC.Infrastructure.Exceptions;
 using VisuNetCC.Properties;
@@ -105,6 +106,8 @@ namespace VisuNetCC.Commands
                     db.Users.Update(user);
                     db.SaveChanges();
                 }
+
+                messenger.Send(new DbUserChangedMessage(viewModel.UserId, UserChangeType.Edited));
             }
             catch (Exception ex)
             {

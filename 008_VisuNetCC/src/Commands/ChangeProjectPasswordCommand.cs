@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using DevExpress.Mvvm;
 using Microsoft.Data.Sqlite;
@@ -12,7 +11,7 @@ namespace VisuNetCC.Commands
 {
     /// <summary>
     /// Asks the current and the new project password. The current one is checked on the open
-    /// database; then the project is reopened under the new one.
+    /// database; then the open database is re-keyed under the new one and the project saved.
     /// </summary>
     public class ChangeProjectPasswordCommand
     {
@@ -37,7 +36,6 @@ namespace VisuNetCC.Commands
                 return;
             }
 
-            var projectFile = new FileInfo(dbProjectService.GetOpenProjectFilePath());
             var viewModel = GetViewModel();
             while (true)
             {
@@ -90,7 +88,8 @@ namespace VisuNetCC.Commands
                 break;
             }
 
-            dbProjectService.OpenProject(projectFile, viewModel.NewPassword1);
+            dbProvider.RekeyDb(viewModel.NewPassword1);
+            dbProjectService.SaveProject();
         }
 
         public virtual ChangeProjectPasswordViewModel GetViewModel()

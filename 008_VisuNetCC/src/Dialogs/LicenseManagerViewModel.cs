@@ -411,9 +411,8 @@ namespace VisuNetCC.Dialogs
                 Licenses.Remove(item);
 
                 RefreshItems();
+                IsDirty = true;
             }
-
-            IsDirty = true;
         }
 
         [Command]

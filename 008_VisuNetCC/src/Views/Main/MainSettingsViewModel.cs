@@ -101,6 +101,7 @@ namespace VisuNetCC.Views.Main
 			ConnectionTimeout = VisuNetCcSettings.ConnectionTimeout;
 			RefreshCycleTimeout = VisuNetCcSettings.RefreshCycleTimeout;
 			MaintenanceAccessTimeout = VisuNetCcSettings.MaintenanceAccessTimeout;
+			MaxSimultaneousActions = VisuNetCcSettings.MaxSimultaneousActions;
 		}
 
 		[Command]

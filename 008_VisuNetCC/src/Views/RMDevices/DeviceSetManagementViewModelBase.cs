@@ -628,6 +628,7 @@ public abstract class DeviceSetManagementViewModelBase : NavigationViewModelBase
                     RemoveDeviceItem(message.DeviceId);
                     break;
                 case DeviceChangeType.Changed:
+                case DeviceChangeType.OnlineDataChanged:
                     UpdateDeviceItem(message.DeviceId);
                     break;
             }

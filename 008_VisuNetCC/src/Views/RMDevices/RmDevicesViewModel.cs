@@ -1049,15 +1049,8 @@ namespace VisuNetCC.Views.RMDevices
             // When the removed group is the one shown, its page is left first.
             if ((selectedTreeItem as TreeViewGroup)?.DeviceGroupId == deviceGroupId)
             {
-                // navigate before the item gets removed
-                if (selectedTreeItem is TreeViewRMItem)
-                {
-                    Navigate((selectedTreeItem as TreeViewRMItem)?.Parent);
-                }
-                else
-                {
-                    Navigate(rootTreeGroup);
-                }
+                // navigate to its parent before the item gets removed
+                Navigate(selectedTreeItem.Parent ?? rootTreeGroup);
             }
 
             // removes recursive Group
@@ -1346,8 +1339,7 @@ namespace VisuNetCC.Views.RMDevices
         private void OnDeviceChangedMessage(DbDeviceChangedMessage message)
         {
             // Messenger messages may arrive on other threads, so tree changes are queued to the
-            // dispatcher thread, where the bound collections live. Change types other than these
-            // three are ignored.
+            // dispatcher thread, where the bound collections live.
             dispatcher.BeginInvoke(() =>
             {
                 if (message.DeviceChangeType == DeviceChangeType.Added)
@@ -1358,7 +1350,7 @@ namespace VisuNetCC.Views.RMDevices
                 {
                     RemoveDeviceTreeItem(message.DeviceId);
                 }
-                else if (message.DeviceChangeType == DeviceChangeType.Changed)
+                else if (message.DeviceChangeType == DeviceChangeType.Changed || message.DeviceChangeType == DeviceChangeType.OnlineDataChanged)
                 {
                     UpdateDeviceTreeItem(message.DeviceId);
                 }

@@ -394,9 +394,9 @@ namespace VisuNetCC.Views.UserManagement
         private void MoveAllUsersFromUserGroupToDefaultGroup(BindableUserGroupModel referencedGroup)
         {
             // ToList takes a snapshot first, because setting ParentGroupId changes the Where
-            // filter and the list while iterating. The users go to the group with Id 1.
+            // filter and the list while iterating. The users go to the default user group.
             users.Where(u => u.ParentGroupId == referencedGroup.Id).ToList()
-                .ForEach(u => u.ParentGroupId = 1);
+                .ForEach(u => u.ParentGroupId = UserGroups.First(x => x.IsDefaultUserGroup && !x.IsAdminUserGroup).Id);
         }
 
 

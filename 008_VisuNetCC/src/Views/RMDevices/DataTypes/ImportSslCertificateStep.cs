@@ -19,9 +19,10 @@ namespace VisuNetCC.Views.RMDevices.DataTypes
         private readonly IFileInfo _file;
         private readonly string _storeName;
         private readonly string _password;
+        private readonly StoreLocation _storeLocation;
 
         /// <summary>
-        /// File, store and password are captured when the step is built; later edits in the dialog
+        /// File, store, location and password are captured when the step is built; later edits in the dialog
         /// do not change this step.
         /// </summary>
         public ImportSslCertificateStep(ImportSslCertificateViewModel importSslCertificateViewModel)
@@ -29,6 +30,7 @@ namespace VisuNetCC.Views.RMDevices.DataTypes
             this._file = importSslCertificateViewModel.CertificateFile;
             this._storeName = importSslCertificateViewModel.CertificateStore;
             this._password = importSslCertificateViewModel.CertificatePassword;
+            this._storeLocation = importSslCertificateViewModel.StoreLocation;
         }
 
         public override async Task ExecuteMaintenanceServiceAsync(IRMShell4MaintenanceServiceClient channel, InstanceContext context, int deviceId)
@@ -39,9 +41,9 @@ namespace VisuNetCC.Views.RMDevices.DataTypes
 
                 Log.Debug(this, $"Importing SSL certificate on {deviceId}");
                 // The file is read whole at execution time; a missing or unreadable file throws
-                // and ends the step as Failed. Always imports into the LocalMachine location.
+                // and ends the step as Failed.
                 var success = await channel.ImportCertificateAsync(File.ReadAllBytes(this._file.GetFullName()), this._storeName,
-                    this._password, StoreLocation.LocalMachine);
+                    this._password, this._storeLocation);
                 // The device reports failure as false without an exception.
                 if (!success)
                 {

@@ -512,13 +512,14 @@ namespace VisuNetCC.Wizards.ApplyImage.Pages
             fileDialogService.Title = "Select the image";
             fileDialogService.Filter = "Device Images (*.pfimage)|*.pfimage";
 
-            // ImagePath changes only when the dialog is confirmed. The table is refreshed either
-            // way, but validation and CanGoForward are not computed again here.
+            // ImagePath changes only when the dialog is confirmed. The devices are validated and
+            // the table refreshed either way.
             if (fileDialogService.ShowDialog(null, path))
             {
                 imageDeviceItem.ImagePath = fileDialogService.File.GetFullName();
             }
 
+            ValidateAllDevices();
             UpdateTableProperties();
         }
 

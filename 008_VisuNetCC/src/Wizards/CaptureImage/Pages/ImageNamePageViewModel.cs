@@ -212,7 +212,7 @@ namespace VisuNetCC.Wizards.CaptureImage.Pages
                 if (firstDevice != null)
                 {
                     currentShare = firstDevice.NetworkSharePath;
-                    if (string.Equals(currentShare.Substring(currentShare.Length - 1, 1), "\\", StringComparison.OrdinalIgnoreCase))
+                    if (!string.Equals(currentShare.Substring(currentShare.Length - 1, 1), "\\", StringComparison.OrdinalIgnoreCase))
                     {
                         currentShare += "\\";
                     }

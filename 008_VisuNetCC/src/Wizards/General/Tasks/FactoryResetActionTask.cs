@@ -44,8 +44,8 @@ namespace VisuNetCC.Wizards.General.Tasks
             set
             {
                 SetProperty(ref stepProgressPercent, value, () => StepProgressPercent);
-                // Also raises a change notification for Progress.
-                RaisePropertiesChanged(nameof(Progress));
+                // Progress is the sum of both halves.
+                Progress = StepProgressPercent + CurrentFactoryResetPercent;
             }
         }
 
@@ -55,7 +55,7 @@ namespace VisuNetCC.Wizards.General.Tasks
             set
             {
                 SetProperty(ref currentFactoryResetPercent, value, () => CurrentFactoryResetPercent);
-                RaisePropertiesChanged(nameof(Progress));
+                Progress = StepProgressPercent + CurrentFactoryResetPercent;
             }
         }
 
