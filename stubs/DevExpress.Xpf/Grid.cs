@@ -31,6 +31,13 @@ namespace DevExpress.Xpf.Grid
         AddNew
     }
 
+    // Where a table view offers a row for adding an item: none, or below the rows (as a plain data grid does).
+    public enum NewItemRowPosition
+    {
+        None,
+        Bottom
+    }
+
     // Holds the rows and columns; its View (a TableView) shows them.
     public class GridControl : Decorator
     {
@@ -65,6 +72,9 @@ namespace DevExpress.Xpf.Grid
             get => (IList)GetValue(SelectedItemsProperty);
             set => SetValue(SelectedItemsProperty, value);
         }
+
+        // The row of the current cell (the one the user last clicked).
+        public object CurrentItem => view.CurrentItem;
 
         public object ItemsSource
         {
@@ -165,7 +175,8 @@ namespace DevExpress.Xpf.Grid
             rows = ItemsSource == null ? null : new CollectionViewSource { Source = ItemsSource }.View;
             if (rows != null)
             {
-                rows.Filter = CriteriaOperator.Parse(filterString);
+                // Without a filter string the source's own filter stays (a BindingList takes none).
+                if (filterString != null) rows.Filter = CriteriaOperator.Parse(filterString);
                 foreach (var group in groups) rows.GroupDescriptions.Add(new PropertyGroupDescription(group));
             }
             view.ItemsSource = rows;
@@ -180,7 +191,7 @@ namespace DevExpress.Xpf.Grid
 
         private Type ItemType()
         {
-            var type = ItemsSource?.GetType().GetInterfaces()
+            var type = (ItemsSource is ICollectionView collectionView ? collectionView.SourceCollection : ItemsSource)?.GetType().GetInterfaces()
                 .FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IEnumerable<>))?.GetGenericArguments()[0];
             return type != null && type != typeof(object) ? type : rows?.Cast<object>().FirstOrDefault()?.GetType();
         }
@@ -298,6 +309,12 @@ namespace DevExpress.Xpf.Grid
         {
             get => !IsReadOnly;
             set => IsReadOnly = !value;
+        }
+
+        public NewItemRowPosition NewItemRowPosition
+        {
+            get => CanUserAddRows ? NewItemRowPosition.Bottom : NewItemRowPosition.None;
+            set => CanUserAddRows = value != NewItemRowPosition.None;
         }
 
         public bool AutoWidth

@@ -268,11 +268,13 @@ namespace VisuNetCC.Tests.Actions
             var enabled = new List<bool>();
             answer = (vm, commands) =>
             {
+                // The OK button reads its state when shown and again whenever its command reports a change.
                 var ok = commands.Single(c => c.IsDefault).Command;
-                foreach (var text in new[] { null, "  ", "Shift change at 14:00" })
+                enabled.Add(ok.CanExecute(null));
+                ok.CanExecuteChanged += (s, e) => enabled.Add(ok.CanExecute(null));
+                foreach (var text in new[] { "  ", "Shift change at 14:00" })
                 {
                     vm.GetType().GetProperty("Message").SetValue(vm, text);
-                    enabled.Add(ok.CanExecute(null));
                 }
 
                 return commands.Single(c => c.IsCancel);

@@ -9,7 +9,7 @@ namespace VisuNetCC.Dialogs
     public partial class CreateProjectDialog : UserControl
     {
         /// <summary>
-        /// Only loads the XAML with its two password boxes.
+        /// Only loads the XAML.
         /// </summary>
         public CreateProjectDialog()
         {

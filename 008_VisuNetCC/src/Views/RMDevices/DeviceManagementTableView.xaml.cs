@@ -2,7 +2,9 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
+using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Grid;
 
 using VisuNetCC.DataTypes.DeviceItems;
@@ -53,6 +55,19 @@ namespace VisuNetCC.Views.RMDevices
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
             this.tableRMDevices.SaveLayoutToRegistry(REGISTRY_KEY_LAYOUT_LOCATION, REGISTRY_VALUE_LAYOUT_RMDEVICES);
+        }
+
+        private void view_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            // A double-click opens the page of the device in the row the first click made current.
+            (DataContext as DeviceSetManagementViewModelBase)?.NavigateToRm(this.tableRMDevices.CurrentItem as DeviceItem);
+        }
+
+        private void EnterPasswordItem_OnItemClick(object sender, ItemClickEventArgs e)
+        {
+            // The menu item's DataContext is the GridCellMenuInfo of the row the menu was opened on.
+            var device = ((sender as BarButtonItem)?.DataContext as GridCellMenuInfo)?.Row.Row as DeviceItem;
+            (DataContext as DeviceSetManagementViewModelBase)?.EnterPasswordCommand.Execute(device);
         }
 
         private void view_CellValueChanged(object sender, CellValueChangedEventArgs e)
