@@ -19,6 +19,7 @@ using VisuNetCC.Models;
 using VisuNetCC.Services;
 using VisuNetCC.Views.Device;
 using VisuNetCC.Views.RMDevices.ActionDialogs;
+using VisuNetCC.Views.RMDevices.DataTypes;
 using VisuNetCC4.Shared.Services;
 using VisuNetServiceContracts;
 using VisuNetServiceContracts.DataContracts;
@@ -211,6 +212,30 @@ namespace VisuNetCC.Tests.Actions
 
             Assert.Equal(Enumerable.Repeat("Invalid License: The license is not valid.", 6), messages);
             Assert.Empty(dialogs);
+        }
+
+        [Fact]
+        public async Task ProfileStartAndStop_FollowTheProfilesState_AndWithoutAValidLicenceAreRefused()
+        {
+            LogIn(Privilege.ProfileAdministration);
+            var page = ProfileViewModel.Create(AddDevice());
+            await page.RefreshDataAsync();
+            var idle = Profile(ProfileStateEnum.Idle);
+            var connected = Profile(ProfileStateEnum.Connected);
+
+            Assert.False(Command(page, "StartProfile").CanExecute(connected));
+            Assert.False(Command(page, "StopProfile").CanExecute(idle));
+            Command(page, "StartProfile").Execute(idle);
+            Command(page, "StopProfile").Execute(connected);
+            Assert.Equal(Enumerable.Repeat("Invalid License: The license is not valid.", 2), messages);
+        }
+
+        /// <summary>A profile item of the device page, in the state the device reported.</summary>
+        private static ProfileItem Profile(ProfileStateEnum state)
+        {
+            var profile = ProfileItem.Create(new ProfileInformation { Guid = Guid.NewGuid().ToString(), Type = "RMShell.Plugin.RDPClient.Rdp.RdpConnection", SettingsXml = "<RdpSettings/>" });
+            profile.ProfileState = state;
+            return profile;
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -8,11 +9,13 @@ using System.Runtime.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
 using DevExpress.Mvvm;
+using DevExpress.Mvvm.POCO;
 using Microsoft.EntityFrameworkCore;
 using Ninject;
 using VisuNetCC.Commands;
 using VisuNetCC.Commands.DeviceGroup;
 using VisuNetCC.Commands.RMDevice;
+using VisuNetCC.CommunicationServices;
 using VisuNetCC.CommunicationServices.Services;
 using VisuNetCC.DataTypes.DeviceItems;
 using VisuNetCC.Db;
@@ -294,6 +297,26 @@ namespace VisuNetCC.Tests.Devices
         }
 
         [Fact]
+        public async Task DiagnosticTools_SaveTheDevicesSystemInfoToTheFileTheUserPicks()
+        {
+            var id = AddDevice("rm1");
+            var file = Path.Combine(dir, "picked.log");
+            var saving = new SavingUser(file);
+            // As the device page's diagnostics command makes it; the dialog's view gives it the save dialog service.
+            var tools = ViewModelSource.Create(() => new ShowDiagnosticToolsViewModel(id, kernel.Get<RmDeviceServiceLocator>(), provider, this));
+            ((ISupportServices)tools).ServiceContainer.RegisterService(null, saving);
+
+            await tools.OnViewLoaded();
+            await tools.SaveLog();
+
+            Assert.Equal("rm1", saving.DefaultFileName);
+            var log = File.ReadAllText(file);
+            Assert.StartsWith("System Info", log);
+            Assert.Contains("Connection:                        rm1", log);
+            Assert.Contains("Connection Status:                 Offline", log);
+        }
+
+        [Fact]
         public void Groups_CreateMoveAndDelete_DevicesReturnToTheRoot()
         {
             var device = AddDevice("rm1");
@@ -404,6 +427,34 @@ namespace VisuNetCC.Tests.Devices
             }
 
             public Task InvokeAsync(Action action) => Task.CompletedTask;
+        }
+
+        /// <summary>The user at the save dialog: picks the given file.</summary>
+        private class SavingUser : ISaveFileDialogService, IFileInfo
+        {
+            public SavingUser(string path) => (DirectoryName, Name) = (Path.GetDirectoryName(path), Path.GetFileName(path));
+
+            public string Filter { get; set; }
+
+            public int FilterIndex { get; set; }
+
+            public string Title { get; set; }
+
+            public string InitialDirectory { get; set; }
+
+            public string DefaultExt { get; set; }
+
+            public string DefaultFileName { get; set; }
+
+            public IFileInfo File => this;
+
+            public string Name { get; }
+
+            public string DirectoryName { get; }
+
+            public long Length => 0;
+
+            public bool ShowDialog(Action<CancelEventArgs> fileOK, string directoryName, string fileName) => true;
         }
 
         /// <summary>Clicks the scan dialog's "Add Selected" button.</summary>

@@ -120,6 +120,7 @@ namespace VisuNetCC.Views.Device
             OfflineDataViewModel = OfflineDataViewModel.Create(DeviceId);
             SessionShadowingViewModel = SessionShadowingViewModel.Create(DeviceId);
             ProfileViewModel = ProfileViewModel.Create(DeviceId);
+            AppViewModel = AppViewModel.Create(DeviceId);
 
             licenseChecker = IoC.Instance.Get<LicenseChecker>();
 
@@ -152,6 +153,8 @@ namespace VisuNetCC.Views.Device
         public virtual SessionShadowingViewModel SessionShadowingViewModel { get; set; }
 
         public virtual ProfileViewModel ProfileViewModel { get; set; }
+
+        public virtual AppViewModel AppViewModel { get; set; }
 
         /// <summary>
         /// Resolved on first use, because the service is only reachable once the view is attached.
@@ -326,12 +329,9 @@ namespace VisuNetCC.Views.Device
             ProfileViewModel?.DeleteProfile();
         }
 
-        /// <summary>
-        /// Uses the paste check, so delete is enabled exactly when paste is.
-        /// </summary>
         public bool CanDeleteProfile()
         {
-            return ProfileViewModel?.CanPasteProfile() ?? false;
+            return ProfileViewModel?.CanDeleteProfile() ?? false;
         }
 
         public async Task EnterPasswordAsync()
@@ -390,6 +390,7 @@ namespace VisuNetCC.Views.Device
             await OnlineDataViewModel.NavigatedToAsync(e);
             await OfflineDataViewModel.NavigatedToAsync(e);
             await ProfileViewModel.NavigatedToAsync(e);
+            await AppViewModel.NavigatedToAsync(e);
             await DeviceRibbonBarViewModel.NavigatedToAsync(e);
             await SessionShadowingViewModel.NavigatedToAsync(e);
 
