@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using System.Windows.Input;
 using DevExpress.Mvvm;
 
 namespace DevExpress.Xpf.Bars
@@ -18,16 +17,6 @@ namespace DevExpress.Xpf.Bars
 
     public class BarButtonItem : Button
     {
-        // The WPF command manager holds its handlers weakly.
-        private readonly EventHandler requery;
-
-        // As with the library's commands, a bound command is asked again whenever WPF suggests it (after the user's input).
-        public BarButtonItem()
-        {
-            requery = (s, e) => (Command as IDelegateCommand)?.RaiseCanExecuteChanged();
-            CommandManager.RequerySuggested += requery;
-        }
-
         public event ItemClickEventHandler ItemClick;
 
         // A menu item per bar item; clicking one raises the bar item's ItemClick, with the context (if any) as its DataContext.
@@ -37,7 +26,7 @@ namespace DevExpress.Xpf.Bars
             foreach (var item in items)
             {
                 // The menu opens right after its target is chosen, before WPF suggests a requery.
-                item.requery(null, EventArgs.Empty);
+                (item.Command as IDelegateCommand)?.RaiseCanExecuteChanged();
                 var menuItem = new MenuItem { Header = item.Content, Command = item.Command, CommandParameter = item.CommandParameter, IsEnabled = item.IsEnabled };
                 menuItem.Click += (s, e) =>
                 {
