@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.IO;
@@ -306,7 +305,7 @@ namespace VisuNetCC.Tests.Devices
         {
             var id = AddDevice("rm1");
             var file = Path.Combine(dir, "picked.log");
-            var saving = new SavingUser(file);
+            var saving = new VisuNetCC.Tests.Wizards.User { File = file };
             // As the device page's diagnostics command makes it; the dialog's view gives it the save dialog service.
             var tools = ViewModelSource.Create(() => new ShowDiagnosticToolsViewModel(id, kernel.Get<RmDeviceServiceLocator>(), provider, this));
             ((ISupportServices)tools).ServiceContainer.RegisterService(null, saving);
@@ -467,34 +466,6 @@ namespace VisuNetCC.Tests.Devices
             }
 
             public Task InvokeAsync(Action action) => Task.CompletedTask;
-        }
-
-        /// <summary>The user at the save dialog: picks the given file.</summary>
-        private class SavingUser : ISaveFileDialogService, IFileInfo
-        {
-            public SavingUser(string path) => (DirectoryName, Name) = (Path.GetDirectoryName(path), Path.GetFileName(path));
-
-            public string Filter { get; set; }
-
-            public int FilterIndex { get; set; }
-
-            public string Title { get; set; }
-
-            public string InitialDirectory { get; set; }
-
-            public string DefaultExt { get; set; }
-
-            public string DefaultFileName { get; set; }
-
-            public IFileInfo File => this;
-
-            public string Name { get; }
-
-            public string DirectoryName { get; }
-
-            public long Length => 0;
-
-            public bool ShowDialog(Action<CancelEventArgs> fileOK, string directoryName, string fileName) => true;
         }
 
         /// <summary>Clicks the scan dialog's "Add Selected" button.</summary>
