@@ -1,5 +1,6 @@
 // Stand-in for DevExpress (WPF part), written from the program's callers: editors, layout panels and the navigation bar as
 // plain WPF controls.
+using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -39,6 +40,26 @@ namespace DevExpress.Xpf.Editors
             var text = EditValue as string ?? string.Empty;
             if (box.Password != text) box.Password = text;
         }
+    }
+}
+
+namespace DevExpress.Xpf.Editors.Settings
+{
+    // A grid column's combo box: the items, the member shown and the member that is the field's value. Its DataContext is the grid's.
+    public class ComboBoxEditSettings : FrameworkContentElement
+    {
+        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(nameof(ItemsSource), typeof(IEnumerable),
+            typeof(ComboBoxEditSettings));
+
+        public IEnumerable ItemsSource
+        {
+            get => (IEnumerable)GetValue(ItemsSourceProperty);
+            set => SetValue(ItemsSourceProperty, value);
+        }
+
+        public string DisplayMember { get; set; }
+
+        public string ValueMember { get; set; }
     }
 }
 

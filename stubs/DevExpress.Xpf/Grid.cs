@@ -14,6 +14,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Markup;
@@ -21,6 +22,7 @@ using System.Xml.Linq;
 using DevExpress.Data.Filtering;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Data;
+using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Printing;
 
 namespace DevExpress.Xpf.Grid
@@ -57,7 +59,18 @@ namespace DevExpress.Xpf.Grid
             Focusable = true;
             Columns.CollectionChanged += (s, e) =>
             {
-                foreach (GridColumn column in e.NewItems ?? new object[0]) column.Owner = this;
+                var added = (e.NewItems ?? new object[0]).Cast<GridColumn>().ToList();
+                foreach (var column in added)
+                {
+                    column.Owner = this;
+                    column.EditSettings?.SetBinding(FrameworkContentElement.DataContextProperty, new Binding(nameof(DataContext)) { Source = this });
+                }
+                // As in DevExpress, the generated columns follow the view's own and hold only the fields that none of those holds.
+                if (added.Any(c => !c.Generated) && Columns.Any(c => c.Generated))
+                {
+                    foreach (var column in Columns.Where(c => c.Generated).ToList()) Columns.Remove(column);
+                    GenerateColumns();
+                }
                 UpdateColumns();
             };
             View = new TableView();
@@ -180,13 +193,18 @@ namespace DevExpress.Xpf.Grid
                 foreach (var group in groups) rows.GroupDescriptions.Add(new PropertyGroupDescription(group));
             }
             view.ItemsSource = rows;
+            GenerateColumns();
+            UpdateColumns();
+        }
+
+        private void GenerateColumns()
+        {
             var itemType = ItemType();
             if (AutoGenerateColumns == AutoGenerateColumnsMode.AddNew && itemType != null)
             {
                 foreach (var property in itemType.GetProperties().Where(p => p.GetIndexParameters().Length == 0 && Columns.All(c => c.FieldName != p.Name)))
-                    Columns.Add(new GridColumn { FieldName = property.Name });
+                    Columns.Add(new GridColumn { FieldName = property.Name, Generated = true });
             }
-            UpdateColumns();
         }
 
         private Type ItemType()
@@ -216,7 +234,14 @@ namespace DevExpress.Xpf.Grid
 
         internal GridControl Owner { get; set; }
 
+        internal bool Generated { get; set; }
+
         public string FieldName { get; set; }
+
+        public bool ReadOnly { get; set; }
+
+        // A combo box of these settings shows and edits the field's value as the item of that value.
+        public ComboBoxEditSettings EditSettings { get; set; }
 
         public bool Visible
         {
@@ -239,7 +264,7 @@ namespace DevExpress.Xpf.Grid
         {
             var writable = property?.CanWrite == true;
             Binding = new Binding(FieldName) { Mode = writable ? BindingMode.TwoWay : BindingMode.OneWay };
-            IsReadOnly = !writable;
+            IsReadOnly = ReadOnly || !writable;
             Header = Header ?? FieldName;
         }
 
@@ -247,8 +272,25 @@ namespace DevExpress.Xpf.Grid
 
         protected override FrameworkElement GenerateElement(DataGridCell cell, object dataItem)
         {
+            if (EditSettings != null)
+            {
+                var comboBox = EditSettingsComboBox(new Binding(FieldName) { Mode = BindingMode.OneWay });
+                comboBox.IsHitTestVisible = false;
+                return comboBox;
+            }
             return CellTemplate == null ? base.GenerateElement(cell, dataItem)
                 : new ContentPresenter { ContentTemplate = CellTemplate, Content = new EditGridCellData { RowData = new RowData { Row = dataItem } } };
+        }
+
+        protected override FrameworkElement GenerateEditingElement(DataGridCell cell, object dataItem) =>
+            EditSettings == null ? base.GenerateEditingElement(cell, dataItem) : EditSettingsComboBox(Binding);
+
+        private ComboBox EditSettingsComboBox(BindingBase valueBinding)
+        {
+            var comboBox = new ComboBox { DisplayMemberPath = EditSettings.DisplayMember, SelectedValuePath = EditSettings.ValueMember };
+            comboBox.SetBinding(ItemsControl.ItemsSourceProperty, new Binding(nameof(EditSettings.ItemsSource)) { Source = EditSettings });
+            comboBox.SetBinding(Selector.SelectedValueProperty, valueBinding);
+            return comboBox;
         }
     }
 
@@ -281,12 +323,18 @@ namespace DevExpress.Xpf.Grid
 
         public static readonly DependencyProperty ColumnChooserColumnsProperty = ColumnChooserColumnsKey.DependencyProperty;
 
+        public static readonly DependencyProperty AllowEditingProperty = DependencyProperty.Register(nameof(AllowEditing), typeof(bool),
+            typeof(TableView), new PropertyMetadata(true, (d, e) => ((TableView)d).IsReadOnly = !(bool)e.NewValue));
+
         private static GroupStyle groupStyle;
+
+        private object valueBeforeEdit;
 
         public TableView()
         {
             AutoGenerateColumns = false;
             CanUserAddRows = false;
+            CanUserDeleteRows = false;
             GroupStyle.Add(groupStyle ??= new GroupStyle
             {
                 HeaderTemplate = (DataTemplate)XamlReader.Parse("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'>" +
@@ -307,8 +355,8 @@ namespace DevExpress.Xpf.Grid
 
         public bool AllowEditing
         {
-            get => !IsReadOnly;
-            set => IsReadOnly = !value;
+            get => (bool)GetValue(AllowEditingProperty);
+            set => SetValue(AllowEditingProperty, value);
         }
 
         public NewItemRowPosition NewItemRowPosition
@@ -387,13 +435,19 @@ namespace DevExpress.Xpf.Grid
             e.Handled = true;
         }
 
-        // The value before the edit is read now, the committed one once the edit is done.
+        // The value before the edit is read as it begins (an editor may write its value at once), the committed one once the edit is done.
+        protected override void OnBeginningEdit(DataGridBeginningEditEventArgs e)
+        {
+            base.OnBeginningEdit(e);
+            valueBeforeEdit = (e.Column as GridColumn)?.ValueOf(e.Row.Item);
+        }
+
         protected override void OnCellEditEnding(DataGridCellEditEndingEventArgs e)
         {
             base.OnCellEditEnding(e);
             if (e.Cancel || e.EditAction != DataGridEditAction.Commit || !(e.Column is GridColumn column)) return;
             var row = e.Row.Item;
-            var oldValue = column.ValueOf(row);
+            var oldValue = valueBeforeEdit;
             Dispatcher.BeginInvoke(new Action(() =>
             {
                 var value = column.ValueOf(row);
