@@ -166,7 +166,7 @@ namespace VisuNetCC.Controls
         }
 
         /// <summary>
-        /// Each callback writes the new value back through its setter so the inner bindings get
+        /// Most callbacks write the new value back through its setter so the inner bindings get
         /// PropertyChanged. The equal value does not trigger the callback again.
         /// </summary>
         private static void CloseButtonVisibilityChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
@@ -177,7 +177,7 @@ namespace VisuNetCC.Controls
         private static void FunctionButtonCommandChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
             var control = (NotificationBar)obj;
-            control.FunctionButtonCommand = (ICommand)e.NewValue;
+            control.RaisePropertyChanged("FunctionButtonCommand");
         }
         private static void FunctionButtonTextChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
