@@ -484,6 +484,7 @@ namespace VisuNetCC.Dialogs.Shared.Common
             // itself dirty again.
             IsDirtyIgnore.Add(nameof(IsDirty));
             IsDirtyIgnore.Add(nameof(DisplayOptions));
+            IsDirtyIgnore.Add(nameof(IsValid));
 
             // Property changed event handles all virtual changes.
             this.PropertyChanged += (s, e) =>
