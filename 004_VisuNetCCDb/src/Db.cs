@@ -219,5 +219,9 @@ public class Db : DbContext
     /// <summary>
     ///     Closes the connection to the database.
     /// </summary>
-    public override void Dispose() => sqliteConnection.Close();
+    public override void Dispose()
+    {
+        base.Dispose();
+        sqliteConnection.Dispose();
+    }
 }
