@@ -109,7 +109,7 @@ namespace VisuNetCC.Commands.RMDevice
                 }
 
                 // Re-read the data, prevent a write-conflict since we are using different connections (eg. polling can be set to fire in the meantime)
-                existingProfiles = device.OfflineData?.OfflineData?.ProfilesInfo;
+                existingProfiles = device.OfflineData?.OfflineData?.ProfilesInfo ?? Array.Empty<ProfileInformation>();
                 var profilesToBeSaved = existingProfiles?.Concat(duplicatedProfiles);
 
                 device.OfflineData.OfflineData.ProfilesInfo = profilesToBeSaved?.ToArray();
