@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using DevExpress.Mvvm;
-using DevExpress.Xpf.Core.WindowedDocumentUIService;
+using static DevExpress.Xpf.Core.WindowedDocumentUIService;
 using Microsoft.EntityFrameworkCore;
 using VisuNetCC.Db.Interfaces;
 using VisuNetCC.Dialogs.ErrorDialogs;
@@ -91,9 +91,8 @@ namespace VisuNetCC.Commands.RMDevice
         protected virtual void StartSessionShadowing(int deviceId, string hostName, IDocumentManagerService windowDocumentService)
         {
             // Make sure we don't open multiple windows for one deviceController
-            var dialog = windowDocumentService.FindDocumentById(deviceId);
-            // FindDocumentById looks up by device id, but the new document's Id is set to the host
-            // name, so the lookup only matches if some other code assigns the id.
+            var dialog = windowDocumentService.FindDocumentById(hostName);
+            // FindDocumentById looks up by host name, which is the Id given to the new document.
             if (dialog == null)
             {
                 var vm = SessionShadowingDialogViewModel.Create(deviceId);
