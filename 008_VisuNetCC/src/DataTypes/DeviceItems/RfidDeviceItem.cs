@@ -97,6 +97,7 @@ namespace VisuNetCC.DataTypes.DeviceItems
                 if (isRfidReaderCompatible != value)
                 {
                     SetProperty(ref isRfidReaderCompatible, value, nameof(IsRfidReaderCompatible));
+                    RaisePropertyChanged(nameof(IsCompatible));
                 }
             }
         }
