@@ -121,8 +121,8 @@ namespace VisuNetCC.Dialogs
         this.ProjectFileInfo = null;
       }
 
-      // ProjectFileInternal is derived from ProjectFileInfo and gets no automatic notification.
-      this.RaisePropertiesChanged(nameof(this.ProjectFileInternal));
+      // ProjectFileInternal and HasError are derived from ProjectFileInfo and get no automatic notification.
+      this.RaisePropertiesChanged(nameof(this.ProjectFileInternal), nameof(this.HasError));
     }
     /// <summary>
     /// <see cref="BrowseCommand"/>
