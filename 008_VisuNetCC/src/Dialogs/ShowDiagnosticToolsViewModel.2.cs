@@ -162,7 +162,7 @@ namespace VisuNetCC.Dialogs
         private void StartPing(string addressToPing)
         {
             // Allows one ping at a time, so PingLog and pingSender belong to a single request.
-            // Only the completion callback clears PingRunning.
+            // The completion callback clears PingRunning, or this method does if the send fails to start.
             if (this.PingRunning)
             {
                 Log.Error(this, "Ping is already running.");
@@ -191,7 +191,15 @@ namespace VisuNetCC.Dialogs
             logBuilder.AppendLine($"Start ping of {addressToPing} with timeout of {pingTimeout}ms.");
             this.PingLog = logBuilder.ToString();
             // Send the ping asynchronously.
-            this.pingSender.SendAsync(addressToPing, pingTimeout, buffer, options);
+            try
+            {
+                this.pingSender.SendAsync(addressToPing, pingTimeout, buffer, options);
+            }
+            catch (Exception e)
+            {
+                Log.Error(this, "Could not start ping.", e);
+                this.PingRunning = false;
+            }
 
         }
 

@@ -331,7 +331,15 @@ namespace VisuNetCC.Dialogs
             this.PingLog = sb.ToString();
 
             // Send the ping asynchronously.
-            this.pingSender.SendAsync(addressToPing, timeout, buffer, pingOptions);
+            try
+            {
+                this.pingSender.SendAsync(addressToPing, timeout, buffer, pingOptions);
+            }
+            catch (Exception e)
+            {
+                Log.Error(this, "Could not start ping.", e);
+                this.PingRunning = false;
+            }
         }
 
         /// <summary>
@@ -382,8 +390,9 @@ namespace VisuNetCC.Dialogs
             }
             finally
             {
-                // PingRunning is reset only here. The finally block lets the next ping start after
-                // success, failure, cancellation or an exception while the text is built.
+                // PingRunning is reset here, or by StartPing when the send fails to start. The finally
+                // block lets the next ping start after success, failure, cancellation or an exception
+                // while the text is built.
                 this.PingRunning = false;
             }
         }
