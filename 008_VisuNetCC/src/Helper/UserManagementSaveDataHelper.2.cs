@@ -189,7 +189,7 @@ namespace VisuNetCC.Helper
 
                         // First throws when no group in the list matches, which ends the save with
                         // the earlier changes already committed.
-                        var userGroupId = userGroups.First(x => x.Id == currentExistingUser.ParentGroupId).Id;
+                        var userGroupId = userGroups.First(x => x.Id == currentExistingUser.ParentGroupId).DbId;
                         var userGroup = db.UserGroups.First(x => x.Id == userGroupId);
                         userFromDb.ParentGroup = userGroup;
 
@@ -214,7 +214,7 @@ namespace VisuNetCC.Helper
 
                     // Looked up before opening the context. A missing group throws before anything
                     // is added for this user.
-                    var userGroupId = userGroups.First(x => x.Id == currentNewUser.ParentGroupId).Id;
+                    var userGroupId = userGroups.First(x => x.Id == currentNewUser.ParentGroupId).DbId;
                     using (var db = dbProvider.GetDb())
                     {
                         var userGroup = db.UserGroups.First(x => x.Id == userGroupId);
