@@ -255,6 +255,13 @@ namespace VisuNetCC.Tests.Actions
             Assert.False(vm.HasError);
             vm.OldPassword = " ";
             Assert.True(vm.HasError);
+
+            // Typed last, the old password clears the error that the dialog shows.
+            var raised = new List<string>();
+            vm.PropertyChanged += (s, e) => raised.Add(e.PropertyName);
+            vm.OldPassword = "old";
+            Assert.False(vm.HasError);
+            Assert.Contains(nameof(vm.HasError), raised);
         }
 
         [Fact]

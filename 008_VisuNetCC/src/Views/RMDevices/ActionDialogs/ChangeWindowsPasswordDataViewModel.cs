@@ -25,7 +25,18 @@ namespace VisuNetCC.Views.RMDevices.ActionDialogs
         #region Properties
 
         public virtual string Username { get; set; }
-        public virtual string OldPassword { get; set; }
+        public virtual string OldPassword
+        {
+            get => this.oldPassword;
+            set
+            {
+                if (this.oldPassword != value)
+                {
+                    this.SetProperty(ref this.oldPassword, value, nameof(this.OldPassword));
+                    this.RaisePropertyChanged(nameof(HasError));
+                }
+            }
+        }
         /// <summary>
         /// Written by hand so that every change re-raises HasError and HasPasswordNotMatchError,
         /// which are computed from both new passwords.
@@ -107,6 +118,7 @@ namespace VisuNetCC.Views.RMDevices.ActionDialogs
 
         #endregion
 
+        private string oldPassword;
         private string newPassword1;
         private string newPassword2;
 
