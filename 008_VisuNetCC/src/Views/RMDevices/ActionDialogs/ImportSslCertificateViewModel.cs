@@ -147,9 +147,17 @@ namespace VisuNetCC.Views.RMDevices.ActionDialogs
                 // none.
                 Task.Run(async () =>
                 {
-                    RemoteCertificateStores = await GetRemoteStores();
-                    CertificateStore = RemoteCertificateStores.FirstOrDefault() ?? string.Empty;
-                    RaisePropertiesChanged(()=>RemoteCertificateStores, ()=>CertificateStore);
+                    try
+                    {
+                        RemoteCertificateStores = await GetRemoteStores();
+                        CertificateStore = RemoteCertificateStores.FirstOrDefault() ?? string.Empty;
+                        RaisePropertiesChanged(()=>RemoteCertificateStores, ()=>CertificateStore);
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Error(this, "Could not load certificate stores: " + ex.Message);
+                        NotReceivingData = true;
+                    }
                 });
             }
         }
