@@ -39,6 +39,11 @@ namespace VisuNetCC.Views.RMDevices
 
             treeView.KeyDown += OnKeyDown;
             treeView.KeyUp += OnKeyUp;
+            treeView.IsKeyboardFocusWithinChanged += (s, e) =>
+            {
+                if (!treeView.IsKeyboardFocusWithin)
+                    pressedKeys.Clear();
+            };
             treeView.MouseUp += TreeView_MouseUp;
             treeView.SelectedItemChanged += OnSelectedItemChanged;
         }
@@ -158,7 +163,8 @@ namespace VisuNetCC.Views.RMDevices
         private void OnKeyDown(object sender, KeyEventArgs e)
         {
             // Keys are held in a list until their KeyUp so that Ctrl+V can be detected as a chord.
-            pressedKeys.Add(e.Key);
+            if (!pressedKeys.Contains(e.Key))
+                pressedKeys.Add(e.Key);
         }
 
         private void OnKeyUp(object sender, KeyEventArgs e)
@@ -206,8 +212,7 @@ namespace VisuNetCC.Views.RMDevices
                 }
             }
 
-            // A key pressed twice without a KeyUp is in the list twice, and only one copy is
-            // removed here.
+            // Each key is in the list at most once, so its single copy is removed here.
             pressedKeys.Remove(e.Key);
         }
 
