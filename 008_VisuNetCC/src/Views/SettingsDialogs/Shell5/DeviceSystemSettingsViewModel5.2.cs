@@ -165,7 +165,7 @@ public class DeviceSystemSettingsViewModel5 : DeviceSystemSettingsBase, IDataErr
     public virtual bool UseTabTipAsOsk
     {
         get { return GlobalSettingsData.UseTabTipAsOsk ?? false; }
-        set { GlobalSettingsData.UseTabTipAsOsk = ShowHideAppsSettings ? value : null; }
+        set { GlobalSettingsData.UseTabTipAsOsk = ShowTabTipAsOskSettings ? value : null; }
     }
 
     public virtual MouseSettingsDataContracts MouseSettingsData { get; set; }

@@ -181,8 +181,7 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell5
         public virtual bool UseTabTipAsOsk
         {
             get { return GlobalSettingsData.UseTabTipAsOsk ?? false; }
-            // This one uses the same gate as the hide-apps settings, ShowHideAppsSettings.
-            set { GlobalSettingsData.UseTabTipAsOsk = this.ShowHideAppsSettings ? value : (bool?)null; }
+            set { GlobalSettingsData.UseTabTipAsOsk = this.ShowTabTipAsOskSettings ? value : (bool?)null; }
         }
 
         #endregion
