@@ -534,8 +534,8 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell5
             {
                 using (var db = dbProvider.GetDb())
                 {
-                    // First throws if the device row is gone. The catch below only logs, so the
-                    // user gets no message and nothing is saved.
+                    // First throws if the device row is gone. The catch below logs and tells the
+                    // user, and nothing is saved.
                     var mtDevice = db.Devices.Include(x => x.OfflineData).First(x => x.Id == deviceId);
 
                     //NetworkSettings
@@ -629,6 +629,12 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell5
             catch (Exception ex)
             {
                 Log.Error(this, "Could not update offline data view.", ex);
+                this.messageBoxService.ShowMessage(
+                    "The settings could not be saved.",
+                    "Error Saving Settings",
+                    MessageButton.OK,
+                    MessageIcon.Error
+                );
             }
         }
 
