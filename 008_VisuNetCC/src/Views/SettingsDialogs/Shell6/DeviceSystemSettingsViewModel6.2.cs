@@ -142,7 +142,7 @@ public class DeviceSystemSettingsViewModel6 : DeviceSystemSettingsBase, IDataErr
         {
             // The list is rebuilt lazily when it is missing, or when it is empty while source
             // displays exist. RefreshInternalDisplays only adds indices that are not yet present.
-            if (availableDisplaysInternal == null || (AvailableDisplays != null && availableDisplaysInternal.Count == 0))
+            if (availableDisplaysInternal == null || (AvailableDisplays != null && AvailableDisplays.Count > 0 && availableDisplaysInternal.Count == 0))
             {
                 availableDisplaysInternal = new ObservableCollection<Display>();
                 RefreshInternalDisplays();

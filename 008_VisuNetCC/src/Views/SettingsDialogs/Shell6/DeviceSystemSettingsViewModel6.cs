@@ -91,8 +91,8 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell6
             get
             {
                 // The list is rebuilt lazily when it is missing, or when it is empty while
-                // AvailableDisplays is known, so a binding read before loading still gets filled.
-                if (availableDisplaysInternal == null || (AvailableDisplays != null && availableDisplaysInternal.Count == 0))
+                // AvailableDisplays holds displays, so a binding read before loading still gets filled.
+                if (availableDisplaysInternal == null || (AvailableDisplays != null && AvailableDisplays.Count > 0 && availableDisplaysInternal.Count == 0))
                 {
                     availableDisplaysInternal = new ObservableCollection<Display>();
                     RefreshInternalDisplays();
