@@ -334,6 +334,8 @@ namespace VisuNetCC.Tests.Actions
                 loaded.Add((string)vm.GetType().GetProperty("ComputerName").GetValue(vm));
                 vm.GetType().GetProperty("ComputerName").SetValue(vm, name);
                 var error = settings["ComputerName"];
+                // The dialog validates each bound field; the PIN, left unchanged, is valid.
+                Assert.Null(settings["PrevisPin"]);
                 errors.Add(error);
                 if (error == null && dialog.EndsWith("6"))
                 {

@@ -966,7 +966,7 @@ public class DeviceSystemSettingsViewModel5 : DeviceSystemSettingsBase, IDataErr
             }
 
             IsInvalid[columnName] = result != null;
-            IsError = result != null;
+            IsError = IsInvalid.Values.Any(x => x);
             return result;
         }
     }

@@ -1122,11 +1122,9 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell5
                         result = pinResult;
                 }
 
-                // IsInvalid keeps a result per column. IsError holds only the result of the most
-                // recently validated column, so validating a valid column after an invalid one
-                // resets it.
+                // IsInvalid keeps a result per column. IsError is set while any column is invalid.
                 IsInvalid[columnName] = result != null;
-                IsError = result != null;
+                IsError = IsInvalid.Values.Any(x => x);
 
                 return result;
             }

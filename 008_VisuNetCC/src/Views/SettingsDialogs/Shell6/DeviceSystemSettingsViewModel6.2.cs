@@ -616,11 +616,10 @@ public class DeviceSystemSettingsViewModel6 : DeviceSystemSettingsBase, IDataErr
                 }
             }
 
-            // IsInvalid keeps a result for each column. IsError reflects only the column validated
-            // most recently.
+            // IsInvalid keeps a result for each column. IsError is set while any column is invalid.
             IsInvalid[columnName] = validationResult != null;
 
-            IsError = validationResult != null;
+            IsError = IsInvalid.Values.Any(x => x);
 
             return validationResult;
         }

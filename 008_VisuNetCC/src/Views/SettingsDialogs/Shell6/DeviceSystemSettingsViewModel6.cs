@@ -1263,7 +1263,7 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell6
                 this.IsInvalid[columnName] = error != null;
 
                 // Indirect update: When any field is invalid the whole tab shows the error that this validator will return.
-                this.IsError = error != null;
+                this.IsError = this.IsInvalid.Values.Any(x => x);
 
                 // Null means the column is valid.
                 return error;
