@@ -214,6 +214,12 @@ namespace VisuNetCC.Views.Shadowing
                 this.secureTunnelClient?.Stop();
             }
 
+            dispatcher.Invoke(() =>
+            {
+                VncClient.vncControl.EnableAutoReconnect = false;
+                VncClient.vncControl.Disconnect();
+            });
+
             ConnectionState = VncConnectionState.Disconnected;
             HideNotificationBar();
 
