@@ -56,5 +56,9 @@ namespace AxViewerX
         {
             Disconnected?.Invoke(this, EventArgs.Empty);
         }
+
+        public void Disconnect()
+        {
+        }
     }
 }

@@ -249,6 +249,14 @@ namespace VisuNetCC.Views.Shadowing
                 this.secureTunnelClient?.Stop();
             }
 
+            // The viewer session is closed as well, with auto reconnect off so it does not resume
+            // on its own.
+            this.dispatcher.Invoke(() =>
+            {
+                this.VncClient.vncControl.EnableAutoReconnect = false;
+                this.VncClient.vncControl.Disconnect();
+            });
+
             this.ConnectionState = VncConnectionState.Disconnected;
 
             this.HideNotificationBar();
