@@ -475,6 +475,8 @@ namespace VisuNetCC.Views.UserManagement
 
         private void ClearData()
         {
+            users.Clear();
+            userGroups.Clear();
             treeItems.Clear();
         }
 
