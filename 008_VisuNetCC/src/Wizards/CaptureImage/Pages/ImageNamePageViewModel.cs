@@ -117,10 +117,13 @@ namespace VisuNetCC.Wizards.CaptureImage.Pages
         private void InitEnvironmentVariableList()
         {
             AutoRunScriptWrapper firstDevice = ((IAutoRunScriptWizardViewModel)Parent).AutoRunScripts.FirstOrDefault();
-            DeviceModel selectedDevice;
-            using (Db.Db db = dbProvider.GetDb())
+            DeviceModel selectedDevice = null;
+            if (firstDevice != null)
             {
-                selectedDevice = db.Devices.Include(x => x.OnlineData).First(x => x.Id == firstDevice.DeviceId);
+                using (Db.Db db = dbProvider.GetDb())
+                {
+                    selectedDevice = db.Devices.Include(x => x.OnlineData).First(x => x.Id == firstDevice.DeviceId);
+                }
             }
 
             // Cleared so repeated loads do not stack duplicate entries.
@@ -239,6 +242,7 @@ namespace VisuNetCC.Wizards.CaptureImage.Pages
             {
                 Log.Error(this, "Could not combine Image Name with Path.", e);
                 WarningMessage = "Could not generate Image Path.";
+                IsValid = false;
                 return string.Empty;
             }
             return imagPathName;
