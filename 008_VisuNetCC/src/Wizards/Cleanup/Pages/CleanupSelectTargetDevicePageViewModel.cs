@@ -212,7 +212,7 @@ namespace VisuNetCC.Wizards.Cleanup.Pages
             var oldDeviceItem = AllDevices.First(x => x.DeviceId == deviceId);
 
             //Create new item
-            var newDeviceItem = deviceItemFactory.CreateItem<DeviceItem>(deviceId);
+            var newDeviceItem = deviceItemFactory.CreateItem<DiskDeviceItem>(deviceId);
 
             //Change properties
             CopyPropertiesTo(newDeviceItem, oldDeviceItem);
