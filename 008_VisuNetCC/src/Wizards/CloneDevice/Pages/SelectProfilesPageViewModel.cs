@@ -50,6 +50,7 @@ namespace VisuNetCC.Wizards.CloneDevice.Pages
         private void ClearData()
         {
             AllGoldenMasterProfiles.Clear();
+            SelectedProfiles.Clear();
         }
 
         /// <summary>
