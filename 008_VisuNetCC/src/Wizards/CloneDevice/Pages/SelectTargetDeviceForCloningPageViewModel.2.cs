@@ -222,10 +222,10 @@ public class SelectTargetDeviceForCloningPageViewModel : PageViewModelBase, ISup
         oldNeededConfig.CloneCopyDevice.OnlineData.Id = oldConfig.CloneCopyDevice.OnlineData.Id;
         
         //Keep old device info
-        if(oldNeededConfig?.CloneCopyDevice?.ParentGroup != null)
+        if(oldNeededConfig?.CloneCopyDevice != null)
         {
-            // The group is replaced only when both sides have one. If the master has no group, the
-            // result has none, even when the target has one.
+            // The group is replaced whenever the target has one. If the target has no group, the
+            // master's group is kept.
             if (oldConfig?.CloneCopyDevice?.ParentGroup != null)
             {
                 oldNeededConfig.CloneCopyDevice.ParentGroup = oldConfig.CloneCopyDevice.ParentGroup;
