@@ -65,6 +65,10 @@ namespace VisuNetCC.Tests.Wizards
             Assert.Equal(new[] { "a" }, shell.ProfilesInfo.Select(p => p.Guid));
             Assert.Equal(new[] { "a" }, shell.AutoConnectionInformation.Select(a => a.UUID));
             Assert.Empty(shell.AppsInformation);
+
+            // Back from the next page shows the page again, with the target still chosen.
+            page = await project.Show(wizard, new SelectTargetDeviceForCloningPageViewModel());
+            Assert.Equal(new[] { target }, page.SelectedDevices.Select(d => d.DeviceId));
         }
 
         private static ProfileInformation Profile(string guid)

@@ -386,6 +386,7 @@ public class SelectTargetDeviceForCloningPageViewModel : PageViewModelBase, ISup
     /// </summary>
     public void RefreshData()
     {
+        var previousSelection = this.model.SelectedDevicesForCloningOldConfig.ToList();
         this.ClearData();
         try
         {
@@ -405,7 +406,7 @@ public class SelectTargetDeviceForCloningPageViewModel : PageViewModelBase, ISup
             }
 
             RefreshFilteredDevices();
-            foreach (var device in this.model.SelectedDevicesForCloningOldConfig)
+            foreach (var device in previousSelection)
             {
                 this.SelectedDevices.Add(device);
             }

@@ -356,6 +356,7 @@ namespace VisuNetCC.Wizards.CloneDevice.Pages
 
         public void RefreshData()
         {
+            var previousSelection = model.SelectedDevicesForCloningOldConfig.ToList();
             ClearData();
 
             try
@@ -376,7 +377,7 @@ namespace VisuNetCC.Wizards.CloneDevice.Pages
 
                 RefreshFilteredDevices();
 
-                foreach (var oldDevice in model.SelectedDevicesForCloningOldConfig)
+                foreach (var oldDevice in previousSelection)
                 {
                     SelectedDevices.Add(oldDevice);
                 }
