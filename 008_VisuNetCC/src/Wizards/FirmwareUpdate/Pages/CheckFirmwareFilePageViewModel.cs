@@ -126,18 +126,23 @@ namespace VisuNetCC.Wizards.FirmwareUpdate.Pages
                 return;
             }
 
-            var firmwareUpdateInfo = await firmwareUpdateInfoServiceCC.GetFirmwareUpdateInfo(model.FirmwareUpdateFilePath.GetFullName());
-            // Stored on the shared model even when null.
-            model.FirmwareUpdateInfo = firmwareUpdateInfo;
+            try
+            {
+                var firmwareUpdateInfo = await firmwareUpdateInfoServiceCC.GetFirmwareUpdateInfo(model.FirmwareUpdateFilePath.GetFullName());
+                // Stored on the shared model even when null.
+                model.FirmwareUpdateInfo = firmwareUpdateInfo;
 
-            FillTable(firmwareUpdateInfo);
-            // Empty only when neither info file nor readme exists; left unchanged when no info
-            // came back.
-            if (firmwareUpdateInfo != null)
-                IsFirmwareUpdateEmpty = !firmwareUpdateInfo.FirmwareInfoFileExists && !firmwareUpdateInfo.ReadMeFileExists;
-
-            FirmwareCheckIsDone = true;
-            firmwareCheckIsRunning = false;
+                FillTable(firmwareUpdateInfo);
+                // Empty only when neither info file nor readme exists; left unchanged when no info
+                // came back.
+                if (firmwareUpdateInfo != null)
+                    IsFirmwareUpdateEmpty = !firmwareUpdateInfo.FirmwareInfoFileExists && !firmwareUpdateInfo.ReadMeFileExists;
+            }
+            finally
+            {
+                FirmwareCheckIsDone = true;
+                firmwareCheckIsRunning = false;
+            }
         }
 
 
