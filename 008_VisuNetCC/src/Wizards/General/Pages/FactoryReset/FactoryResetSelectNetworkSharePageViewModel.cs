@@ -344,11 +344,20 @@ namespace VisuNetCC.Wizards.General.Pages.FactoryReset
 
             // Check Network Path Availability
             INetworkShareService networkShareService = IoC.Instance.Get<INetworkShareService>();
-            // Username, Password and ServerPath are read on the background thread. They are the
-            // values current when the task starts.
-            bool credentialsValid = await Task.Run(() => networkShareService.ConnectToNetworkShare(this.Username, this.Password, this.ServerPath));
+            // Username, Password and ServerPath are copied before the task starts, so the result
+            // can be matched against the values current when it finishes.
+            string checkedUsername = this.Username;
+            string checkedPassword = this.Password;
+            string checkedServerPath = this.ServerPath;
+            bool credentialsValid = await Task.Run(() => networkShareService.ConnectToNetworkShare(checkedUsername, checkedPassword, checkedServerPath));
             await this.dispatcher.InvokeAsync(() =>
             {
+                if (checkedUsername != this.Username || checkedPassword != this.Password || checkedServerPath != this.ServerPath)
+                {
+                    this.CheckConnectionInProgress = false;
+                    CommandManager.InvalidateRequerySuggested();
+                    return;
+                }
                 if (!credentialsValid)
                 {
                     this.connectionChecked = false;
