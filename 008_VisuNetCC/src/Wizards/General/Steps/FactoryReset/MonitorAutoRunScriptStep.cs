@@ -93,6 +93,7 @@ namespace VisuNetCC.Wizards.General.Steps.FactoryReset
                     if(ipAddresses.Count <= 0)
                     {
                         this.Status = ActionStepStatus.Failed;
+                        return false;
                     }
 
                     this.currentCallbackCounter = 0;
