@@ -63,9 +63,10 @@ namespace VisuNetCC.Wizards.General.Tasks
                     break;
                 }
 
-                // A poll fails if the response is unsuccessful or the status is Failed. Otherwise
+                // A poll fails if the response is unsuccessful or the status is Failed or Error. Otherwise
                 // the percentage is reported, e.g. "Cleanup disk running. 40 %".
-                if (response.IsSuccess && cleanupStatus != VisuNetServiceContracts.DataTypes.CleanupStatusOnlineDataEnum.Failed)
+                if (response.IsSuccess && cleanupStatus != VisuNetServiceContracts.DataTypes.CleanupStatusOnlineDataEnum.Failed &&
+                    cleanupStatus != VisuNetServiceContracts.DataTypes.CleanupStatusOnlineDataEnum.Error)
                 {
                     string message = $"Cleanup disk running. {response.Percentage} %";
                     this.MessageCallback.Invoke(message);
