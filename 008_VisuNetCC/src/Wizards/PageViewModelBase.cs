@@ -56,7 +56,7 @@ namespace VisuNetCC.Wizards
                 Parent.OnInternalBack += OnInternalBack;
 
                 // The async hook is awaited first, then the synchronous OnLoaded runs. The wait
-                // indicator is cleared only after both finish.
+                // indicator is cleared after both finish, or when loading fails.
                 await OnLoadedAsync();
                 OnLoaded();
 
@@ -67,6 +67,7 @@ namespace VisuNetCC.Wizards
             catch (Exception e)
             {
                 Log.Error(this, "Error on loading a wizard page.", e);
+                Parent.IsWaitIndicatorVisible = false;
             }
         }
 
