@@ -236,7 +236,7 @@ namespace VisuNetCC.CommunicationServices.Services
 
     private bool IsTCPClientSuccessful(string ip, TimeSpan timeout, CancellationToken cancellationToken)
     {
-      TcpClient tcpClient = new TcpClient()
+      using TcpClient tcpClient = new TcpClient()
       {
         ReceiveTimeout = (int)timeout.TotalMilliseconds,
         SendTimeout = (int)timeout.TotalMilliseconds
