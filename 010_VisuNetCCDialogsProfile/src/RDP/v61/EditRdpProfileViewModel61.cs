@@ -287,7 +287,7 @@ namespace VisuNetCC.Dialogs.Profile.RDP.v61
             set
             {
                 SetProperty(ref rdsFarmName, value, nameof(RDSFarmName));
-                LoadBalanceInfo = "tsv://MS Terminal Services Plugin.1." + value;
+                LoadBalanceInfo = string.IsNullOrEmpty(value) ? string.Empty : "tsv://MS Terminal Services Plugin.1." + value;
             }
         }
 
