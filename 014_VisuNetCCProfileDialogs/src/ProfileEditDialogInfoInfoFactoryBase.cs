@@ -10,7 +10,8 @@ namespace VisuNetCC.ProfileDialogs
 
 		public EditProfileDialogInfo GetDialogInfoProfileItem(Version profileAssemblyVersion)
 		{
-			var matchingDialogDefinition = Map[new Version(profileAssemblyVersion.Major, profileAssemblyVersion.Minor)];
+			EditProfileDialogInfo matchingDialogDefinition;
+			Map.TryGetValue(new Version(profileAssemblyVersion.Major, profileAssemblyVersion.Minor), out matchingDialogDefinition);
 			return matchingDialogDefinition;
 		}
 	}
