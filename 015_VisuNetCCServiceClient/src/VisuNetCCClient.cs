@@ -72,7 +72,21 @@ namespace VisuNetCC.ServiceClient
       if (HasShell6InsecureNamespace(metadata))
       {
         ChannelFactory<IRMShellInsecureService> insecureShellFactory = CreateInsecureChannelFactory<IRMShellInsecureService>(serviceEndpoints);
-        InsecureShellInformation insecureInformation = await insecureShellFactory.CreateChannel().GetShellInformation();
+        IRMShellInsecureService insecureChannel = insecureShellFactory.CreateChannel();
+        InsecureShellInformation insecureInformation;
+
+        try
+        {
+          insecureInformation = await insecureChannel.GetShellInformation();
+          ((IClientChannel)insecureChannel).Close();
+          insecureShellFactory.Close();
+        }
+        catch (Exception)
+        {
+          ((IClientChannel)insecureChannel).Abort();
+          insecureShellFactory.Abort();
+          throw;
+        }
 
         VersionCapabilityTester versionTester = new VersionCapabilityTester(insecureInformation.ProtocolRevision, insecureInformation.ShellBackendVersion);
 
