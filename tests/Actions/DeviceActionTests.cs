@@ -255,6 +255,13 @@ namespace VisuNetCC.Tests.Actions
             Assert.False(vm.HasError);
             vm.OldPassword = " ";
             Assert.True(vm.HasError);
+
+            // Typed last, the old password clears the error that the dialog shows.
+            var raised = new List<string>();
+            vm.PropertyChanged += (s, e) => raised.Add(e.PropertyName);
+            vm.OldPassword = "old";
+            Assert.False(vm.HasError);
+            Assert.Contains(nameof(vm.HasError), raised);
         }
 
         [Fact]
@@ -327,6 +334,8 @@ namespace VisuNetCC.Tests.Actions
                 loaded.Add((string)vm.GetType().GetProperty("ComputerName").GetValue(vm));
                 vm.GetType().GetProperty("ComputerName").SetValue(vm, name);
                 var error = settings["ComputerName"];
+                // The dialog validates each bound field; the PIN, left unchanged, is valid.
+                Assert.Null(settings["PrevisPin"]);
                 errors.Add(error);
                 if (error == null && dialog.EndsWith("6"))
                 {

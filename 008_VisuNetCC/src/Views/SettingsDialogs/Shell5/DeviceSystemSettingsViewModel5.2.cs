@@ -165,7 +165,7 @@ public class DeviceSystemSettingsViewModel5 : DeviceSystemSettingsBase, IDataErr
     public virtual bool UseTabTipAsOsk
     {
         get { return GlobalSettingsData.UseTabTipAsOsk ?? false; }
-        set { GlobalSettingsData.UseTabTipAsOsk = ShowHideAppsSettings ? value : null; }
+        set { GlobalSettingsData.UseTabTipAsOsk = ShowTabTipAsOskSettings ? value : null; }
     }
 
     public virtual MouseSettingsDataContracts MouseSettingsData { get; set; }
@@ -966,7 +966,7 @@ public class DeviceSystemSettingsViewModel5 : DeviceSystemSettingsBase, IDataErr
             }
 
             IsInvalid[columnName] = result != null;
-            IsError = result != null;
+            IsError = IsInvalid.Values.Any(x => x);
             return result;
         }
     }

@@ -181,8 +181,7 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell5
         public virtual bool UseTabTipAsOsk
         {
             get { return GlobalSettingsData.UseTabTipAsOsk ?? false; }
-            // This one uses the same gate as the hide-apps settings, ShowHideAppsSettings.
-            set { GlobalSettingsData.UseTabTipAsOsk = this.ShowHideAppsSettings ? value : (bool?)null; }
+            set { GlobalSettingsData.UseTabTipAsOsk = this.ShowTabTipAsOskSettings ? value : (bool?)null; }
         }
 
         #endregion
@@ -535,8 +534,8 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell5
             {
                 using (var db = dbProvider.GetDb())
                 {
-                    // First throws if the device row is gone. The catch below only logs, so the
-                    // user gets no message and nothing is saved.
+                    // First throws if the device row is gone. The catch below logs and tells the
+                    // user, and nothing is saved.
                     var mtDevice = db.Devices.Include(x => x.OfflineData).First(x => x.Id == deviceId);
 
                     //NetworkSettings
@@ -630,6 +629,12 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell5
             catch (Exception ex)
             {
                 Log.Error(this, "Could not update offline data view.", ex);
+                this.messageBoxService.ShowMessage(
+                    "The settings could not be saved.",
+                    "Error Saving Settings",
+                    MessageButton.OK,
+                    MessageIcon.Error
+                );
             }
         }
 
@@ -1117,11 +1122,9 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell5
                         result = pinResult;
                 }
 
-                // IsInvalid keeps a result per column. IsError holds only the result of the most
-                // recently validated column, so validating a valid column after an invalid one
-                // resets it.
+                // IsInvalid keeps a result per column. IsError is set while any column is invalid.
                 IsInvalid[columnName] = result != null;
-                IsError = result != null;
+                IsError = IsInvalid.Values.Any(x => x);
 
                 return result;
             }
