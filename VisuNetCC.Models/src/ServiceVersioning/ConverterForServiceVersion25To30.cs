@@ -45,9 +45,9 @@ namespace VisuNetCC.Models.ServiceVersioning
             rmInfo.OfflineData.VisunetCCSettings.CredentialCacheExpiration = 600;
 
             /*
-             * MSVL-6103 (Wyse) - Possibility to power off device
-             * MSVL-6105 (Wyse) - Possibility to restart device
-             * MSVL-6160 (Global Taskbar-Settings) Possibility to activate and deactivate Taskbar
+             * (Wyse) Possibility to power off device
+             * (Wyse) Possibility to restart device
+             * (Global Taskbar-Settings) Possibility to activate and deactivate Taskbar
              */
             rmInfo.OfflineData.GlobalSettings.EnablePowerButtonLogoutWindowsUser = true;
             // Both flags are always switched on for upgraded data.
@@ -58,9 +58,9 @@ namespace VisuNetCC.Models.ServiceVersioning
         {
             base.UpgradeWithDefaults(ref savedOldRMInfo, currentRMInfo);
             /*
-           * MSVL-6103 (Wyse) - Possibility to power off device
-           * MSVL-6105 (Wyse) - Possibility to restart device
-           * MSVL-6160 (Global Taskbar-Settings) Possibility to activate and deactivate Taskbar
+           * (Wyse) Possibility to power off device
+           * (Wyse) Possibility to restart device
+           * (Global Taskbar-Settings) Possibility to activate and deactivate Taskbar
            */
             savedOldRMInfo.OfflineData.GlobalSettings.EnablePowerButtonLogoutWindowsUser = currentRMInfo?.OfflineData?.GlobalSettings?.EnablePowerButtonLogoutWindowsUser;
             // No fallback is given here, so a missing current model leaves both flags null.

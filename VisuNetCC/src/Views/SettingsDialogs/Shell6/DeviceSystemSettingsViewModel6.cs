@@ -642,13 +642,13 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell6
                     device.OfflineData.OfflineData.DesktopSharingScreen = this.DesktopSharingShareDisplay;
                     device.OfflineData.OfflineData.DesktopSharingPassword = this.DesktopSharingPasswordEncrypted;
 
-                    // TCWA-3383 - Host Settings | General - PREVIS Contrast Change in the DB
+                    // Host Settings | General - PREVIS Contrast Change in the DB
                     device.OfflineData.OfflineData.GlobalSettings.PrevisContrast = this.PrevisEffectIntensityConverter(this.PrevisEffectIntensity);
                     device.OfflineData.OfflineData.GlobalSettings.SelectedTouchScreenView = this.SelectedTouchScreenView?.ViewName;
                     device.OfflineData.OfflineData.GlobalSettings.SelectedRfidReader = this.SelectedRfidReader?.Id;
 
 
-                    // TCWA-4469 - Factory Reset Password
+                    // Factory Reset Password
                     if (this.FactoryResetPasswordPlain != null && this.FactoryResetPasswordPlain != PASSWORD_PLACEHOLDER)
                     {
                         if (new FactoryResetPasswordValidator().Validate(this.FactoryResetPasswordPlain) == null)
@@ -676,7 +676,7 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell6
                 // send save message to the system
                 this.messenger.Send(new DbDeviceChangedMessage(this.deviceId, DeviceChangeType.Changed, false));
 
-                // TCWA-1331: Scan for new licenses on the device and see if there are any dupes
+                // Scan for new licenses on the device and see if there are any dupes
                 this.licenseService.ScanForNewLicensesOnDevice(this.deviceId);
 
                 // The duplicate check runs after the license scan of the saved device.
@@ -737,7 +737,7 @@ namespace VisuNetCC.Views.SettingsDialogs.Shell6
                     // It is never kept in a field.
                     desktopSharingPasswordPlain = this.passwordEncryptionService.Decrypt(deviceModel.OfflineData.OfflineData.DesktopSharingPassword);
 
-                    // TCWA-3383 - Host Settings | General - PREVIS Contrast Change in the UI
+                    // Host Settings | General - PREVIS Contrast Change in the UI
                     this.PrevisEffectIntensity = this.PrevisEffectIntensityConverter(deviceModel.OfflineData.OfflineData.GlobalSettings.PrevisContrast);
 
                     // Refresh Internal Collections
