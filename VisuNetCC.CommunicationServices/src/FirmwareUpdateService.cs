@@ -131,8 +131,8 @@ namespace VisuNetCC.CommunicationServices
                 {
                     UpdateStatusChangedFunc.Invoke(sender, args);
                 };
-            string file1 = file.GetFullName();
-            if (!await channel.PerformUpdateAsync("C:\\update" + file1.Substring(file1.LastIndexOf('\\'))))
+            string fullFileName = file.GetFullName();
+            if (!await channel.PerformUpdateAsync("C:\\update" + fullFileName.Substring(fullFileName.LastIndexOf('\\'))))
             {
                 throw new FirmwareUpdateException("Could not perform update");
             }

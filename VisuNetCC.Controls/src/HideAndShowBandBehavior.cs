@@ -16,15 +16,15 @@ namespace VisuNetCC.Controls
         /// These properties have no CLR change event, so the behavior listens through property
         /// descriptors on the attached view.
         /// </summary>
-        private readonly DependencyPropertyDescriptor descriptor = DependencyPropertyDescriptor.FromProperty(TableView.VisibleColumnsProperty, typeof(TableView));
-        private readonly DependencyPropertyDescriptor descriptor2 = DependencyPropertyDescriptor.FromProperty(TableView.ColumnChooserColumnsProperty, typeof(TableView));
+        private readonly DependencyPropertyDescriptor visibleColumnsDescriptor = DependencyPropertyDescriptor.FromProperty(TableView.VisibleColumnsProperty, typeof(TableView));
+        private readonly DependencyPropertyDescriptor columnChooserColumnsDescriptor = DependencyPropertyDescriptor.FromProperty(TableView.ColumnChooserColumnsProperty, typeof(TableView));
 
         protected override void OnAttached()
         {
             base.OnAttached();
 
-            descriptor.AddValueChanged(AssociatedObject, VisibleColumnsChanged);
-            descriptor2.AddValueChanged(AssociatedObject, HiddenColumnsChanged);
+            visibleColumnsDescriptor.AddValueChanged(AssociatedObject, VisibleColumnsChanged);
+            columnChooserColumnsDescriptor.AddValueChanged(AssociatedObject, HiddenColumnsChanged);
         }
 
         /// <summary>
@@ -48,8 +48,8 @@ namespace VisuNetCC.Controls
         {
             // The descriptor keeps a reference to the view and its handler until removal, so both
             // handlers are removed here with the same instances that were added.
-            descriptor.RemoveValueChanged(AssociatedObject, VisibleColumnsChanged);
-            descriptor2.RemoveValueChanged(AssociatedObject, HiddenColumnsChanged);
+            visibleColumnsDescriptor.RemoveValueChanged(AssociatedObject, VisibleColumnsChanged);
+            columnChooserColumnsDescriptor.RemoveValueChanged(AssociatedObject, HiddenColumnsChanged);
             base.OnDetaching();
         }
     }

@@ -910,12 +910,12 @@ namespace VisuNetCC.Views.RMDevices
             // Matches are copied to a list before removal, because Remove changes the collection
             // being filtered. Every matching item is removed, not only the first. Only static
             // groups are descended into.
-            var items2 = items.Where(x => x is TreeViewRMItem).Cast<TreeViewRMItem>().Where(x => x.DeviceId == deviceIdToRemove).ToList();
+            var matchingDevices = items.Where(x => x is TreeViewRMItem).Cast<TreeViewRMItem>().Where(x => x.DeviceId == deviceIdToRemove).ToList();
 
-            int count = items2.Count;
+            int count = matchingDevices.Count;
             for (int i = 0; i < count; i++)
             {
-                items2[i].Remove();
+                matchingDevices[i].Remove();
             }
 
             // Recursion
@@ -1061,16 +1061,16 @@ namespace VisuNetCC.Views.RMDevices
         {
             // Matches are copied to a list first, because Remove changes the collection being
             // filtered.
-            var items2 = items.Where(x => x is TreeViewGroup).Cast<TreeViewGroup>().Where(x => x.DeviceGroupId == deviceGroupIdToRemove).ToList();
+            var matchingGroups = items.Where(x => x is TreeViewGroup).Cast<TreeViewGroup>().Where(x => x.DeviceGroupId == deviceGroupIdToRemove).ToList();
 
             // Selected all devices that are inside the group that gets deleted
-            int count = items2.Count;
+            int count = matchingGroups.Count;
             for (int i = 0; i < count; i++)
             {
                 // Before a group item is dropped, each device directly inside it is saved with no
                 // parent group, one database context per device. An Edited message is then
                 // published for that device.
-                var rmItems = items2[i].Items.Where(x => x is TreeViewRMItem).Cast<TreeViewRMItem>().ToList();
+                var rmItems = matchingGroups[i].Items.Where(x => x is TreeViewRMItem).Cast<TreeViewRMItem>().ToList();
 
                 for (int j = 0; j < rmItems.Count; j++)
                 {
@@ -1090,7 +1090,7 @@ namespace VisuNetCC.Views.RMDevices
 
                 // The group item is removed only after its devices have been detached in the
                 // database.
-                items2[i].Remove();
+                matchingGroups[i].Remove();
             }
 
             // recursion
@@ -1211,12 +1211,12 @@ namespace VisuNetCC.Views.RMDevices
         {
             // Only direct children of the dynamic root are checked. Matches are copied first
             // because Remove changes the collection.
-            var items2 = dynamicTreeGroup.Items.Where(x => x is TreeViewDynamicGroup).Cast<TreeViewDynamicGroup>().Where(x => x.DeviceGroupId == deviceGroupId).ToList();
+            var matchingDynamicGroups = dynamicTreeGroup.Items.Where(x => x is TreeViewDynamicGroup).Cast<TreeViewDynamicGroup>().Where(x => x.DeviceGroupId == deviceGroupId).ToList();
 
-            int count = items2.Count;
+            int count = matchingDynamicGroups.Count;
             for (int i = 0; i < count; i++)
             {
-                items2[i].Remove();
+                matchingDynamicGroups[i].Remove();
             }
         }
 

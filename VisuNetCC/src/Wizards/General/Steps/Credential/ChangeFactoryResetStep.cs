@@ -71,10 +71,8 @@ namespace VisuNetCC.Wizards.General.Steps.Credential
                 }
 
                 //Change Credential
-                var encryptedPassword = GetMatchingCredentialItem(deviceId);
-                // Despite its name, this variable holds the credential item, whose Password is
-                // hashed below.
-                if (encryptedPassword == null)
+                var credentialItem = GetMatchingCredentialItem(deviceId);
+                if (credentialItem == null)
                 {
                     Log.Debug(this, "No item selected, skip step.");
                     return true;
@@ -82,7 +80,7 @@ namespace VisuNetCC.Wizards.General.Steps.Credential
                 // A new salt is generated on every run, so the same password gives a different
                 // stored hash each time.
                 var salt = FactoryResetPasswordService.GenerateSalt();
-                var hashedPassword = FactoryResetPasswordService.HashPassword(encryptedPassword.Password, salt);
+                var hashedPassword = FactoryResetPasswordService.HashPassword(credentialItem.Password, salt);
 
                 using (var db = dbProvider.GetDb())
                 {
