@@ -25,7 +25,7 @@ namespace VisuNetCC.Views.Main
             LoadLicense(diskutilLic, Path.Combine(HelperFunctions.GetExecutionFolder(), "Resources", "License_Discutil.rtf"));
             LoadLicense(entityFrameworkCoreLic, Path.Combine(HelperFunctions.GetExecutionFolder(), "Resources", "License_EntityFrameworkCore.rtf"));
             LoadLicense(log4NetLic, Path.Combine(HelperFunctions.GetExecutionFolder(), "Resources", "License_Log4Net.rtf"));
-            LoadLicense(mathAppsMetroLic, Path.Combine(HelperFunctions.GetExecutionFolder(), "Resources", "License_MathAppsMetro.rtf"));
+            LoadLicense(mahAppsMetroLic, Path.Combine(HelperFunctions.GetExecutionFolder(), "Resources", "License_MahAppsMetro.rtf"));
             LoadLicense(ninjectLic, Path.Combine(HelperFunctions.GetExecutionFolder(), "Resources", "License_Ninject.rtf"));
             LoadLicense(sQLitePCLRawLic, Path.Combine(HelperFunctions.GetExecutionFolder(), "Resources", "License_SQLitePCLRaw.rtf"));
             LoadLicense(wixSharpLic, Path.Combine(HelperFunctions.GetExecutionFolder(), "Resources", "License_WixSharp.rtf"));
