@@ -55,7 +55,6 @@ namespace VisuNetCC.ServiceClient
       }
 
       string hostname = device.HostName;
-      _ = device.Port;
 
       MetadataSet metadata = await GetMetadataFromHostAsync(deviceId);
 
