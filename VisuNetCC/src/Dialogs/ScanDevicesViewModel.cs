@@ -140,18 +140,19 @@ namespace VisuNetCC.Dialogs
 
         /// <summary>
         /// A direct call from OnViewLoaded bypasses the command's AllowMultipleExecution guard, so
-        /// the running flag below is what prevents a second concurrent scan.
+        /// the running flag below is what prevents a second concurrent scan. It is checked before
+        /// the try, so a refused start leaves the running scan's state alone.
         /// </summary>
         [AsyncCommand(AllowMultipleExecution = false)]
         public async Task ScanDevicesViaDiscoverAsync()
         {
+            if (ScanDevicesViaDiscoverRunning)
+            {
+                return;
+            }
+
             try
             {
-                if (ScanDevicesViaDiscoverRunning)
-                {
-                    return;
-                }
-
                 ScanDevicesViaDiscoverRunning = true;
                 cancelSourceDiscover = new CancellationTokenSource();
                 ScanViaDiscoverCurrentDuration = 0;

@@ -112,6 +112,8 @@ namespace VisuNetCC.Commands.RMDevice
                 existingProfiles = device.OfflineData?.OfflineData?.ProfilesInfo ?? Array.Empty<ProfileInformation>();
                 var profilesToBeSaved = existingProfiles?.Concat(duplicatedProfiles);
 
+                // A device without offline data yet gets it here, holding the copies.
+                device.OfflineData.OfflineData ??= new RMShellInformation();
                 device.OfflineData.OfflineData.ProfilesInfo = profilesToBeSaved?.ToArray();
                 // IsDirty marks the offline data for the next sync to the device.
                 device.OfflineData.IsDirty = true;

@@ -78,7 +78,8 @@ namespace VisuNetCC.Views.UserManagement
         {
             if (IsValid())
             {
-                UpdateDb();
+                // A failed save keeps the dialog open with the edits.
+                obj.Cancel = !UpdateDb();
             }
             else
             {
@@ -106,9 +107,15 @@ namespace VisuNetCC.Views.UserManagement
             }
         }
 
-        private void UpdateDb()
+        private bool UpdateDb()
         {
-            _viewModel.SaveData();
+            if (_viewModel.SaveData())
+            {
+                return true;
+            }
+
+            messageBoxService.ShowMessage("The users and groups could not be saved.", "Error", MessageButton.OK, MessageIcon.Error);
+            return false;
         }
 
         private bool IsValid()

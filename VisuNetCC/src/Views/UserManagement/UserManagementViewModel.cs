@@ -452,18 +452,21 @@ namespace VisuNetCC.Views.UserManagement
         #region SaveData
 
         /// <summary>
-        /// Failures are only logged: the caller gets no exception and IsDirty keeps its value.
+        /// Returns false when the save failed: the failure is logged, the caller gets no exception
+        /// and IsDirty keeps its value.
         /// </summary>
-        public void SaveData()
+        public bool SaveData()
         {
             Log.Debug(this, $"Save date into the database.");
             try
             {
                 userManagementSaveDataHelper.SaveData(userGroups, users);
+                return true;
             }
             catch (Exception ex)
             {
                 Log.Error(this, $"Could not save user management data", ex);
+                return false;
             }
         }
 

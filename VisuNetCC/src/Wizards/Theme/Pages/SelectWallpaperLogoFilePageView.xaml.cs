@@ -558,18 +558,26 @@ namespace VisuNetCC.Wizards.Theme.Pages
 
         /// <summary>
         /// Opens the file read-only and disposes the stream once the frame size has been read.
-        /// Exceptions from opening or decoding the file are not caught here.
+        /// A file that cannot be opened or decoded fails the check, so the page warns instead of
+        /// failing.
         /// </summary>
         private bool ValidateMaxDim(IFileInfo file, int maxDim)
         {
-            using (var fileStream = new FileStream(FileInfoExtensions.GetFullName(file), FileMode.Open, FileAccess.Read))
+            try
             {
-                BitmapFrame img = BitmapFrame.Create(fileStream, BitmapCreateOptions.DelayCreation, BitmapCacheOption.None);
-
-                if (img.PixelWidth > maxDim || img.PixelHeight > maxDim)
+                using (var fileStream = new FileStream(FileInfoExtensions.GetFullName(file), FileMode.Open, FileAccess.Read))
                 {
-                    return false;
+                    BitmapFrame img = BitmapFrame.Create(fileStream, BitmapCreateOptions.DelayCreation, BitmapCacheOption.None);
+
+                    if (img.PixelWidth > maxDim || img.PixelHeight > maxDim)
+                    {
+                        return false;
+                    }
                 }
+            }
+            catch (Exception)
+            {
+                return false;
             }
 
             return true;
